@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class DisableColliderOnMovement : MonoBehaviour {
+	private BoxCollider box;
+	private PlayerControllerScript pam;
+	
+	void Awake () 
+	{
+		box = this.GetComponent<BoxCollider>();
+		box.enabled = true;
+		pam = this.GetComponentInParent<PlayerControllerScript>();
+	}
+
+	void Update () 
+	{
+		// Box collider is on only while the parent player is inactive; it changes only when the
+		// state differs.
+		if(pam.IsActive && box.enabled)
+		{
+			box.enabled = false;
+		}
+		else if(!pam.IsActive && !box.enabled)
+		{
+			box.enabled = true;
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class FloatingWitch : MonoBehaviour {
+
+	private float random;
+
+	void Awake(){
+		random = Random.Range (0.2f, 1.5f);
+	}
+
+	void Update () {
+		transform.position = new Vector3(transform.position.x, transform.position.y+(Mathf.Sin(Time.time * random) * 0.02f), transform.position.z);
+	}
+}

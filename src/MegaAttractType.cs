@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// How an attractor acts on points.
+/// </summary>
+public enum MegaAttractType
+{
+	Attract,
+	Repulse,
+	Rotate
+}

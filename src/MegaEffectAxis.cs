@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Axes an effect acts on.
+/// </summary>
+public enum MegaEffectAxis
+{
+	X,
+	Y,
+	XY
+}

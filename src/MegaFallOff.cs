@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Falloff curve shape.
+/// </summary>
+public enum MegaFallOff
+{
+	Gauss,
+	Linear,
+	Point
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Handle editing mode.
+/// </summary>
+public enum MegaHandleType
+{
+	Position,
+	Free,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Curve type for morph animation.
+/// </summary>
+public enum MegaMorphAnimType
+{
+	Bezier,
+	Hermite
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Easing curve along a shape.
+/// </summary>
+public enum MegaShapeEase
+{
+	Linear,
+	Sine
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SinWobble : MonoBehaviour {
+	
+	private void Update () {
+		// Adds a small sine offset every frame, so the drift depends on frame rate.
+		transform.position += new Vector3(1, 0, 0) 
+			* Mathf.Sin(Time.timeSinceLevelLoad * 0.7f) 
+				* 0.004f;
+	}
+}
