@@ -4,7 +4,7 @@ using UnityEngine;
 /// Drag-controlled block that slides along one board face (floor or a wall), pushes the blocks
 /// ahead of it and snaps to the grid when released.
 /// </summary>
-public class swipeBoxNew : MonoBehaviour 
+public class swipeBox : MonoBehaviour 
 {
 
 	/// <summary>
@@ -27,6 +27,22 @@ public class swipeBoxNew : MonoBehaviour
 	public 	bool 			snapBlock;
 	public	bool			unMovable;
 	public	bool			unWalkable;
+
+	/// <summary>
+	/// A lock that clearing unMovable does not lift: a closed cage, a tile hit by a second rock.
+	/// </summary>
+	public	bool			CantMoveNeverAndEver;
+
+	/// <summary>
+	/// Set while a lift carries the block.
+	/// </summary>
+	[System.NonSerialized]
+	public	bool			isLerping;
+
+	/// <summary>
+	/// Marks a disco tile that never joins the shuffle; DiscoField and LockerCube read it.
+	/// </summary>
+	public	bool			isDiscoStaticField;
 	
 	private bool 			isMoving;
 	private bool 			isPushed;
@@ -43,8 +59,8 @@ public class swipeBoxNew : MonoBehaviour
 	/// Indexed [side, column, layer]: side 0 looks along the positive axis, side 1 along the
 	/// negative; each entry lists the blocks hit on that ray, nearest first.
 	/// </summary>
-	private swipeBoxNew[,,][] neighboursX;
-	private swipeBoxNew[,,][] neighboursY;
+	private swipeBox[,,][] neighboursX;
+	private swipeBox[,,][] neighboursY;
 	
 	private Vector3[,,]		RayPositionsX;
 	private Vector3[,,]		RayPositionsY;
@@ -79,8 +95,8 @@ public class swipeBoxNew : MonoBehaviour
 	private Vector3			RightVec;
 	private Vector3			UpVec;
 
-	private int				fixedPosX;
-	private	int				fixedPosZ;
+	public	int				fixedPosX;
+	public	int				fixedPosZ;
 
 	private	Transform		_myTransform;
 
@@ -98,8 +114,8 @@ public class swipeBoxNew : MonoBehaviour
 		
 		// Array shapes come from the sizes at Awake; changing SizeX/Y/Z later leaves these arrays
 		// at the old size.
-		neighboursX		= new swipeBoxNew[2,SizeX,SizeY][];
-		neighboursY		= new swipeBoxNew[2,SizeZ,SizeY][];
+		neighboursX		= new swipeBox[2,SizeX,SizeY][];
+		neighboursY		= new swipeBox[2,SizeZ,SizeY][];
 		
 		RayPositionsX	= new Vector3[2,SizeX,SizeY];
 		RayPositionsY 	= new Vector3[2,SizeZ,SizeY];
@@ -156,8 +172,11 @@ public class swipeBoxNew : MonoBehaviour
 	{
 		// Ignores jitter under half a pixel of screen movement so a plain click does not start a
 		// move.
-		if(!unMovable && Vector3.Distance(MouseClickPos,Input.mousePosition) > 0.5f)
+		if(!locked && Vector3.Distance(MouseClickPos,Input.mousePosition) > 0.5f)
 		{
+			snap					= false;
+
+			PublicStatics.drag		= true;
 
 			setMouseMovement();
 
@@ -170,6 +189,11 @@ public class swipeBoxNew : MonoBehaviour
 			}
 
 			isMoving 				= true;
+		}
+		else if(locked)
+		{
+			// A block locked mid-drag stops where it is and snaps on release.
+			isMoving				= false;
 		}
 
 		// Next direction test compares against this frame's plane point, so direction reflects
@@ -191,6 +215,9 @@ public class swipeBoxNew : MonoBehaviour
 
 		if(wasDragedShort())
 			moveBlockOne();
+
+		snapPushed(neighboursX);
+		snapPushed(neighboursY);
 
 		// Pushed-block lists are dropped here; moveBlock must not run again before the next
 		// FindNeighbours.
@@ -218,6 +245,8 @@ public class swipeBoxNew : MonoBehaviour
 			SnapToPosition();
 			
 			snapBlock = false;
+
+			PublicStatics.drag = false;
 		}
 
 
@@ -317,7 +346,10 @@ public class swipeBoxNew : MonoBehaviour
 		UpdatePositionTab();
 	
 		_myTransform.localPosition = new Vector3(fixedPosX,_myTransform.localPosition.y,fixedPosZ);
-		
+
+		SetRayPositions();
+
+		snap = true;
 	}
 
 	/// <summary>
@@ -401,15 +433,15 @@ public class swipeBoxNew : MonoBehaviour
 	/// Ray origins sit on the block's faces, one per cell, spaced two units apart; side 0 on the
 	/// positive face, side 1 on the negative.
 	/// </summary>
-	void SetRayPositions()
+	public void SetRayPositions()
 	{
 		for(int x = 0; x <SizeX ;x++)
 		{
 			
 			for(int z = 0; z < SizeY; z++)
 			{
-				// Uses world transform.position at Awake, so these origins are not updated as the
-				// block moves.
+				// Uses world transform.position at the call: Awake, each snap, refresh and every
+				// frame of a lift ride.
 				RayPositionsX[0,x,z]  = transform.position 
 				+ ForrwardVec*(SizeZ-1) 
 					+ RightVec*(-(SizeX-1)+x*2)
@@ -450,7 +482,7 @@ public class swipeBoxNew : MonoBehaviour
 
 		RaycastHit[]	rayHits;
 
-		swipeBoxNew[] boxList;
+		swipeBox[] boxList;
 
 		for(int x = 0; x <SizeX ;x++)
 		{
@@ -459,18 +491,17 @@ public class swipeBoxNew : MonoBehaviour
 				// Rays reach 12 units, the width of a 6-cell board; a larger board would miss far
 				// blocks.
 				rayHits = Physics.RaycastAll(RayPositionsX[0,x,z],ForrwardVec,12.0f,mask);
-				neighboursX[0,x,z] = new swipeBoxNew[rayHits.Length];
+				neighboursX[0,x,z] = new swipeBox[rayHits.Length];
 
-				boxList = new swipeBoxNew[rayHits.Length];
+				boxList = new swipeBox[rayHits.Length];
 
 				// RaycastAll returns hits unordered, so they are sorted nearest first.
 				System.Array.Sort(rayHits,(hitOne,hitTwo) => hitOne.distance.CompareTo(hitTwo.distance));
 				
 				for(int i = 0; i < rayHits.Length; i++)
 				{
-					// A hit on layer 9 without swipeBoxNew stores null, and moveBlock would then
-					// fail on it.
-					boxList[i] = rayHits[i].collider.gameObject.GetComponent<swipeBoxNew>();
+					// A hit on layer 9 without swipeBox stores null, which moveBlock skips.
+					boxList[i] = rayHits[i].collider.gameObject.GetComponent<swipeBox>();
 				}
 
 				neighboursX[0,x,z]  = boxList;
@@ -478,15 +509,15 @@ public class swipeBoxNew : MonoBehaviour
 
 
 				rayHits = Physics.RaycastAll(RayPositionsX[1,x,z],-ForrwardVec,12.0f,mask);
-				neighboursX[1,x,z] = new swipeBoxNew[rayHits.Length];
+				neighboursX[1,x,z] = new swipeBox[rayHits.Length];
 				
-				boxList = new swipeBoxNew[rayHits.Length];
+				boxList = new swipeBox[rayHits.Length];
 				
 				System.Array.Sort(rayHits,(hitOne,hitTwo) => hitOne.distance.CompareTo(hitTwo.distance));
 				
 				for(int i = 0; i < rayHits.Length; i++)
 				{
-					boxList[i] = rayHits[i].collider.gameObject.GetComponent<swipeBoxNew>();
+					boxList[i] = rayHits[i].collider.gameObject.GetComponent<swipeBox>();
 				}
 				
 				neighboursX[1,x,z]  = boxList;
@@ -498,15 +529,15 @@ public class swipeBoxNew : MonoBehaviour
 			for(int z = 0; z < SizeY; z++)
 			{	
 				rayHits = Physics.RaycastAll(RayPositionsY[0,x,z],RightVec,12.0f,mask);
-				neighboursY[0,x,z] = new swipeBoxNew[rayHits.Length];
+				neighboursY[0,x,z] = new swipeBox[rayHits.Length];
 				
-				boxList = new swipeBoxNew[rayHits.Length];
+				boxList = new swipeBox[rayHits.Length];
 				
 				System.Array.Sort(rayHits,(hitOne,hitTwo) => hitOne.distance.CompareTo(hitTwo.distance));
 				
 				for(int i = 0; i < rayHits.Length; i++)
 				{
-					boxList[i] = rayHits[i].collider.gameObject.GetComponent<swipeBoxNew>();
+					boxList[i] = rayHits[i].collider.gameObject.GetComponent<swipeBox>();
 				}
 				
 				neighboursY[0,x,z]  = boxList;
@@ -514,15 +545,15 @@ public class swipeBoxNew : MonoBehaviour
 				
 				
 				rayHits = Physics.RaycastAll(RayPositionsY[1,x,z],-RightVec,12.0f,mask);
-				neighboursY[1,x,z] = new swipeBoxNew[rayHits.Length];
+				neighboursY[1,x,z] = new swipeBox[rayHits.Length];
 				
-				boxList = new swipeBoxNew[rayHits.Length];
+				boxList = new swipeBox[rayHits.Length];
 				
 				System.Array.Sort(rayHits,(hitOne,hitTwo) => hitOne.distance.CompareTo(hitTwo.distance));
 				
 				for(int i = 0; i < rayHits.Length; i++)
 				{
-					boxList[i] = rayHits[i].collider.gameObject.GetComponent<swipeBoxNew>();
+					boxList[i] = rayHits[i].collider.gameObject.GetComponent<swipeBox>();
 				}
 				
 				neighboursY[1,x,z]  = boxList;
@@ -847,7 +878,7 @@ public class swipeBoxNew : MonoBehaviour
 	/// Blocks on the ray get the same offset as this block only if they are not further along
 	/// moveVec than it, measured by squared scaled position.
 	/// </summary>
-	void moveBlock(int dir,swipeBoxNew[,,][] nexts,Vector3 moveVec)
+	void moveBlock(int dir,swipeBox[,,][] nexts,Vector3 moveVec)
 	{
 		Vector3 offset;
 
@@ -862,6 +893,19 @@ public class swipeBoxNew : MonoBehaviour
 		
 
 
+		// A locked block in the way holds the whole row.
+		for(int x = 0; x < nexts.GetLength(1);x++)
+		{
+			for(int y = 0; y < nexts.GetLength(2);y++)
+			{
+				foreach(swipeBox next in nexts[dir,x,y])
+				{
+					if(next != null && next.locked)
+						toMove = false;
+				}
+			}
+		}
+
 		if(toMove)
 		{
 			for(int x = 0; x < nexts.GetLength(1);x++)
@@ -870,8 +914,11 @@ public class swipeBoxNew : MonoBehaviour
 				{
 					for(int i = 0; i < nexts[dir,x,y].Length ; i++)
 					{
-						if(Vector3.Scale(lastPos,moveVec).sqrMagnitude >= Vector3.Scale(nexts[dir,x,y][i].transform.position,moveVec).sqrMagnitude)
+						if(nexts[dir,x,y][i] != null && Vector3.Scale(lastPos,moveVec).sqrMagnitude >= Vector3.Scale(nexts[dir,x,y][i].transform.position,moveVec).sqrMagnitude)
+						{
 							nexts[dir,x,y][i].transform.position += offset;
+							nexts[dir,x,y][i].snap = false;
+						}
 					}
 				}
 			}
@@ -1040,6 +1087,74 @@ public class swipeBoxNew : MonoBehaviour
 			}
 		}
 
+	}
+
+	/// <summary>
+	/// The drag honours all three locks: the block's own, the permanent one and a lift ride.
+	/// </summary>
+	bool locked
+	{
+		get { return unMovable || CantMoveNeverAndEver || isLerping; }
+	}
+
+	/// <summary>
+	/// Blocks pushed during the drag snap with this one on release.
+	/// </summary>
+	void snapPushed(swipeBox[,,][] nexts)
+	{
+		foreach(swipeBox[] row in nexts)
+		{
+			if(row == null)
+				continue;
+
+			foreach(swipeBox next in row)
+			{
+				if(next != null && !next.snap)
+					next.snapBlock = true;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Re-reads the block after its lock changed or it was removed: a drag in progress stops if the
+	/// block is now locked, and the grid cell and ray origins follow where it stands.
+	/// </summary>
+	public void refresh()
+	{
+		if(locked)
+			isMoving = false;
+
+		UpdatePositionTab();
+
+		SetRayPositions();
+	}
+
+	/// <summary>
+	/// Takes a destroyed block off the board (its object goes inactive, so rays, searches for
+	/// active fields and the grid no longer see it) and refreshes every block left.
+	/// </summary>
+	public void UpdateAll(swipeBox destroyed)
+	{
+		destroyed.gameObject.SetActive(false);
+
+		foreach(swipeBox box in FindObjectsOfType<swipeBox>())
+			box.refresh();
+	}
+
+	/// <summary>
+	/// Distance from a point to the nearest ray origin on the block's faces.
+	/// </summary>
+	public float getDistToClosestRay(Vector3 position)
+	{
+		float closest = Mathf.Infinity;
+
+		foreach(Vector3 origin in RayPositionsX)
+			closest = Mathf.Min(closest,Vector3.Distance(origin,position));
+
+		foreach(Vector3 origin in RayPositionsY)
+			closest = Mathf.Min(closest,Vector3.Distance(origin,position));
+
+		return closest;
 	}
 
 	void OnDrawGizmos()

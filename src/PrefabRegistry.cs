@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// The prefabs that scripts load with Resources.Load and whose components they use, built in their
+/// plainest form and registered with the engine stand-in's host. The host calls Register after each
+/// reset, before the first scene.
+/// </summary>
+public static class PrefabRegistry
+{
+	public static void Register()
+	{
+		Host.RegisterPrefab("Prefabs/FallingRock", FallingRock());
+	}
+
+	/// <summary>
+	/// The earthquake's rock (EartquakeOnCube): a trigger that tiles meet as it falls onto them.
+	/// Built inactive, so its scripts wake only in the copies.
+	/// </summary>
+	static GameObject FallingRock()
+	{
+		GameObject rock = new GameObject("FallingRock");
+		rock.SetActive(false);
+		rock.AddComponent<SphereCollider>().isTrigger = true;
+		Rigidbody body = rock.AddComponent<Rigidbody>();
+		body.useGravity = false;
+		body.isKinematic = true;
+		rock.AddComponent<EarthquakeFallinRock>();
+		return rock;
+	}
+}

@@ -1,0 +1,71 @@
+// Replaces part of Apex Path (not the vendor's code): the unit marker with its attributes and selection,
+// and the unit facade.
+using UnityEngine;
+using Apex.Common;
+using Apex.Steering;
+using Apex.Steering.Components;
+
+namespace Apex.Units
+{
+	/// <summary>A unit: its attribute bits (which obstacles let it through) and whether it is selected
+	/// (selected units are sent where the player taps).</summary>
+	[AddComponentMenu("Apex/Navigation/Units/Unit")]
+	public class UnitComponent : MonoBehaviour, IHaveAttributes
+	{
+		[SerializeField] AttributeMask _attributes;
+		[SerializeField] bool _isSelected;
+
+		public AttributeMask attributes { get { return _attributes; } set { _attributes = value; } }
+		public bool isSelected { get { return _isSelected; } set { _isSelected = value; } }
+	}
+
+	/// <summary>One handle on a unit's parts.</summary>
+	public sealed class UnitFacade
+	{
+		readonly GameObject _go;
+		internal UnitFacade(GameObject go) { _go = go; }
+
+		public GameObject gameObject { get { return _go; } }
+		public Vector3 position { get { return _go.transform.position; } }
+		public bool isSelected { get { UnitComponent u = _go.GetComponent<UnitComponent>(); return u != null && u.isSelected; } }
+
+		/// <summary>Sends the unit to a destination; false when no path was found.</summary>
+		public bool MoveTo(Vector3 destination, bool allowPortals = true)
+		{
+			SteerForPathComponent p = _go.GetComponent<SteerForPathComponent>();
+			return p != null && p.MoveTo(destination, allowPortals);
+		}
+
+		/// <summary>Halts the unit where it is.</summary>
+		public void Stop()
+		{
+			SteerableUnitComponent s = _go.GetComponent<SteerableUnitComponent>();
+			if (s != null) { s.Stop(); return; }
+			SteerForPathComponent p = _go.GetComponent<SteerForPathComponent>();
+			if (p != null) p.Stop();
+		}
+	}
+}
+
+namespace Apex.Extensions
+{
+	using Apex.Units;
+
+	public static class UnitFacadeExtensions
+	{
+		/// <summary>The facade of the unit this object belongs to (the one holding the UnitComponent, else the
+		/// object itself); null when it is no unit and createIfMissing is false.</summary>
+		public static UnitFacade GetUnitFacade(this GameObject go, bool createIfMissing = true)
+		{
+			if (go == null) return null;
+			UnitComponent u = go.GetComponentInParent<UnitComponent>();
+			if (u == null && !createIfMissing) return null;
+			return new UnitFacade(u != null ? u.gameObject : go);
+		}
+
+		public static UnitFacade GetUnitFacade(this Component c, bool createIfMissing = true)
+		{
+			return c == null ? null : c.gameObject.GetUnitFacade(createIfMissing);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// Engine stand-in (not Unity): Rect, a 2D rectangle (position and size).
+namespace UnityEngine
+{
+	public struct Rect
+	{
+		public float x, y, width, height;
+		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+	}
+}

@@ -1,0 +1,136 @@
+// Engine stand-in (not Unity): Physics, raycasts against the colliders' world boxes and trigger enter/stay/exit.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Physics
+	{
+		// Unity's DefaultRaycastLayers: every layer but 2 (Ignore Raycast).
+		const int DefaultRaycastLayers = ~(1 << 2);
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Cast(origin, direction, maxDistance, layerMask).Count > 0;
+		}
+
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			List<RaycastHit> hits = Cast(origin, direction, maxDistance, layerMask);
+			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+			return hits.Count > 0;
+		}
+
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Cast(ray.origin, ray.direction, maxDistance, layerMask).ToArray();
+		}
+
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		{
+			return Cast(origin, direction, maxDistance, layerMask).ToArray();
+		}
+
+		// Every enabled collider (active object) on the mask that the ray enters within maxDistance, nearest
+		// first. As in Unity, a collider that holds the ray's origin is not hit; triggers are hit.
+		static List<RaycastHit> Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			float len = (float)System.Math.Sqrt(direction.x * direction.x + direction.y * direction.y + direction.z * direction.z);
+			if (len < 1e-12f) return hits;
+			float[] o = { origin.x, origin.y, origin.z }, d = { direction.x / len, direction.y / len, direction.z / len };
+			foreach (Collider c in Engine.Live<Collider>())
+			{
+				if (!c.enabled || ((1 << c.gameObject.layer) & layerMask) == 0) continue;
+				Vector3 min, max;
+				c.WorldBox(out min, out max);
+				float[] lo = { min.x, min.y, min.z }, hi = { max.x, max.y, max.z };
+				float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
+				int axis = -1;
+				bool miss = false;
+				for (int i = 0; i < 3 && !miss; i++)
+				{
+					if (System.Math.Abs(d[i]) < 1e-9f) { miss = o[i] < lo[i] || o[i] > hi[i]; continue; }
+					float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+					if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+					if (t1 > tmin) { tmin = t1; axis = i; }
+					if (t2 < tmax) tmax = t2;
+					miss = tmin > tmax;
+				}
+				if (miss || axis < 0 || tmin < 0f || tmin > maxDistance) continue;
+				float[] n = new float[3];
+				n[axis] = d[axis] > 0f ? -1f : 1f;
+				RaycastHit h = new RaycastHit();
+				h.m_Point = new Vector3(o[0] + d[0] * tmin, o[1] + d[1] * tmin, o[2] + d[2] * tmin);
+				h.m_Normal = new Vector3(n[0], n[1], n[2]);
+				h.m_Distance = tmin;
+				h.m_Collider = c;
+				int k = hits.Count;
+				while (k > 0 && hits[k - 1].m_Distance > tmin) k--;
+				hits.Insert(k, h);
+			}
+			return hits;
+		}
+
+		sealed class Pair { public Collider a, b; public Rigidbody ra, rb; }
+		static Dictionary<long, Pair> s_Pairs = new Dictionary<long, Pair>();
+
+		// Called by the frame loop after each FixedUpdate: pairs of enabled colliders on active objects whose
+		// boxes overlap (touching faces do not count), one a trigger, one side with a Rigidbody (not the same
+		// one), get OnTriggerEnter, then OnTriggerStay each step, and OnTriggerExit when they part or one is
+		// disabled or made inactive; a destroyed collider's pairs are dropped without a message.
+		internal static void Step()
+		{
+			const float eps = 1e-4f;
+			List<Collider> cols = new List<Collider>();
+			foreach (Collider c in Engine.Live<Collider>()) if (c.enabled) cols.Add(c);
+			int n = cols.Count;
+			Vector3[] mins = new Vector3[n], maxs = new Vector3[n];
+			Rigidbody[] rbs = new Rigidbody[n];
+			for (int i = 0; i < n; i++) { cols[i].WorldBox(out mins[i], out maxs[i]); rbs[i] = cols[i].attachedRigidbody; }
+			Dictionary<long, Pair> now = new Dictionary<long, Pair>();
+			for (int i = 0; i < n; i++)
+				for (int j = i + 1; j < n; j++)
+				{
+					if (!cols[i].isTrigger && !cols[j].isTrigger) continue;
+					if (rbs[i] == null && rbs[j] == null) continue;
+					if (rbs[i] != null && (object)rbs[i] == (object)rbs[j]) continue;
+					Vector3 a0 = mins[i], a1 = maxs[i], b0 = mins[j], b1 = maxs[j];
+					if (!(a1.x > b0.x + eps && b1.x > a0.x + eps && a1.y > b0.y + eps && b1.y > a0.y + eps && a1.z > b0.z + eps && b1.z > a0.z + eps)) continue;
+					Collider ca = cols[i], cb = cols[j];
+					Rigidbody ra = rbs[i], rb = rbs[j];
+					if (ca.GetInstanceID() > cb.GetInstanceID()) { Collider t = ca; ca = cb; cb = t; Rigidbody r = ra; ra = rb; rb = r; }
+					now[Key(ca, cb)] = new Pair { a = ca, b = cb, ra = ra, rb = rb };
+				}
+			Dictionary<long, Pair> old = s_Pairs;
+			s_Pairs = now;
+			foreach (KeyValuePair<long, Pair> kv in old)
+				if (!now.ContainsKey(kv.Key)) Send(kv.Value, "OnTriggerExit");
+			foreach (KeyValuePair<long, Pair> kv in now)
+				if (!old.ContainsKey(kv.Key)) Send(kv.Value, "OnTriggerEnter");
+			foreach (KeyValuePair<long, Pair> kv in now)
+				if (old.ContainsKey(kv.Key)) Send(kv.Value, "OnTriggerStay");
+		}
+
+		static long Key(Collider a, Collider b) { return ((long)a.GetInstanceID() << 32) | (uint)b.GetInstanceID(); }
+
+		static void Send(Pair p, string method)
+		{
+			if (!p.a || !p.b) return;
+			SendTo(p.a, p.ra, p.b, method);
+			if (p.a && p.b) SendTo(p.b, p.rb, p.a, method);
+		}
+
+		// To the collider's object and, if it is a child of its Rigidbody, to the Rigidbody's object too.
+		static void SendTo(Collider self, Rigidbody rb, Collider other, string method)
+		{
+			GameObject go = self.gameObject;
+			Engine.Message(go, method, other);
+			if (rb != null && rb.gameObject != go) Engine.Message(rb.gameObject, method, other);
+		}
+	}
+}
