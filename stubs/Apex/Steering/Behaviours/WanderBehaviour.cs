@@ -19,16 +19,25 @@ namespace Apex.Steering.Behaviours
 		public float maxPause = 3f;
 
 		float _nextAt;
+		bool _paused;
 
 		void OnEnable()
 		{
+			_paused = true;
 			_nextAt = Time.time;
 		}
 
 		void Update()
 		{
 			SteerForPathComponent path = GetComponent<SteerForPathComponent>();
-			if (path == null || !path.enabled || !path.IsStopped || Time.time < _nextAt) return;
+			if (path == null || !path.enabled) return;
+			if (!path.IsStopped) { _paused = false; return; }
+			if (!_paused)
+			{
+				_paused = true;
+				_nextAt = Time.time + Random.Range(minPause, maxPause);
+			}
+			if (Time.time < _nextAt) return;
 			_nextAt = Time.time + Random.Range(minPause, maxPause);
 			UnitComponent unit = GetComponent<UnitComponent>();
 			List<Vector3> cells = PathService.CellsAround(transform.position, radius, unit != null ? unit.attributes : 0);

@@ -139,7 +139,7 @@ namespace Apex.Steering.Components
 			_isPortaling = true;
 			System.Action done = () =>
 			{
-				if (token != _token || !_isPortaling) return;
+				if (this == null || token != _token || !_isPortaling) return;
 				_isPortaling = false;
 				if (_hasPending)
 				{
