@@ -57,7 +57,7 @@ public class BuyPopupScript : MonoBehaviour {
     }
 
     public void BuyUrl () {
-        this.gameObject.SetActive(false);
+        HidePopup();
         if (_isAmazon)
         {
             // The Amazon build opens its own app store scheme; any other build opens the Android
