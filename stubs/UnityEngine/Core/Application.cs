@@ -65,11 +65,11 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
 
-		/// Writes a blank 1x1 PNG under persistentDataPath (or the absolute path given).
+		/// Writes a blank 1x1 PNG at the absolute path given, else, as the engine does, under persistentDataPath on a mobile platform and under the working folder (the project's, in the editor) elsewhere.
 		public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }
 		public static void CaptureScreenshot(string filename, int superSize)
 		{
-			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(persistentDataPath, filename);
+			string path = Path.IsPathRooted(filename) ? filename : Path.Combine(isMobilePlatform ? persistentDataPath : Directory.GetCurrentDirectory(), filename);
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.WriteAllBytes(path, BlankPng);
 		}
