@@ -7,7 +7,8 @@ using Apex.Units;
 /// failure, counts the pictures left to collect and switches the selected character.
 /// Success saves the level's points (1 to 3, by time) under its save key, opens the next level,
 /// shows the time on "SuccessPanel" and orbits the camera to the next level; failure shows
-/// "FailedPanel". Both panels, and "Halftone" behind them, are children of this object.
+/// "FailedPanel", then loads the level again. Both panels, and "Halftone" behind them, are
+/// children of this object.
 /// </summary>
 public class GameControler : MonoBehaviour
 {
@@ -17,6 +18,8 @@ public class GameControler : MonoBehaviour
 	float _timeForThreePoints = 60f;
 	[SerializeField, Tooltip("Seconds to finish the level in for 2 points; slower gives 1")]
 	float _timeForTwoPoints = 120f;
+	[SerializeField, Tooltip("Seconds the failed panel shows before the level starts again")]
+	float _failedPanelTime = 2f;
 
 	/// <summary>
 	/// Pictures still to collect; the goal reacts only at 0.
@@ -171,7 +174,8 @@ public class GameControler : MonoBehaviour
 		if (score != null)
 			score.SetTimeScore(time, best);
 
-		if (Application.loadedLevel + 1 < Application.levelCount)
+		// The last level (GameManager._lastSceneName) has no next level to orbit to.
+		if (Application.loadedLevel + 1 < Application.levelCount && LevelKey(Application.loadedLevel) != GameManager._lastSceneName)
 			OrbitToNextLevel.OrbitLevel = true;
 	}
 
@@ -180,6 +184,9 @@ public class GameControler : MonoBehaviour
 		yield return new WaitForSeconds(delay);
 
 		ShowPanel("FailedPanel");
+
+		yield return new WaitForSeconds(_failedPanelTime);
+		Application.LoadLevel(Application.loadedLevel);
 	}
 
 	/// <summary>

@@ -10,6 +10,19 @@ public static class PrefabRegistry
 	public static void Register()
 	{
 		Host.RegisterPrefab("Prefabs/FallingRock", FallingRock());
+		foreach (string letter in new[] { "I", "V", "X", "L" })
+			Host.RegisterPrefab("Prefabs/" + letter, RomanLetter(letter));
+	}
+
+	/// <summary>
+	/// A letter of the level number in Roman numerals on the success panel (ConvertLatinToRoman).
+	/// </summary>
+	static GameObject RomanLetter(string letter)
+	{
+		GameObject image = new GameObject(letter);
+		image.AddComponent<RectTransform>();
+		image.AddComponent<UnityEngine.UI.Image>();
+		return image;
 	}
 
 	/// <summary>
