@@ -1,5 +1,6 @@
-// Engine stand-in (not Unity): UnityEngine.UI Selectable, Button and Slider (value kept within m_MinValue..m_MaxValue, 0..1 unless the scene sets them).
+// Engine stand-in (not Unity): UnityEngine.UI Selectable, Button and Slider (value kept within m_MinValue..m_MaxValue, 0..1 unless the scene sets them; a change calls onValueChanged, where the scene wires its handler).
 using UnityEngine.EventSystems;
+using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -13,7 +14,34 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
+		public class SliderEvent : UnityEvent<float> { }
+
 		float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
-		public virtual float value { get { return m_Value; } set { m_Value = System.Math.Min(System.Math.Max(value, m_MinValue), m_MaxValue); } }
+		SliderEvent m_OnValueChanged = new SliderEvent();
+		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public virtual float value
+		{
+			get { return m_Value; }
+			set
+			{
+				float v = System.Math.Min(System.Math.Max(value, m_MinValue), m_MaxValue);
+				if (v == m_Value) return;
+				m_Value = v;
+				m_OnValueChanged.Invoke(v);
+			}
+		}
+	}
+}
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent<T0>
+	{
+		UnityAction<T0> m_Calls;
+		public void AddListener(UnityAction<T0> call) { m_Calls += call; }
+		public void RemoveListener(UnityAction<T0> call) { m_Calls -= call; }
+		public void Invoke(T0 arg0) { if (m_Calls != null) m_Calls(arg0); }
 	}
 }
