@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): AudioSource, no sound: isPlaying holds from Play until the clip's length has passed in Time.time (or until Stop; always while loop).
+// Engine stand-in (not Unity): AudioSource, no sound: isPlaying holds from Play until the clip's length has passed in Time.time (or until Stop; always while loop); the last one-shot is kept for the host.
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
@@ -8,6 +8,7 @@ namespace UnityEngine
 		bool m_Loop;
 		bool m_Playing;
 		float m_StartedAt;
+		internal AudioClip m_LastOneShot;
 
 		// Changing the clip stops what was playing, as in Unity.
 		public AudioClip clip { get { return m_Clip; } set { if (value != m_Clip) m_Playing = false; m_Clip = value; } }
@@ -18,6 +19,6 @@ namespace UnityEngine
 		public void Play() { m_Playing = true; m_StartedAt = Time.time; }
 		public void Stop() { m_Playing = false; }
 		// As in Unity, a one-shot leaves isPlaying as it was.
-		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip) { m_LastOneShot = clip; }
 	}
 }

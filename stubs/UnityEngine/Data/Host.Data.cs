@@ -14,6 +14,8 @@ namespace UnityEngine
 		public static AnimationState SetAnimationClip(Animation a, string clipName, float length) { return a.SetClip(clipName, length); }
 		/// Makes an audio clip of that length in seconds.
 		public static AudioClip MakeClip(string name, float length) { return new AudioClip(name, length); }
+		/// The clip last given to PlayOneShot on that source (null if none).
+		public static AudioClip LastOneShot(AudioSource source) { return source.m_LastOneShot; }
 		/// Makes a sprite of that pixel size.
 		public static Sprite MakeSprite(string name, float width, float height) { return new Sprite(name, width, height); }
 		/// Makes a material with the default white _Color.
