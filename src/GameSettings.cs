@@ -42,6 +42,7 @@ public class GameSettings : MonoBehaviour {
 	}
 
 	public void HideSettingsPanel() {
+		_showPanel = false;
 		_hidePanel = true;
 	}
 
