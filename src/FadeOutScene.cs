@@ -46,6 +46,7 @@ public class FadeOutScene : MonoBehaviour
 		}
 		
 		// listElements is returned empty; the collected transforms go to _allSceneElements.
+		_fadeOut = true;
 		return listElements;
 	}
 }
