@@ -4,7 +4,7 @@ using System.Collections;
 /// <summary>
 /// The world map's menu side, on the map's Canvas1 beside GameManager and the map's
 /// MusicManagerScript: it stands the marker on the block of the last played level and opens the
-/// level tapped on the map by its build index once the map music has faded out.
+/// level tapped on the map by its build index once the map and its music have faded out.
 /// </summary>
 public class MapMenuController : MonoBehaviour
 {
@@ -31,6 +31,17 @@ public class MapMenuController : MonoBehaviour
 	}
 
 	/// <summary>
+	/// After a restart the last played level comes back from the save here, before any map script's
+	/// Start reads it (SetMapCubeBlick, the cameras); MapCameraScript's Start does the same, too late
+	/// for the others.
+	/// </summary>
+	void Awake()
+	{
+		if (PublicStatics.lastPlayedLvl == 0)
+			PublicStatics.lastPlayedLvl = PlayerPrefs.GetInt("LastPlayLevel");
+	}
+
+	/// <summary>
 	/// Stands the marker on the block of level number level (the parent of its MapsPoints). Before
 	/// any level was played (0) no point matches, and the marker stays as the scene has it.
 	/// </summary>
@@ -48,10 +59,12 @@ public class MapMenuController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Loads the level at buildIndex (its level number plus 2) after _loadLevelDelay.
+	/// Fades the map out (GameManager's FadeOutScene, on its FadePanel) and loads the level at
+	/// buildIndex (its level number plus 2) after _loadLevelDelay.
 	/// </summary>
 	public void LoadLevel(int buildIndex)
 	{
+		SendMessage("FadeOutScene");
 		StartCoroutine(LoadLevelAfterDelay(buildIndex));
 	}
 
