@@ -19,27 +19,11 @@ public class MegaShape : MonoBehaviour
 
 	const int StepsPerSegment = 16;
 
-	/// <summary>Length of the path in local units.</summary>
-	public float GetCurveLength()
-	{
-		List<Vector3> s = Sample();
-		float len = 0f;
-		for (int i = 1; i < s.Count; i++)
-			len += Vector3.Distance(s[i - 1], s[i]);
-		return len;
-	}
-
-	/// <summary>Local point at <paramref name="alpha"/> of the path's length.</summary>
-	public Vector3 InterpCurve3D(float alpha)
-	{
-		Vector3 dir;
-		return Locate(alpha, out dir);
-	}
-
 	/// <summary>World point at <paramref name="alpha"/> of the path's length.</summary>
 	public Vector3 GetWorldPoint(float alpha)
 	{
-		return transform.TransformPoint(InterpCurve3D(alpha));
+		Vector3 dir;
+		return transform.TransformPoint(Locate(alpha, out dir));
 	}
 
 	/// <summary>World direction of travel at <paramref name="alpha"/> (unit length), or zero when the
