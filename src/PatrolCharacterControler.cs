@@ -7,8 +7,8 @@ using Apex.Steering.Components;
 /// A guard's patrol, on the guard (Monostatos) beside his MonostatosControllerScript and path
 /// steering. He walks to the blocks of his route in turn, back to the first after the last, and
 /// waits on each; a block slid away is followed where it now lies. A character that is visible for
-/// patrollers and comes within _catchDistance is caught: the guard plays his catch, the character
-/// faints and the level fails. Caged, he stops; freed, he takes up his route again.
+/// patrollers and comes within _catchDistance is seen: the guard stops and plays his catch. Caged,
+/// he stops; freed, he takes up his route again.
 /// </summary>
 public class PatrolCharacterControler : MonoBehaviour
 {
@@ -44,7 +44,6 @@ public class PatrolCharacterControler : MonoBehaviour
 	private int _currentBlock;
 	private bool _isCaged;
 	private bool _hasCaught;
-	private GameControler gc;
 
 	public PatrolRoute Patrol
 	{
@@ -53,7 +52,6 @@ public class PatrolCharacterControler : MonoBehaviour
 
 	void Awake()
 	{
-		gc = GameObject.FindGameObjectWithTag("Canvas1").GetComponent<GameControler>();
 		_path = GetComponent<SteerForPathComponent>();
 	}
 
@@ -72,7 +70,7 @@ public class PatrolCharacterControler : MonoBehaviour
 			PlayerControllerScript character = player.GetComponent<PlayerControllerScript>();
 			if (character.visibleForPatrollers && character.IsAlive && Vector3.Distance(transform.position, player.transform.position) < _catchDistance)
 			{
-				Catch(character);
+				Catch();
 				return;
 			}
 		}
@@ -94,15 +92,12 @@ public class PatrolCharacterControler : MonoBehaviour
 		}
 	}
 
-	void Catch(PlayerControllerScript character)
+	void Catch()
 	{
 		_hasCaught = true;
 		StopAllCoroutines();
 		GetComponent<SteerableUnitComponent>().Stop();
-		transform.LookAt(new Vector3(character.transform.position.x, transform.position.y, character.transform.position.z));
 		GetComponent<MonostatosAnimationScript>().PlayerVisible();
-		gc.LevelFailed(0.5f);
-		character.Die(false);
 	}
 
 	/// <summary>

@@ -38,7 +38,7 @@ namespace Apex.Steering.Behaviours
 			}
 		}
 
-		private void Update()
+		protected virtual void Update()
 		{
 			if (_isChasing && Time.time >= _nextRepathTime)
 			{

@@ -6,7 +6,7 @@ namespace Apex.Steering.Behaviours
 	/// <summary>
 	/// The monkey's chase, on the monkey unit (beside its PlayerControllerScript and path steering).
 	/// The cube that follows the chased player (ChasingCube) asks for a step each time it enters a new
-	/// square of the board, and the monkey walks to that square, so it keeps to the player's trail.
+	/// square of the board, and the monkey walks to that square: it heads for where the player is now.
 	/// A ladder repeats the last step once the monkey has climbed it.
 	/// </summary>
 	public class MonkeyChaseBehavior : MonoBehaviour

@@ -6,7 +6,7 @@ namespace Apex.Steering.Behaviours
 	/// <summary>
 	/// Monostatos' chase on the disco level, on his unit. The cube that follows the chased player
 	/// (ChasingCubeMonostatos) asks for a step each time it enters a new square of the board, and
-	/// Monostatos walks to that square, keeping to the player's trail.
+	/// Monostatos walks to that square: he heads for where the player is now.
 	/// </summary>
 	public class MonostatosDiscoChaseBehavior : MonoBehaviour
 	{
