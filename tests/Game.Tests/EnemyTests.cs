@@ -115,7 +115,9 @@ namespace Game.Tests
 			Assert.True(tamino.IsMoving);
 			Assert.NotEqual(new Vector3(-5f, 0f, -5f), chasing.roundedVector);
 			Assert.Equal(chasing.roundedVector, monkey.GetComponent<SteerForPathComponent>().destination);
-			Host.Run(10f);
+			for (int i = 0; i < 100 && !gc.HasLevelEnded; i++)
+				Host.Run(0.1f);
+			Host.Run(1.5f);
 			Assert.Equal(tamino.transform.position, monkey.transform.position);
 			Assert.Equal(fails, !tamino.IsAlive);
 			Assert.Equal(fails, gc.transform.FindChild("FailedPanel").gameObject.activeSelf);
