@@ -163,8 +163,7 @@ public class swipeBox : MonoBehaviour
 
 		SetPlane(lastMouseClickPos);
 
-		// Neighbours are sampled once per click, so blocks that enter the path mid-drag are not
-		// pushed.
+		// Neighbours are sampled on each click and each turn of the drag.
 		FindNeighbours();
 	}
 	
@@ -184,8 +183,15 @@ public class swipeBox : MonoBehaviour
 
 			float dist			= Vector3.Distance(mouseDragStart,mouseDragFinish);
 
+			// A turn lines the block up with the grid on the axis it leaves and looks for the blocks
+			// on its new path; the ones pushed so far snap.
 			if(directionChanged)
 			{
+				manageDirectionChange();
+				snapPushed(neighboursX);
+				snapPushed(neighboursY);
+				SetRayPositions();
+				FindNeighbours();
 			}
 
 			isMoving 				= true;
@@ -591,16 +597,20 @@ public class swipeBox : MonoBehaviour
 
 	}
 
+	/// <summary>
+	/// Puts the block on the grid across its new direction: moving along x it keeps z, along z it
+	/// keeps x, along y (on a wall) both.
+	/// </summary>
 	private void manageDirectionChange()
 	{
 		UpdatePositionTab();
 
-		if(currentDiredtion == Direction.Up || currentDiredtion == Direction.Down)
+		if(currentDiredtion != Direction.Forrward && currentDiredtion != Direction.Back)
 		{
 
 			_myTransform.localPosition = new Vector3(_myTransform.localPosition.x,_myTransform.localPosition.y,fixedPosZ);
 		}
-		else if(currentDiredtion == Direction.Left || currentDiredtion == Direction.Right)
+		if(currentDiredtion != Direction.Left && currentDiredtion != Direction.Right)
 		{
 			_myTransform.localPosition = new Vector3(fixedPosX,_myTransform.localPosition.y,_myTransform.localPosition.z);
 		}
@@ -875,8 +885,8 @@ public class swipeBox : MonoBehaviour
 	
 	
 	/// <summary>
-	/// Blocks on the ray get the same offset as this block only if they are not further along
-	/// moveVec than it, measured by squared scaled position.
+	/// Blocks on the ray get the same offset as this block only if they lie ahead of it along
+	/// moveVec.
 	/// </summary>
 	void moveBlock(int dir,swipeBox[,,][] nexts,Vector3 moveVec)
 	{
@@ -893,14 +903,15 @@ public class swipeBox : MonoBehaviour
 		
 
 
-		// A locked block in the way holds the whole row.
+		// A locked block in the way, or one the push would take past its edge of the board, holds
+		// the whole row.
 		for(int x = 0; x < nexts.GetLength(1);x++)
 		{
 			for(int y = 0; y < nexts.GetLength(2);y++)
 			{
 				foreach(swipeBox next in nexts[dir,x,y])
 				{
-					if(next != null && next.locked)
+					if(next != null && (next.locked || next.pastEdge(next.transform.position + offset,moveVec)))
 						toMove = false;
 				}
 			}
@@ -914,7 +925,7 @@ public class swipeBox : MonoBehaviour
 				{
 					for(int i = 0; i < nexts[dir,x,y].Length ; i++)
 					{
-						if(nexts[dir,x,y][i] != null && Vector3.Scale(lastPos,moveVec).sqrMagnitude >= Vector3.Scale(nexts[dir,x,y][i].transform.position,moveVec).sqrMagnitude)
+						if(nexts[dir,x,y][i] != null && Vector3.Dot(lastPos,moveVec) <= Vector3.Dot(nexts[dir,x,y][i].transform.position,moveVec))
 						{
 							nexts[dir,x,y][i].transform.position += offset;
 							nexts[dir,x,y][i].snap = false;
@@ -1098,7 +1109,17 @@ public class swipeBox : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Blocks pushed during the drag snap with this one on release.
+	/// Whether a position lies past this block's clamps on the side moveVec points to.
+	/// </summary>
+	bool pastEdge(Vector3 position,Vector3 moveVec)
+	{
+		float along = Vector3.Dot(position,moveVec);
+
+		return along > Vector3.Dot(ClampMin,moveVec) && along > Vector3.Dot(ClampMax,moveVec);
+	}
+
+	/// <summary>
+	/// Blocks pushed during the drag snap at once, on release and at each turn.
 	/// </summary>
 	void snapPushed(swipeBox[,,][] nexts)
 	{
@@ -1110,7 +1131,7 @@ public class swipeBox : MonoBehaviour
 			foreach(swipeBox next in row)
 			{
 				if(next != null && !next.snap)
-					next.snapBlock = true;
+					next.SnapToPosition();
 			}
 		}
 	}
