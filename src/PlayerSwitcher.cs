@@ -3,8 +3,8 @@ using System;
 
 /// <summary>
 /// Sits on each playable character's root (tag "Player"). Gives the character its id and its unit
-/// slot in PublicStatics, and raises OnPlayerClicked when the character's button in the switch menu
-/// is pressed (ButtonState then asks GameControler to switch).
+/// slot in PublicStatics, and raises OnPlayerClicked when the character is tapped (ButtonState then
+/// asks GameControler to switch).
 /// </summary>
 public class PlayerSwitcher : MonoBehaviour
 {
@@ -57,9 +57,9 @@ public class PlayerSwitcher : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Called by the character's button in the switch menu.
+	/// The root holds the Rigidbody, so a tap on any of the character's colliders arrives here.
 	/// </summary>
-	public void OnClick()
+	void OnMouseDown()
 	{
 		if (OnPlayerClicked != null)
 			OnPlayerClicked(_myID);

@@ -531,19 +531,26 @@ namespace UnityEngine
 					if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider != null)
 					{
 						s_MouseTarget = hit.collider;
-						Message(s_MouseTarget.gameObject, "OnMouseDown", null);
+						Message(MouseObject(s_MouseTarget), "OnMouseDown", null);
 					}
 				}
 				else if (Input.GetMouseButton(0) && s_MouseTarget != null)
-					Message(s_MouseTarget.gameObject, "OnMouseDrag", null);
+					Message(MouseObject(s_MouseTarget), "OnMouseDrag", null);
 				if (Input.GetMouseButtonUp(0) && (object)s_MouseTarget != null)
 				{
 					Collider c = s_MouseTarget;
 					s_MouseTarget = null;
-					if (c != null) Message(c.gameObject, "OnMouseUp", null);
+					if (c != null) Message(MouseObject(c), "OnMouseUp", null);
 				}
 			}
 			catch (Exception e) { Debug.LogException(e); }
+		}
+
+		// As in Unity, a collider that belongs to a Rigidbody gets its mouse messages on the Rigidbody's object.
+		static GameObject MouseObject(Collider c)
+		{
+			Rigidbody rb = c.attachedRigidbody;
+			return rb != null ? rb.gameObject : c.gameObject;
 		}
 
 		static void EndOfFrame()
