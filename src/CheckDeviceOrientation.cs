@@ -12,11 +12,15 @@ public class CheckDeviceOrientation : MonoBehaviour {
         // Keeps the model's first three letters; a model name shorter than that throws.
         device = device.Substring(0, 3);
         cam = GetComponent<Camera>();
+        size = GameObject.FindGameObjectWithTag("GameBoard").GetComponent<GameBoardScript>().boardSize;
+        // Set once here: SetCameraFOV widens the current FOV, so a repeat on rotation would add up.
+        cam.fieldOfView = SetCameraFOV(device, size);
         
         ChangeOrientation();
     }
 
     public void ChangeOrientation () {
+        transform.localPosition = SetCameraPosition(device, size);
     }
 
     private float SetCameraFOV(string name, int boardSize) {

@@ -576,6 +576,8 @@ namespace UnityEngine
 		// ---------------------------------------------------------------- reset
 		internal static void Reset()
 		{
+			// As when play stops: OnDisable and OnDestroy run, so scripts drop their static event hooks.
+			foreach (GameObject g in s_GameObjects.ToArray()) if (g.m_Transform.m_Parent == null) DestroyGameObject(g);
 			foreach (GameObject g in s_GameObjects) g.m_Destroyed = true;
 			foreach (Component c in s_Components) c.m_Destroyed = true;
 			foreach (Coroutine co in s_Coroutines) co.m_Done = true;
