@@ -1,4 +1,5 @@
 using UnityEngine;
+using Apex.WorldGeometry;
 
 /// <summary>
 /// The prefabs that scripts load with Resources.Load and whose components they use, built in their
@@ -12,6 +13,8 @@ public static class PrefabRegistry
 		Host.RegisterPrefab("Prefabs/FallingRock", FallingRock());
 		foreach (string letter in new[] { "I", "V", "X", "L" })
 			Host.RegisterPrefab("Prefabs/" + letter, RomanLetter(letter));
+		Host.RegisterPrefab("Prefabs/BlockBlock", BlockBlock());
+		Host.RegisterPrefab("Prefabs/FieldLocker", FieldLocker());
 	}
 
 	/// <summary>
@@ -39,5 +42,33 @@ public static class PrefabRegistry
 		body.isKinematic = true;
 		rock.AddComponent<EarthquakeFallinRock>();
 		return rock;
+	}
+
+	/// <summary>
+	/// Held over the cell at the top of a ladder while a character climbs up to it
+	/// (PortalActionLadderComponent), so that no other unit walks onto that cell: an obstacle for every
+	/// unit, on a trigger box from the cell's ground up, which is no ground itself.
+	/// </summary>
+	static GameObject BlockBlock()
+	{
+		GameObject block = new GameObject("BlockBlock");
+		block.SetActive(false);
+		BoxCollider box = block.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(1f, 2f, 1f);
+		block.AddComponent<DynamicObstacle>();
+		return block;
+	}
+
+	/// <summary>
+	/// The marker that SnakeControl sets under a field: LadderLockerFields on its trigger box.
+	/// </summary>
+	static GameObject FieldLocker()
+	{
+		GameObject locker = new GameObject("FieldLocker");
+		locker.SetActive(false);
+		locker.AddComponent<BoxCollider>().isTrigger = true;
+		locker.AddComponent<LadderLockerFields>();
+		return locker;
 	}
 }

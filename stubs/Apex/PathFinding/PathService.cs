@@ -146,7 +146,9 @@ namespace Apex.PathFinding
 			list = new List<NavCell>();
 			NavCell nearest = null;
 			float best = float.MaxValue;
-			foreach (GridComponent g in _grids)
+			// As Apex, an end belongs to the grid whose height span holds its centre (any grid if none does).
+			List<GridComponent> grids = _grids.FindAll(g => b.center.y >= g.transform.position.y - g.lowerBoundary && b.center.y <= g.transform.position.y + g.upperBoundary);
+			foreach (GridComponent g in grids.Count > 0 ? grids : _grids)
 			{
 				float cs = g.cellSize;
 				int x0, z0, x1, z1;

@@ -6,10 +6,11 @@ using UnityEngine;
 namespace Apex.WorldGeometry
 {
 	/// <summary>
-	/// A link between the cells under portalOne and those under portalTwo (a cell is under a portal's bounds
-	/// when its centre lies inside them in x/z and its ground within a cell of their height; if none is, the
-	/// walkable cell nearest to the bounds' centre within one and a half cells). A unit whose path crosses it
-	/// runs the action. Destroying the component removes the link.
+	/// A link between the cells under portalOne and those under portalTwo (each end on the grids whose height
+	/// span, lowerBoundary below to upperBoundary above, holds its centre, or on any grid if none does; a cell
+	/// is under a portal's bounds when its centre lies inside them in x/z and its ground within a cell of their
+	/// height; if none is, the walkable cell nearest to the bounds' centre within one and a half cells). A unit
+	/// whose path crosses it runs the action. Destroying the component removes the link.
 	/// </summary>
 	public class GridPortalComponent : MonoBehaviour
 	{
