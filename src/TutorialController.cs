@@ -25,12 +25,6 @@ public class TutorialController : MonoBehaviour
 	void Awake()
 	{
 		_animator = GetComponent<Animator>();
-
-		// Until the tutorial is done the unit waits for the tap hint, which lets it go again.
-		if (!PlayerPrefs.HasKey("Tutorial4Done"))
-		{
-			PublicStatics.ApexOff = true;
-		}
 	}
 
 	/// <summary>
@@ -50,7 +44,7 @@ public class TutorialController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays hand animation n: 1 drags the block, 2 taps a field; 0 hides the hand.
+	/// Plays hand animation n: 1 drags the block, 2 taps a field.
 	/// </summary>
 	public void PlayTutorialAnimation(int n)
 	{
@@ -78,7 +72,6 @@ public class TutorialController : MonoBehaviour
 		}
 		_sprites.HideCurrentInfo();
 
-		PlayTutorialAnimation(0);
 		PlayerPrefs.SetInt("Tutorial4Done", 1);
 	}
 }
