@@ -36,7 +36,9 @@ public class VideoController : MonoBehaviour {
     {
         // One second lets the "IN" fade cover the screen before the movie starts.
         yield return new WaitForSeconds(1f);
-        Handheld.PlayFullScreenMovie(movie, Color.black, FullScreenMovieControlMode.CancelOnInput, FullScreenMovieScalingMode.AspectFit);
+        // A movie already watched is not shown again; the fade and the actions after it still run.
+        if (PlayerPrefs.GetInt(GetPrefsName(movie)) != 1)
+            Handheld.PlayFullScreenMovie(movie, Color.black, FullScreenMovieControlMode.CancelOnInput, FullScreenMovieScalingMode.AspectFit);
         StartCoroutine(StopPlayAndFadeOut());
     }
 
