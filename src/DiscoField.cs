@@ -10,9 +10,6 @@ public class DiscoField : MonoBehaviour {
     public enum Player{
 	Papageno = 0,
 	Pamina = 1,
-	// LockerCube names the field of the unit with attribute 2 Tamino, but ApexTypes gives 2 to
-	// Papageno, so the name reads Papageno's field.
-	Tamino = Papageno,
     }
     
 	

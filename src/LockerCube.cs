@@ -120,13 +120,13 @@ public class LockerCube : MonoBehaviour {
                                 FinishCollider.Instance._mateFieldIsDiscoSafeField = true;
                             }
 
-                            // The attribute value picks the character: 2 may only claim a Tamino
+                            // The attribute value picks the character: 2 may only claim a Papageno
                             // field and 4 only a Pamina field. This only happens while no shuffle
                             // is being prepared.
                             switch (otherObject.transform.root.GetComponent<Apex.Units.UnitComponent>().attributes.value)
                             {
                                 case 2:
-                                    if (GetComponent<DiscoField>().PlayerNameField == DiscoField.Player.Tamino && !transform.parent.GetComponent<DiscoControler>().PrepareForShuffle)
+                                    if (GetComponent<DiscoField>().PlayerNameField == DiscoField.Player.Papageno && !transform.parent.GetComponent<DiscoControler>().PrepareForShuffle)
                                     {
                                         _hasEnterdOnDiscoSafeField = true;
                                         StartCoroutine(DiscoDelay(otherObject));
