@@ -6,9 +6,9 @@ using System.Collections.Generic;
 /// Runs the disco level from the board object whose children are the disco tiles (DiscoField). It
 /// marks a safe field (a step) for each dancer; once a dancer has settled on its own step
 /// (LockerCube sets PrepareForShuffle) it shuffles the board: the notes, lights and countdown
-/// start, the free tiles are released and flicker, then some are locked and new steps are marked
-/// for the next round. Player input waits while a dancer settles and while the board shuffles.
-/// Holds the level's lights for HUDNoteControler.
+/// start, the free tiles are released and flicker, then some are locked, new steps are marked
+/// for the next round and the settled step turns active. Player input waits while a dancer
+/// settles and while the board shuffles. Holds the level's lights for HUDNoteControler.
 /// </summary>
 public class DiscoControler : MonoBehaviour
 {
@@ -141,6 +141,10 @@ public class DiscoControler : MonoBehaviour
 
 		_prepareForShuffle = false;
 		_canPlayerMove = true;
+
+		// The step the dancer settled on turns to the active look for the round: it is no step to
+		// claim again, and the next settle (or the end of the time) clears it.
+		_playerSafeFieldObject.GetComponent<DiscoField>().IsStep = false;
 	}
 
 	/// <summary>
