@@ -10,6 +10,7 @@ public static class PrefabRegistry
 	public static void Register()
 	{
 		Host.RegisterPrefab("Prefabs/FallingRock", FallingRock());
+		Host.RegisterPrefab("Prefabs/DiscoHUDStepNote", DiscoHUDStepNote());
 	}
 
 	/// <summary>
@@ -26,5 +27,28 @@ public static class PrefabRegistry
 		body.isKinematic = true;
 		rock.AddComponent<EarthquakeFallinRock>();
 		return rock;
+	}
+
+	/// <summary>
+	/// A line of the disco notes (HUDNoteControler): SliderIn fills and SliderOut, with its handle,
+	/// empties over the 1100 units of a line.
+	/// </summary>
+	static GameObject DiscoHUDStepNote()
+	{
+		GameObject note = new GameObject("DiscoHUDStepNote");
+		note.AddComponent<RectTransform>();
+		NoteSlider(note, "SliderIn", 0f);
+		GameObject handle = new GameObject("Handle Slide Area");
+		handle.transform.SetParent(NoteSlider(note, "SliderOut", 1100f).transform, false);
+		return note;
+	}
+
+	static UnityEngine.UI.Slider NoteSlider(GameObject note, string name, float value)
+	{
+		UnityEngine.UI.Slider slider = new GameObject(name).AddComponent<UnityEngine.UI.Slider>();
+		slider.transform.SetParent(note.transform, false);
+		Host.SetField(slider, "m_MaxValue", 1100f);
+		slider.value = value;
+		return slider;
 	}
 }
