@@ -15,6 +15,7 @@ public static class PrefabRegistry
 			Host.RegisterPrefab("Prefabs/" + letter, RomanLetter(letter));
 		Host.RegisterPrefab("Prefabs/BlockBlock", BlockBlock());
 		Host.RegisterPrefab("Prefabs/FieldLocker", FieldLocker());
+		Host.RegisterPrefab("Prefabs/DiscoHUDStepNote", DiscoHUDStepNote());
 	}
 
 	/// <summary>
@@ -70,5 +71,28 @@ public static class PrefabRegistry
 		locker.AddComponent<BoxCollider>().isTrigger = true;
 		locker.AddComponent<LadderLockerFields>();
 		return locker;
+	}
+
+	/// <summary>
+	/// A line of the disco notes (HUDNoteControler): SliderIn fills and SliderOut, with its handle,
+	/// empties over the 1100 units of a line.
+	/// </summary>
+	static GameObject DiscoHUDStepNote()
+	{
+		GameObject note = new GameObject("DiscoHUDStepNote");
+		note.AddComponent<RectTransform>();
+		NoteSlider(note, "SliderIn", 0f);
+		GameObject handle = new GameObject("Handle Slide Area");
+		handle.transform.SetParent(NoteSlider(note, "SliderOut", 1100f).transform, false);
+		return note;
+	}
+
+	static UnityEngine.UI.Slider NoteSlider(GameObject note, string name, float value)
+	{
+		UnityEngine.UI.Slider slider = new GameObject(name).AddComponent<UnityEngine.UI.Slider>();
+		slider.transform.SetParent(note.transform, false);
+		Host.SetField(slider, "m_MaxValue", 1100f);
+		slider.value = value;
+		return slider;
 	}
 }
