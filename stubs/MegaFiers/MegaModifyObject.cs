@@ -1,5 +1,4 @@
 // Replaces part of Mega-Fiers: MegaModifyObject, the modifier stack on a mesh object.
-using UnityEngine;
 
 /// <summary>Switches the modifiers on its object (MegaWorldPathDeform) on and off through
 /// <see cref="MegaModifiers.Enabled"/>.</summary>

@@ -1,6 +1,5 @@
 // Replaces part of Apex Path (not the vendor's code): the input receiver that sends the selected units
 // where the player taps.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Apex.Units;

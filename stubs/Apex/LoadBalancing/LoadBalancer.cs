@@ -45,11 +45,6 @@ namespace Apex.LoadBalancing
 			_entries.Add(new Entry { item = item, interval = interval, due = Time.time + delay, last = Time.time });
 		}
 
-		public void Remove(ILoadBalanced item)
-		{
-			_entries.RemoveAll(e => e.item == item);
-		}
-
 		internal void Run()
 		{
 			float now = Time.time;

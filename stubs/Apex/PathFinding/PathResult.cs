@@ -1,6 +1,5 @@
 // Replaces part of Apex Path (not the vendor's code): the result of a path request.
 using System.Collections.Generic;
-using UnityEngine;
 using Apex.WorldGeometry;
 
 namespace Apex.PathFinding
@@ -17,12 +16,6 @@ namespace Apex.PathFinding
 	public class PathResult
 	{
 		public PathingStatus status { get; internal set; }
-		/// <summary>The ground points of the cells to walk through, after the start cell, to the destination
-		/// cell's centre (empty unless Complete).</summary>
-		public Vector3[] path { get; internal set; }
-		public int pathCost { get; internal set; }
-		/// <summary>The point that was asked for.</summary>
-		public Vector3 destination { get; internal set; }
 
 		internal List<PathStep> steps;
 	}

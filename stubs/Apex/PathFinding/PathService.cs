@@ -30,7 +30,7 @@ namespace Apex.PathFinding
 		public static PathResult FindPath(Vector3 from, Vector3 to, Common.AttributeMask attributes, bool allowPortals = true)
 		{
 			NavWorld w = new NavWorld();
-			PathResult r = new PathResult { destination = to, path = new Vector3[0], steps = new List<PathStep>() };
+			PathResult r = new PathResult { steps = new List<PathStep>() };
 			NavCell start = w.CellAt(from), goal = w.CellAt(to);
 			if (start == null) r.status = PathingStatus.StartOutsideGrid;
 			else if (goal == null) r.status = PathingStatus.EndOutsideGrid;
@@ -243,10 +243,6 @@ namespace Apex.PathFinding
 			for (NavCell c = goal; c != start; c = parent[c])
 				steps.Insert(0, new PathStep { cell = c, portal = came[c].portal, from = parent[c] });
 			if (steps.Count == 0) steps.Add(new PathStep { cell = goal });
-			Vector3[] path = new Vector3[steps.Count];
-			for (int i = 0; i < path.Length; i++) path[i] = steps[i].cell.position;
-			result.path = path;
-			result.pathCost = g[goal];
 			return PathingStatus.Complete;
 		}
 	}

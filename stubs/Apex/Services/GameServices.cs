@@ -9,8 +9,7 @@ namespace Apex.Services
 	[System.AttributeUsage(System.AttributeTargets.Class)]
 	public sealed class ApexComponentAttribute : System.Attribute
 	{
-		public ApexComponentAttribute(string category) { this.category = category; }
-		public string category { get; private set; }
+		public ApexComponentAttribute(string category) { }
 	}
 
 	public static class GameServices

@@ -25,17 +25,6 @@ namespace Apex.Units
 		readonly GameObject _go;
 		internal UnitFacade(GameObject go) { _go = go; }
 
-		public GameObject gameObject { get { return _go; } }
-		public Vector3 position { get { return _go.transform.position; } }
-		public bool isSelected { get { UnitComponent u = _go.GetComponent<UnitComponent>(); return u != null && u.isSelected; } }
-
-		/// <summary>Sends the unit to a destination; false when no path was found.</summary>
-		public bool MoveTo(Vector3 destination, bool allowPortals = true)
-		{
-			SteerForPathComponent p = _go.GetComponent<SteerForPathComponent>();
-			return p != null && p.MoveTo(destination, allowPortals);
-		}
-
 		/// <summary>Halts the unit where it is.</summary>
 		public void Stop()
 		{

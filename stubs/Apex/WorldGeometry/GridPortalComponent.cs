@@ -16,14 +16,10 @@ namespace Apex.WorldGeometry
 	{
 		[SerializeField] Bounds _portalOne;
 		[SerializeField] Bounds _portalTwo;
-		[SerializeField] PortalType _type;
-		[SerializeField] string _portalName;
 		[SerializeField] Component _action;
 
 		public Bounds portalOne { get { return _portalOne; } }
 		public Bounds portalTwo { get { return _portalTwo; } }
-		public PortalType type { get { return _type; } }
-		public string portalName { get { return _portalName; } }
 		public IPortalAction action { get { return _action != null ? _action as IPortalAction : null; } }
 
 		/// <summary>Adds a portal to host between the two bounds; its action is the TAction component on host
@@ -34,10 +30,8 @@ namespace Apex.WorldGeometry
 			action = host.GetComponent<TAction>();
 			if (action == null) action = host.AddComponent<TAction>();
 			GridPortalComponent p = host.AddComponent<GridPortalComponent>();
-			p._type = type;
 			p._portalOne = portalOne;
 			p._portalTwo = portalTwo;
-			p._portalName = name;
 			p._action = action;
 			return p;
 		}

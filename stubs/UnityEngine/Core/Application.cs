@@ -6,8 +6,7 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+		OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxEditor = 16
 	}
 
 	public static class Application
@@ -51,7 +50,6 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { if (CheckLevel(index)) Engine.RequestLoad(index, Engine.s_BuildList[index]); }
 		public static void LoadLevel(string name) { int i = Engine.s_BuildList.IndexOf(name); if (CheckLevel(i, name)) Engine.RequestLoad(i, name); }
 		public static AsyncOperation LoadLevelAsync(int index) { return CheckLevel(index) ? Engine.RequestLoadAsync(index, Engine.s_BuildList[index]) : null; }
-		public static AsyncOperation LoadLevelAsync(string name) { int i = Engine.s_BuildList.IndexOf(name); return CheckLevel(i, name) ? Engine.RequestLoadAsync(i, name) : null; }
 
 		static bool CheckLevel(int index, string name = null)
 		{
@@ -63,7 +61,6 @@ namespace UnityEngine
 		// ---- device and OS
 		public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
 
 		/// Writes a blank 1x1 PNG at the absolute path given, else, as the engine does, under persistentDataPath on a mobile platform and under the working folder (the project's, in the editor) elsewhere.
 		public static void CaptureScreenshot(string filename) { CaptureScreenshot(filename, 1); }

@@ -14,34 +14,26 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, Inherited = true)]
 	public sealed class TooltipAttribute : PropertyAttribute
 	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
+		public TooltipAttribute(string tooltip) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true)]
 	public sealed class RangeAttribute : PropertyAttribute
 	{
-		public readonly float min, max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3;
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { }
-		public AddComponentMenu(string menuName, int order) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, Inherited = false)]

@@ -28,10 +28,6 @@ namespace UnityEngine
 		internal int m_Level;
 		internal string m_Scene;
 		internal bool m_Done;
-		internal float m_Progress;
-		public bool isDone { get { return m_Done; } }
-		public float progress { get { return m_Progress; } }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 

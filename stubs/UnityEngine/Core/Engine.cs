@@ -141,12 +141,12 @@ namespace UnityEngine
 			if (type == typeof(Transform)) return go.m_Transform;
 			if (type == typeof(RectTransform)) return ToRectTransform(go);
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new Type[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-				{
-					if (req == null || go.GetComponent(req) != null) continue;
-					Type concrete = req == typeof(Collider) ? typeof(BoxCollider) : req == typeof(Renderer) ? typeof(MeshRenderer) : req;
-					if (!concrete.IsAbstract) AddComponent(go, concrete);
-				}
+			{
+				Type req = rc.m_Type0;
+				if (req == null || go.GetComponent(req) != null) continue;
+				Type concrete = req == typeof(Collider) ? typeof(BoxCollider) : req == typeof(Renderer) ? typeof(MeshRenderer) : req;
+				if (!concrete.IsAbstract) AddComponent(go, concrete);
+			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			Attach(go, c);
 			MonoBehaviour mb = c as MonoBehaviour;
@@ -462,7 +462,6 @@ namespace UnityEngine
 		internal static void Frame(float dt)
 		{
 			Time.s_FrameCount++;
-			Time.s_UnscaledDeltaTime = dt;
 			Time.s_Realtime += dt;
 			Time.s_DeltaTime = dt * Time.s_TimeScale;
 			Time.s_Time += Time.s_DeltaTime;
@@ -567,11 +566,9 @@ namespace UnityEngine
 			else
 				foreach (AsyncOperation op in s_AsyncOps.ToArray())
 				{
-					if (op.m_Progress < 0.9f) op.m_Progress = 0.9f;
 					if (!op.allowSceneActivation) continue;
 					s_AsyncOps.Remove(op);
 					LoadScene(op.m_Level, op.m_Scene, true);
-					op.m_Progress = 1f;
 					op.m_Done = true;
 					break;
 				}

@@ -61,9 +61,6 @@ namespace UnityEngine
 			for (int i = 0; i < n; i++) Engine.Frame(1f / 60f);
 		}
 
-		/// Moves the mouse pointer (screen pixels, origin bottom-left).
-		public static void SetMousePosition(Vector3 position) { Input.s_MousePosition = position; }
-
 		/// Presses the mouse button (0 by default) at x, y: down for the next frame, then held.
 		public static void PressMouse(float x, float y, int button = 0)
 		{
@@ -86,9 +83,6 @@ namespace UnityEngine
 
 		/// Sets the current touches (they stay until set again; Input.touchCount is their number).
 		public static void SetTouches(params Touch[] touches) { Input.s_Touches = touches ?? new Touch[0]; }
-
-		/// Holds (true) or releases (false) a key; GetKeyDown/GetKeyUp are true for the next frame.
-		public static void SetKey(KeyCode key, bool down) { Input.SetKey(key, down); }
 
 		/// Presses a key for one frame: down in the next frame, up in the one after.
 		public static void PressKey(KeyCode key) { Input.SetKey(key, true); Input.s_ReleaseAfterFrame.Add(key); }
@@ -127,12 +121,6 @@ namespace UnityEngine
 		{
 			FieldInfo f = FindField(target, name);
 			f.SetValue(target is Type ? null : target, Convert(value, f.FieldType));
-		}
-
-		/// Reads a field (private or public) by name, walking base classes; a Type as target reads a static field.
-		public static T GetField<T>(object target, string name)
-		{
-			return (T)FindField(target, name).GetValue(target is Type ? null : target);
 		}
 
 		/// Sends OnApplicationPause(paused) to every script on an active object.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { Began = 0, Moved = 1 }
 
 	public struct Touch
 	{
@@ -29,7 +29,7 @@ namespace UnityEngine
 		internal static Vector3 s_MousePosition;
 		internal static bool[] s_Held = new bool[3], s_Down = new bool[3], s_Up = new bool[3];
 		internal static Touch[] s_Touches = new Touch[0];
-		internal static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>(), s_KeysUp = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_KeysDown = new HashSet<KeyCode>();
 		internal static float s_Scroll;
 		internal static HashSet<KeyCode> s_ReleaseAfterFrame = new HashSet<KeyCode>();
 
@@ -39,21 +39,19 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && s_Up[button]; }
 		public static int touchCount { get { return s_Touches.Length; } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
-		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_KeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_KeysUp.Contains(key); }
 		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? s_Scroll : 0f; }
 
 		internal static void SetKey(KeyCode key, bool down)
 		{
 			if (down) { if (s_Keys.Add(key)) s_KeysDown.Add(key); }
-			else if (s_Keys.Remove(key)) s_KeysUp.Add(key);
+			else s_Keys.Remove(key);
 		}
 
 		internal static void EndFrame()
 		{
 			for (int i = 0; i < 3; i++) s_Down[i] = s_Up[i] = false;
-			s_KeysDown.Clear(); s_KeysUp.Clear();
+			s_KeysDown.Clear();
 			foreach (KeyCode k in s_ReleaseAfterFrame) SetKey(k, false);
 			s_ReleaseAfterFrame.Clear();
 			s_Scroll = 0f;
@@ -63,7 +61,7 @@ namespace UnityEngine
 		{
 			EndFrame();
 			for (int i = 0; i < 3; i++) s_Held[i] = false;
-			s_Keys.Clear(); s_KeysUp.Clear();
+			s_Keys.Clear();
 			s_Touches = new Touch[0];
 			s_MousePosition = Vector3.zero;
 		}

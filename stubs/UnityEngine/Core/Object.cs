@@ -43,7 +43,6 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -52,7 +51,6 @@ namespace UnityEngine
 			if (!IsNull(go)) go.transform.root.gameObject.m_DontDestroy = true;
 		}
 
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null, null); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Instantiate(original, position, rotation); }

@@ -31,8 +31,7 @@ namespace UnityEngine
 			set { m_LocalRotation = m_Parent == null ? value : QMath.Mul(QMath.Inv(m_Parent.rotation), value); }
 		}
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value.x, value.y, value.z); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value, Vector3.up); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
@@ -43,33 +42,18 @@ namespace UnityEngine
 			Vector3 v = m_LocalRotation * Vector3.Scale(m_LocalScale, p) + m_LocalPosition;
 			return m_Parent == null ? v : m_Parent.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
 			return QMath.Div(QMath.Inv(m_LocalRotation) * (v - m_LocalPosition), m_LocalScale);
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformDirection(Vector3 d) { return QMath.Inv(rotation) * d; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
-		public Vector3 TransformVector(Vector3 v)
-		{
-			Vector3 r = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
-			return m_Parent == null ? r : m_Parent.TransformVector(r);
-		}
-		public Vector3 InverseTransformVector(Vector3 v)
-		{
-			Vector3 r = m_Parent == null ? v : m_Parent.InverseTransformVector(v);
-			return QMath.Div(QMath.Inv(m_LocalRotation) * r, m_LocalScale);
-		}
 
 		// ---- motion
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 		public void Translate(Vector3 translation, Space relativeTo) { position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
 		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
@@ -77,9 +61,6 @@ namespace UnityEngine
 			if (relativeTo == Space.Self) m_LocalRotation = QMath.Mul(m_LocalRotation, q);
 			else rotation = QMath.Mul(q, rotation);
 		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
@@ -92,8 +73,6 @@ namespace UnityEngine
 			position = point + q * (position - point);
 			rotation = QMath.Mul(q, rotation);
 		}
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{

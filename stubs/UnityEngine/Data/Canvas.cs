@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): Canvas (its world camera) and CanvasGroup (alpha, interactable, blocksRaycasts).
+// Engine stand-in (not Unity): Canvas (its world camera) and CanvasGroup (alpha, blocksRaycasts).
 namespace UnityEngine
 {
 	public sealed class Canvas : Behaviour
@@ -10,9 +10,8 @@ namespace UnityEngine
 	public sealed class CanvasGroup : Behaviour
 	{
 		float m_Alpha = 1f;
-		bool m_Interactable = true, m_BlocksRaycasts = true;
+		bool m_BlocksRaycasts = true;
 		public float alpha { get { return m_Alpha; } set { m_Alpha = value; } }
-		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 		public bool blocksRaycasts { get { return m_BlocksRaycasts; } set { m_BlocksRaycasts = value; } }
 	}
 }

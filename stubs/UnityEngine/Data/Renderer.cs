@@ -8,7 +8,7 @@ namespace UnityEngine
 		int m_InstanceFor; // instance id of the renderer that made m_Material its own copy (0: shared)
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; m_InstanceFor = 0; } }
+		public Material sharedMaterial { get { return m_Material; } }
 
 		// As Unity: the first read copies the shared material, so changes reach this renderer only.
 		public Material material

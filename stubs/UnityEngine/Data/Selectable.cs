@@ -18,7 +18,7 @@ namespace UnityEngine.UI
 
 		float m_MinValue = 0f, m_MaxValue = 1f, m_Value;
 		SliderEvent m_OnValueChanged = new SliderEvent();
-		public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+		public SliderEvent onValueChanged { get { return m_OnValueChanged; } }
 		public virtual float value
 		{
 			get { return m_Value; }
@@ -41,7 +41,6 @@ namespace UnityEngine.Events
 	{
 		UnityAction<T0> m_Calls;
 		public void AddListener(UnityAction<T0> call) { m_Calls += call; }
-		public void RemoveListener(UnityAction<T0> call) { m_Calls -= call; }
 		public void Invoke(T0 arg0) { if (m_Calls != null) m_Calls(arg0); }
 	}
 }

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public sealed class Sprite : Object
 	{
-		internal float m_Width, m_Height;
-		internal Sprite(string name, float width, float height) { this.name = name; m_Width = width; m_Height = height; }
+		internal float m_Width;
+		internal Sprite(string name, float width, float height) { this.name = name; m_Width = width; }
 	}
 }

@@ -29,7 +29,6 @@ namespace UnityEngine
 			m_Done = true;
 		}
 
-		public bool isDone { get { return m_Done; } }
 		public string text { get { return m_Done ? m_Text : ""; } }
 		public string error { get { return m_Done ? m_Error : null; } }
 		public override bool keepWaiting { get { return !m_Done; } }

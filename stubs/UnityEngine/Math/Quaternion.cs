@@ -86,7 +86,6 @@ namespace UnityEngine
 		}
 		static double Dot(Quaternion a, Quaternion b) { return (double)a.x * b.x + (double)a.y * b.y + (double)a.z * b.z + (double)a.w * b.w; }
 
-		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 		// 0 when the two are equal by ==, as Unity.
 		public static float Angle(Quaternion a, Quaternion b)
 		{ double d = Math.Min(Math.Abs(Dot(a, b)), 1.0); return d > 0.999999 ? 0f : (float)(Math.Acos(d) * 2.0 * R2D); }

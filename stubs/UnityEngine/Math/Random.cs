@@ -1,12 +1,9 @@
-// Engine stand-in (not Unity): Random, over one System.Random that the host may reseed.
+// Engine stand-in (not Unity): Random, over one System.Random.
 namespace UnityEngine
 {
 	public static class Random
 	{
 		static System.Random s_Rng = new System.Random();
-
-		/// Restarts the sequence from a seed (the host does this for repeatable runs).
-		internal static void Seed(int seed) { s_Rng = new System.Random(seed); }
 
 		public static float value { get { return (float)s_Rng.NextDouble(); } }
 		// A random point inside (or on) the sphere of radius 1.

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
 		public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
 		public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-		public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
 		public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
 
 		// The ray from the near plane through a screen point (pixels, origin bottom-left).

@@ -9,9 +9,6 @@ namespace UnityEngine
 		int m_Direction = 1;
 
 		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public float radius { get { return m_Radius; } set { m_Radius = value; } }
-		public float height { get { return m_Height; } set { m_Height = value; } }
-		public int direction { get { return m_Direction; } set { m_Direction = value; } }
 
 		internal override void WorldBox(out Vector3 min, out Vector3 max)
 		{

@@ -35,7 +35,6 @@ namespace Apex.Steering.Components
 		public bool IsStopped { get { return _steps == null && !_isPortaling; } }
 		/// <summary>Where the current path leads, if there is one.</summary>
 		public Vector3? destination { get { return _steps != null ? _destination : (Vector3?)null; } }
-		public PathResult lastResult { get; private set; }
 
 		int attributes
 		{
@@ -56,7 +55,6 @@ namespace Apex.Steering.Components
 				return true;
 			}
 			PathResult r = PathService.FindPath(transform.position, destination, attributes, allowPortals);
-			lastResult = r;
 			foreach (SteerForPathResultProcessorComponent p in GetComponents<SteerForPathResultProcessorComponent>())
 				if (p.enabled && !p.HandleResult(r, this)) break;
 			if (r.status != PathingStatus.Complete) return false;
