@@ -17,23 +17,19 @@ public class GameCenterManagerScript : MonoBehaviour
 	}
 
 	/// <summary>
-	/// An achievement's id in the game and its name on the platform's service.
+	/// An entry of the achievement list that the game service is handed (IGameServices).
 	/// </summary>
 	[System.Serializable]
 	public class AchievementName
 	{
-		public int id;
-		public string name;
 	}
 
 	/// <summary>
-	/// A level's scene name and the id of its leaderboard on the platform's service.
+	/// An entry of the level to leaderboard list that the game service is handed (IGameServices).
 	/// </summary>
 	[System.Serializable]
 	public class LevelPair
 	{
-		public string level;
-		public string leaderboard;
 	}
 
 	/// <summary>
