@@ -42,8 +42,6 @@ public class GameControler : MonoBehaviour
 	void Awake()
 	{
 		Instance = this;
-		// The flag is static, so a level left from the pause or end panel would start paused.
-		PublicStatics.isPaused = false;
 	}
 
 	/// <summary>
@@ -175,7 +173,7 @@ public class GameControler : MonoBehaviour
 			score.SetTimeScore(time, best);
 
 		// The last level (GameManager._lastSceneName) has no next level to orbit to.
-		if (Application.loadedLevel + 1 < Application.levelCount && LevelKey(Application.loadedLevel) != GameManager._lastSceneName)
+		if (LevelKey(Application.loadedLevel) != GameManager._lastSceneName)
 			OrbitToNextLevel.OrbitLevel = true;
 	}
 
@@ -189,13 +187,8 @@ public class GameControler : MonoBehaviour
 		Application.LoadLevel(Application.loadedLevel);
 	}
 
-	/// <summary>
-	/// Stops the board's input (ClickDetector and the camera read isPaused) behind the panel.
-	/// </summary>
 	void ShowPanel(string panelName)
 	{
-		PublicStatics.isPaused = true;
-
 		Transform halftone = transform.FindChild("Halftone");
 		if (halftone != null)
 			halftone.gameObject.SetActive(true);
