@@ -14,7 +14,6 @@ public static class PrefabRegistry
 		foreach (string letter in new[] { "I", "V", "X", "L" })
 			Host.RegisterPrefab("Prefabs/" + letter, RomanLetter(letter));
 		Host.RegisterPrefab("Prefabs/BlockBlock", BlockBlock());
-		Host.RegisterPrefab("Prefabs/FieldLocker", FieldLocker());
 		Host.RegisterPrefab("Prefabs/DiscoHUDStepNote", DiscoHUDStepNote());
 	}
 
@@ -59,18 +58,6 @@ public static class PrefabRegistry
 		box.size = new Vector3(1f, 2f, 1f);
 		block.AddComponent<DynamicObstacle>();
 		return block;
-	}
-
-	/// <summary>
-	/// The marker that SnakeControl sets under a field: LadderLockerFields on its trigger box.
-	/// </summary>
-	static GameObject FieldLocker()
-	{
-		GameObject locker = new GameObject("FieldLocker");
-		locker.SetActive(false);
-		locker.AddComponent<BoxCollider>().isTrigger = true;
-		locker.AddComponent<LadderLockerFields>();
-		return locker;
 	}
 
 	/// <summary>
