@@ -27,8 +27,8 @@ namespace UnityEngine
 		}
 		public Quaternion rotation
 		{
-			get { return m_Parent == null ? m_LocalRotation : QMath.Mul(m_Parent.rotation, m_LocalRotation); }
-			set { m_LocalRotation = m_Parent == null ? value : QMath.Mul(QMath.Inv(m_Parent.rotation), value); }
+			get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
+			set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
 		}
 		public Vector3 lossyScale { get { return m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); } }
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
@@ -45,10 +45,10 @@ namespace UnityEngine
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
-			return QMath.Div(QMath.Inv(m_LocalRotation) * (v - m_LocalPosition), m_LocalScale);
+			return QMath.Div(Quaternion.Inverse(m_LocalRotation) * (v - m_LocalPosition), m_LocalScale);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return QMath.Inv(rotation) * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		// ---- motion
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
@@ -58,20 +58,20 @@ namespace UnityEngine
 		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
-			if (relativeTo == Space.Self) m_LocalRotation = QMath.Mul(m_LocalRotation, q);
-			else rotation = QMath.Mul(q, rotation);
+			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
+			else rotation = q * rotation;
 		}
 		public void Rotate(Vector3 axis, float angle, Space relativeTo)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self) m_LocalRotation = QMath.Mul(m_LocalRotation, q);
-			else rotation = QMath.Mul(q, rotation);
+			if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
+			else rotation = q * rotation;
 		}
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
-			rotation = QMath.Mul(q, rotation);
+			rotation = q * rotation;
 		}
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -132,23 +132,9 @@ namespace UnityEngine
 		public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
 	}
 
-	// Quaternion product and inverse, component by component (only the Unity members of Math/ are relied on).
+	// Component-wise quotient, 0 where the divisor is 0 (Vector3 has no such member).
 	internal static class QMath
 	{
-		internal static Quaternion Mul(Quaternion a, Quaternion b)
-		{
-			return new Quaternion(
-				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-				a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-				a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		}
-		internal static Quaternion Inv(Quaternion q)
-		{
-			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-			if (n < 1e-20f) return Quaternion.identity;
-			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
 		internal static Vector3 Div(Vector3 a, Vector3 b)
 		{
 			return new Vector3(b.x == 0f ? 0f : a.x / b.x, b.y == 0f ? 0f : a.y / b.y, b.z == 0f ? 0f : a.z / b.z);

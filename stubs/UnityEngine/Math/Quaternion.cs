@@ -108,6 +108,14 @@ namespace UnityEngine
 			return Normalized(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
 		}
 
+		// The inverse rotation (conjugate over the squared norm); identity for a zero quaternion.
+		public static Quaternion Inverse(Quaternion q)
+		{
+			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
+			if (n < 1e-20f) return identity;
+			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
+		}
+
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
