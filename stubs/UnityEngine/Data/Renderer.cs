@@ -31,8 +31,7 @@ namespace UnityEngine
 			get
 			{
 				Transform t = transform;
-				Vector3 s = t.localScale;
-				for (Transform p = t.parent; p != null; p = p.parent) s = Vector3.Scale(s, p.localScale);
+				Vector3 s = t.lossyScale;
 				Quaternion r = t.rotation;
 				float x = 0f, y = 0f, z = 0f;
 				for (int i = 0; i < 8; i++)

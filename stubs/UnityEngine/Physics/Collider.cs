@@ -26,25 +26,13 @@ namespace UnityEngine
 			OrientedBox(Vector3.zero, new Vector3(1f, 1f, 1f), out min, out max);
 		}
 
-		// World scale: the product of the local scales up the parent chain (as lossyScale, ignoring skew).
-		internal Vector3 WorldScale()
-		{
-			float x = 1f, y = 1f, z = 1f;
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				Vector3 s = t.localScale;
-				x *= s.x; y *= s.y; z *= s.z;
-			}
-			return new Vector3(x, y, z);
-		}
-
 		// The AABB of a local box (center, size) after the transform's scale, rotation and position.
 		internal void OrientedBox(Vector3 center, Vector3 size, out Vector3 min, out Vector3 max)
 		{
 			Transform t = transform;
-			Vector3 s = WorldScale();
+			Vector3 s = t.lossyScale;
 			Quaternion r = t.rotation;
-			Vector3 c = t.position + r * new Vector3(center.x * s.x, center.y * s.y, center.z * s.z);
+			Vector3 c = t.position + r * Vector3.Scale(center, s);
 			float hx = Mathf.Abs(size.x * s.x) * 0.5f, hy = Mathf.Abs(size.y * s.y) * 0.5f, hz = Mathf.Abs(size.z * s.z) * 0.5f;
 			Vector3 ax = r * new Vector3(1f, 0f, 0f), ay = r * new Vector3(0f, 1f, 0f), az = r * new Vector3(0f, 0f, 1f);
 			Vector3 e = new Vector3(

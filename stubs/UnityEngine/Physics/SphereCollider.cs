@@ -11,9 +11,9 @@ namespace UnityEngine
 
 		internal override void WorldBox(out Vector3 min, out Vector3 max)
 		{
-			Vector3 s = WorldScale();
+			Vector3 s = transform.lossyScale;
 			float r = Mathf.Abs(m_Radius) * System.Math.Max(Mathf.Abs(s.x), System.Math.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-			Vector3 c = transform.position + transform.rotation * new Vector3(m_Center.x * s.x, m_Center.y * s.y, m_Center.z * s.z);
+			Vector3 c = transform.position + transform.rotation * Vector3.Scale(m_Center, s);
 			min = new Vector3(c.x - r, c.y - r, c.z - r);
 			max = new Vector3(c.x + r, c.y + r, c.z + r);
 		}
