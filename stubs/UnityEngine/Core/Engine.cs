@@ -103,7 +103,7 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogException(e); return null; }
 		}
 
-		static object ConvertArg(object arg, Type t)
+		internal static object ConvertArg(object arg, Type t)
 		{
 			if (arg == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
 			if (t.IsInstanceOfType(arg)) return arg;

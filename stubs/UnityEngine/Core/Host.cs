@@ -1,7 +1,6 @@
 // Engine stand-in (not Unity): Host, the one non-Unity surface: what the example and the tests use to drive the engine.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 
 namespace UnityEngine
@@ -142,19 +141,17 @@ namespace UnityEngine
 			throw new MissingFieldException(type.FullName, name);
 		}
 
+		// As a message argument is converted (Engine.ConvertArg), plus enum names and arrays element by element.
 		static object Convert(object value, Type t)
 		{
-			if (value == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
-			if (t.IsInstanceOfType(value)) return value;
-			if (t.IsEnum) return value is string ? Enum.Parse(t, (string)value) : Enum.ToObject(t, value);
-			if (t.IsArray && value is Array)
+			if (t.IsEnum && value is string) return Enum.Parse(t, (string)value);
+			if (t.IsArray && value is Array && !t.IsInstanceOfType(value))
 			{
 				Array src = (Array)value, dst = Array.CreateInstance(t.GetElementType(), src.Length);
 				for (int i = 0; i < src.Length; i++) dst.SetValue(Convert(src.GetValue(i), t.GetElementType()), i);
 				return dst;
 			}
-			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(t)) return System.Convert.ChangeType(value, t, CultureInfo.InvariantCulture);
-			return value;
+			return Engine.ConvertArg(value, t);
 		}
 	}
 }
