@@ -9,8 +9,7 @@ namespace UnityEngine
 	{
 		internal static List<string> s_LogLines = new List<string>();
 
-		// Parts with static state of their own implement these in their Host partial (Physics/Host.Physics.cs, Data/Host.Data.cs).
-		static partial void ResetPhysics();
+		// The data part resets its static state in its Host partial (Data/Host.Data.cs).
 		static partial void ResetData();
 
 		/// Resets the whole engine between tests: destroys everything, clears time, input, build list, scene builder, prefabs, log callback and lines, platform, screen and the PlayerPrefs cache (the persistent data path stays).
@@ -27,7 +26,6 @@ namespace UnityEngine
 			Screen.s_Width = 1280; Screen.s_Height = 720;
 			SystemInfo.s_DeviceModel = SystemInfo.DefaultDeviceModel; SystemInfo.s_OperatingSystem = null;
 			s_LogLines.Clear();
-			ResetPhysics();
 			ResetData();
 		}
 
