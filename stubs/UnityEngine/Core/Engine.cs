@@ -37,9 +37,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// Calls the method by name on every MonoBehaviour of go (enabled or not); exceptions are logged.
-		internal static void Message(GameObject go, string method, object arg) { Send(go, method, arg); }
-
+		/// Calls the method by name on every MonoBehaviour of go (enabled or not); exceptions are logged. True if one had it.
 		internal static bool Send(GameObject go, string method, object arg)
 		{
 			bool any = false;
@@ -48,10 +46,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb == null || mb.m_Destroyed) continue;
-				bool found;
-				object r = Invoke(mb, method, arg, out found);
-				any |= found;
-				if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r, null);
+				any |= Call(mb, method, arg);
 			}
 			return any;
 		}
@@ -112,12 +107,13 @@ namespace UnityEngine
 			return arg;
 		}
 
-		/// A message: call it if the script has it; an IEnumerator result (IEnumerator Start) runs as a coroutine.
-		internal static void Call(MonoBehaviour mb, string name, object arg)
+		/// A message: call it if the script has it (true then); an IEnumerator result (IEnumerator Start) runs as a coroutine.
+		internal static bool Call(MonoBehaviour mb, string name, object arg)
 		{
 			bool found;
 			object r = Invoke(mb, name, arg, out found);
 			if (r is IEnumerator) StartCoroutine(mb, (IEnumerator)r, null);
+			return found;
 		}
 
 		// ---------------------------------------------------------------- components and activation
@@ -530,16 +526,16 @@ namespace UnityEngine
 					if (cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider != null)
 					{
 						s_MouseTarget = hit.collider;
-						Message(MouseObject(s_MouseTarget), "OnMouseDown", null);
+						Send(MouseObject(s_MouseTarget), "OnMouseDown", null);
 					}
 				}
 				else if (Input.GetMouseButton(0) && s_MouseTarget != null)
-					Message(MouseObject(s_MouseTarget), "OnMouseDrag", null);
+					Send(MouseObject(s_MouseTarget), "OnMouseDrag", null);
 				if (Input.GetMouseButtonUp(0) && (object)s_MouseTarget != null)
 				{
 					Collider c = s_MouseTarget;
 					s_MouseTarget = null;
-					if (c != null) Message(MouseObject(c), "OnMouseUp", null);
+					if (c != null) Send(MouseObject(c), "OnMouseUp", null);
 				}
 			}
 			catch (Exception e) { Debug.LogException(e); }

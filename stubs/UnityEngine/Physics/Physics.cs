@@ -129,8 +129,8 @@ namespace UnityEngine
 		static void SendTo(Collider self, Rigidbody rb, Collider other, string method)
 		{
 			GameObject go = self.gameObject;
-			Engine.Message(go, method, other);
-			if (rb != null && rb.gameObject != go) Engine.Message(rb.gameObject, method, other);
+			Engine.Send(go, method, other);
+			if (rb != null && rb.gameObject != go) Engine.Send(rb.gameObject, method, other);
 		}
 	}
 }
