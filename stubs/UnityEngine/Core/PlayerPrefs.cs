@@ -10,8 +10,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		internal const string FileName = "PlayerPrefs.txt";
-		static Dictionary<string, object> s_Values;
-		static string s_LoadedFrom;
+		static Dictionary<string, object> s_Values; // dropped by Reset, which Host.SetPersistentDataPath calls on a new folder
 
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, FileName); } }
 
@@ -19,10 +18,9 @@ namespace UnityEngine
 		{
 			get
 			{
+				if (s_Values != null) return s_Values;
 				string path = FilePath;
-				if (s_Values != null && s_LoadedFrom == path) return s_Values;
 				s_Values = new Dictionary<string, object>();
-				s_LoadedFrom = path;
 				if (File.Exists(path))
 					foreach (string line in File.ReadAllLines(path))
 					{
@@ -63,7 +61,7 @@ namespace UnityEngine
 		}
 
 		/// Drops the cache so the next call reads the file again.
-		internal static void Reset() { s_Values = null; s_LoadedFrom = null; }
+		internal static void Reset() { s_Values = null; }
 
 		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
 		static string Unescape(string s)
