@@ -52,9 +52,8 @@ namespace Apex.Input
 			point = Vector3.zero;
 			Camera cam = Camera.main;
 			if (cam == null) return false;
-			RaycastHit[] hits = Physics.RaycastAll(cam.ScreenPointToRay(screenPoint), float.PositiveInfinity, tapLayers);
-			System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
-			foreach (RaycastHit h in hits)
+			// RaycastAll gives the hits nearest first.
+			foreach (RaycastHit h in Physics.RaycastAll(cam.ScreenPointToRay(screenPoint), float.PositiveInfinity, tapLayers))
 			{
 				if (h.collider == null || h.collider.isTrigger) continue;
 				if (h.collider.GetComponentInParent<UnitComponent>() != null) return false;

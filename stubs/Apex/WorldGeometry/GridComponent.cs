@@ -54,9 +54,8 @@ namespace Apex.WorldGeometry
 		/// <summary>The nearest solid collider below origin within maxDistance that is not part of a unit.</summary>
 		internal static bool ProbeGround(Vector3 origin, float maxDistance, int layers, out Vector3 point)
 		{
-			RaycastHit[] hits = Physics.RaycastAll(origin, Vector3.down, maxDistance, layers);
-			System.Array.Sort(hits, (a, b) => a.distance.CompareTo(b.distance));
-			foreach (RaycastHit h in hits)
+			// RaycastAll gives the hits nearest first.
+			foreach (RaycastHit h in Physics.RaycastAll(origin, Vector3.down, maxDistance, layers))
 			{
 				Collider c = h.collider;
 				if (c == null || c.isTrigger || c.GetComponentInParent<UnitComponent>() != null) continue;
