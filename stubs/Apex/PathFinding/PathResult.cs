@@ -18,6 +18,8 @@ namespace Apex.PathFinding
 		public PathingStatus status { get; internal set; }
 
 		internal List<PathStep> steps;
+		/// <summary>The cell the path starts from (set when the start lies on a grid).</summary>
+		internal NavCell start;
 	}
 
 	/// <summary>One cell of a path; portal is set when the cell is reached by crossing it from 'from'.</summary>

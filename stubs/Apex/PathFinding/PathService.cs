@@ -31,7 +31,7 @@ namespace Apex.PathFinding
 		{
 			NavWorld w = new NavWorld();
 			PathResult r = new PathResult { steps = new List<PathStep>() };
-			NavCell start = w.CellAt(from), goal = w.CellAt(to);
+			NavCell start = r.start = w.CellAt(from), goal = w.CellAt(to);
 			if (start == null) r.status = PathingStatus.StartOutsideGrid;
 			else if (goal == null) r.status = PathingStatus.EndOutsideGrid;
 			else if (goal != start && w.Blocked(goal, attributes.value)) r.status = PathingStatus.DestinationBlocked;

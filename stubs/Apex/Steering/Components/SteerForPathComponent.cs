@@ -58,8 +58,7 @@ namespace Apex.Steering.Components
 			foreach (SteerForPathResultProcessorComponent p in GetComponents<SteerForPathResultProcessorComponent>())
 				if (p.enabled && !p.HandleResult(r, this)) break;
 			if (r.status != PathingStatus.Complete) return false;
-			Vector3 start;
-			_heightOffset = PathService.TryGetCell(transform.position, out start) ? System.Math.Max(0f, transform.position.y - start.y) : 0f;
+			_heightOffset = System.Math.Max(0f, transform.position.y - r.start.position.y);
 			_steps = r.steps;
 			_index = 0;
 			_destination = destination;
