@@ -18,8 +18,7 @@ public class LevelComplete : MonoBehaviour
 		{
 			if (_instance == null)
 			{
-				LevelComplete[] doors = FindObjectsOfType<LevelComplete>();
-				_instance = doors.Length > 0 ? doors[0] : null;
+				_instance = FindObjectOfType<LevelComplete>();
 			}
 			return _instance;
 		}
