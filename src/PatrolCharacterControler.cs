@@ -41,6 +41,7 @@ public class PatrolCharacterControler : MonoBehaviour
 	private float _catchDistance = 2f;
 
 	private SteerForPathComponent _path;
+	private PlayerControllerScript[] _characters;
 	private int _currentBlock;
 	private bool _isCaged;
 	private bool _hasCaught;
@@ -55,8 +56,17 @@ public class PatrolCharacterControler : MonoBehaviour
 		_path = GetComponent<SteerForPathComponent>();
 	}
 
+	/// <summary>
+	/// The characters are on the board from the level's start and stay there, so they are gathered
+	/// once.
+	/// </summary>
 	void Start()
 	{
+		GameObject[] players = GameObject.FindGameObjectsWithTag("Player");
+		_characters = new PlayerControllerScript[players.Length];
+		for (int i = 0; i < players.Length; i++)
+			_characters[i] = players[i].GetComponent<PlayerControllerScript>();
+
 		StartCoroutine(PatrolRoutine());
 	}
 
@@ -65,10 +75,9 @@ public class PatrolCharacterControler : MonoBehaviour
 		if (_isCaged || _hasCaught)
 			return;
 
-		foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player"))
+		foreach (PlayerControllerScript character in _characters)
 		{
-			PlayerControllerScript character = player.GetComponent<PlayerControllerScript>();
-			if (character.visibleForPatrollers && character.IsAlive && Vector3.Distance(transform.position, player.transform.position) < _catchDistance)
+			if (character.visibleForPatrollers && character.IsAlive && Vector3.Distance(transform.position, character.transform.position) < _catchDistance)
 			{
 				Catch();
 				return;
