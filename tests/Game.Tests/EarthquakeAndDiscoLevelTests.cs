@@ -17,8 +17,6 @@ namespace Game.Tests
 	{
 		protected GameObject Failed;
 
-		protected SpecialLevelTest() { PrefabRegistry.Register(); }
-
 		protected Transform Hud()
 		{
 			var hud = Add<GameControler>("HUD");

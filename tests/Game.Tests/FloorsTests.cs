@@ -18,11 +18,7 @@ namespace Game.Tests
 		protected GridComponent[] Floors = new GridComponent[2];
 		protected PlayerControllerScript Tamino;
 
-		protected FloorsTestBase()
-		{
-			PrefabRegistry.Register();
-			PublicStatics.drag = false;
-		}
+		protected FloorsTestBase() { PublicStatics.drag = false; }
 
 		protected void Level()
 		{

@@ -19,8 +19,6 @@ namespace Game.Tests
 		Text _bigScore;
 		Action _extra;
 
-		public GoalAndLevelEndTests() { PrefabRegistry.Register(); }
-
 		public override void Dispose()
 		{
 			// Unloads the level, so its solvers leave SolveSystem.OnSolve as the engine makes them.

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Each test starts from a fresh engine with its own save folder.</summary>
+	/// <summary>Each test starts from a fresh engine, with the game's prefabs, and its own save folder.</summary>
 	public abstract class TestBase : IDisposable
 	{
 		protected readonly string Folder;
@@ -15,6 +15,7 @@ namespace Game.Tests
 		protected TestBase()
 		{
 			Host.Reset();
+			PrefabRegistry.Register();
 			Folder = Path.Combine(Path.GetTempPath(), "gametests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Folder);
 			Host.SetPersistentDataPath(Folder);
