@@ -98,9 +98,8 @@ namespace Game.Tests
 				player.AddComponent<AudioSource>();
 				Host.SetField(player.AddComponent<PlayerControllerScript>(), "_steerable", player.AddComponent<SteerableUnitComponent>());
 				player.transform.position = new Vector3(-5, 1, 5);
-				var feet = new GameObject("Czujka").AddComponent<BoxCollider>();
+				var feet = Child(player, "Czujka").AddComponent<BoxCollider>();
 				feet.isTrigger = true;
-				feet.transform.SetParent(player.transform, false);
 			});
 			Host.Run(0.1f);
 			Drag(-5.5f, 5, (-1, 5, 2f));

@@ -17,13 +17,6 @@ namespace Game.Tests
 		Animator hand;
 		TutorialSprites sprites2;
 
-		static GameObject Child(GameObject parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			return go;
-		}
-
 		/// <summary>Level 01_3x3: a story panel of two texts (2 s each from its start) with a sound and one
 		/// camera point, the tutorial with its two hints, the player and the tutorial block; with movie the
 		/// panel plays a movie instead; with zone it plays when the player walks into a story point.</summary>

@@ -35,13 +35,6 @@ namespace Game.Tests
 			return hud.transform;
 		}
 
-		protected static GameObject Child(Transform parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent, false);
-			return go;
-		}
-
 		/// <summary>A unit standing at x, z with its body colliders.</summary>
 		protected static PlayerControllerScript Unit(string name, string tag, int attributes, float x, float z)
 		{

@@ -77,8 +77,7 @@ namespace Game.Tests
 			Add<InputReceiverBasic>("Apex").tag = "APEX";
 			gc = Add<GameControler>("Canvas1");
 			gc.tag = "Canvas1";
-			var failed = new GameObject("FailedPanel");
-			failed.transform.SetParent(gc.transform, false);
+			var failed = Child(gc.transform, "FailedPanel");
 			failed.SetActive(false);
 			tamino = Character("TAMINO", 2, -5f, -5f);
 			tamino.GetComponent<UnitComponent>().isSelected = true;
@@ -221,8 +220,7 @@ namespace Game.Tests
 				pamina.gameObject.AddComponent<magicBells>();
 				var wander = pamina.gameObject.AddComponent<WanderBehaviour>();
 				wander.minPause = wander.maxPause = 5f;
-				new GameObject("Bell").transform.SetParent(pamina.transform, false);
-				pamina.transform.FindChild("Bell").gameObject.AddComponent<ShowTheBell>();
+				Child(pamina.transform, "Bell").AddComponent<ShowTheBell>();
 				bell = new GameObject("dzwonek_krotki_mdl_dzwonek");
 			}, "Bells");
 			Host.Run(0.3f);
@@ -250,9 +248,7 @@ namespace Game.Tests
 				Host.SetField(marker, "_renderer", marker.GetComponent<Renderer>());
 				Host.SetField(marker, "_animation", marker.GetComponent<Animator>());
 				queen = Add<emergeQueen>("Queen", ("_marker", marker));
-				var cylinder = new GameObject("Cylinder");
-				cylinder.transform.SetParent(queen.transform, false);
-				new GameObject("Krolowa").transform.SetParent(cylinder.transform, false);
+				Child(Child(queen.transform, "Cylinder"), "Krolowa");
 				queen.transform.position = new Vector3(-1f, -5f, 1f);
 			}, "Queen");
 			Host.Run(9.9f);

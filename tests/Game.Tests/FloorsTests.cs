@@ -94,9 +94,7 @@ namespace Game.Tests
 		/// <summary>A field's upper obstacle trigger, without its collider: nothing stands on these fields.</summary>
 		protected static AddDynamicObstacle Sphere(Component field)
 		{
-			var sphere = new GameObject("Sphere");
-			sphere.transform.SetParent(field.transform, false);
-			return sphere.AddComponent<AddDynamicObstacle>();
+			return Child(field.transform, "Sphere").AddComponent<AddDynamicObstacle>();
 		}
 
 		/// <summary>A button on top of a block that works the given blocks for Tamino.</summary>

@@ -67,13 +67,6 @@ namespace Game.Tests
 				_extra();
 		}
 
-		static GameObject Child(Transform parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent, false);
-			return go;
-		}
-
 		/// <summary>A character standing on the field at x, z, selected, with its body collider.</summary>
 		static PlayerControllerScript Character(string name, float x, float z)
 		{

@@ -22,10 +22,9 @@ namespace Game.Tests
 			{
 				new GameObject("SFX") { tag = "SFX" }.AddComponent<SFXController>();
 				links = Add<buttonURLs>("Canvas");
-				var panel = new GameObject("PausedPanel").transform;
-				panel.SetParent(links.transform, false);
+				var panel = Child(links.transform, "PausedPanel");
 				foreach (var name in new[] { "Reset", "ResetPanel", "Confirmed" })
-					new GameObject(name).transform.SetParent(panel, false);
+					Child(panel, name);
 			}, "Home");
 			links.OpenTwitter();
 			links.OpenWWW();

@@ -110,13 +110,6 @@ namespace Game.Tests
 			return music;
 		}
 
-		protected static GameObject Child(GameObject parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			return go;
-		}
-
 		/// <summary>The UI element at path under parent, made with the missing ones on the way.</summary>
 		protected static RectTransform Ui(GameObject parent, string path)
 		{

@@ -16,14 +16,6 @@ namespace Game.Tests
 		GameObject player, failed;
 		readonly List<GameObject> fields = new List<GameObject>();
 
-		static GameObject Child(GameObject parent, string name, Vector3 pos = default(Vector3))
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent.transform, false);
-			go.transform.localPosition = pos;
-			return go;
-		}
-
 		static void Path(GameObject container, string name)
 		{
 			var shape = Child(container, name).AddComponent<MegaShape>();
@@ -63,7 +55,8 @@ namespace Game.Tests
 			var board = new GameObject("GameBoard") { tag = "GameBoard" };
 			foreach (var x in new[] { -1, -3, -5, -7 })
 			{
-				var f = Child(board, "Field" + x, new Vector3(x, 0, 1));
+				var f = Child(board, "Field" + x);
+				f.transform.localPosition = new Vector3(x, 0, 1);
 				f.tag = "Platform";
 				f.AddComponent<BoxCollider>().isTrigger = true;
 				f.AddComponent<swipeBox>();

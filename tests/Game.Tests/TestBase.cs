@@ -35,6 +35,16 @@ namespace Game.Tests
 			Host.Start(scene);
 		}
 
+		/// <summary>A new object under parent, at its origin.</summary>
+		protected static GameObject Child(GameObject parent, string name)
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(parent.transform, false);
+			return go;
+		}
+
+		protected static GameObject Child(Transform parent, string name) { return Child(parent.gameObject, name); }
+
 		protected static T Add<T>(string name, params (string field, object value)[] fields) where T : Component
 		{
 			var go = new GameObject(name);

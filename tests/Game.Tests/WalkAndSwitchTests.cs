@@ -230,13 +230,12 @@ namespace Game.Tests
 			var menu = new GameObject("SwitchPlayer2");
 			foreach (string name in new[] { "Tamino", "Papageno", "Pamina", "dot", "dot2", "line L", "line R" })
 			{
-				var item = new GameObject(name);
-				item.transform.SetParent(menu.transform, false);
+				var item = Child(menu, name);
 				item.AddComponent<RectTransform>();
 				if (System.Array.IndexOf(Names, name) >= 0)
 				{
 					item.AddComponent<Button>();
-					new GameObject("Image").transform.SetParent(item.transform, false);
+					Child(item, "Image");
 				}
 			}
 			menu.AddComponent<DisableSwitcherIfOnePlayer>();
