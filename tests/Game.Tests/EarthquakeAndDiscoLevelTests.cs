@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Apex.Input;
 using Apex.Steering;
-using Apex.Steering.Components;
 using Apex.Units;
 using Apex.WorldGeometry;
 using UnityEngine;
@@ -38,18 +37,10 @@ namespace Game.Tests
 		/// <summary>A unit standing at x, z with its body colliders.</summary>
 		protected static PlayerControllerScript Unit(string name, string tag, int attributes, float x, float z)
 		{
-			var go = new GameObject(name) { tag = tag };
-			go.transform.position = new Vector3(x, 0f, z);
-			go.AddComponent<AudioSource>();
-			var anim = go.AddComponent<PlayerAnimationScript>();
-			Host.SetField(anim, "_animator", go.GetComponent<Animator>());
-			go.AddComponent<UnitComponent>().attributes = attributes;
-			var pc = go.AddComponent<PlayerControllerScript>();
+			var pc = Unit<PlayerControllerScript, PlayerAnimationScript>(name, attributes, new Vector3(x, 0f, z));
+			var go = pc.gameObject;
+			go.tag = tag;
 			go.GetComponent<Rigidbody>().isKinematic = true;
-			Host.SetField(pc, "_animation", anim);
-			Host.SetField(pc, "_steerable", go.AddComponent<SteerableUnitComponent>());
-			Host.SetField(pc, "_pathable", go.AddComponent<SteerForPathComponent>());
-			Host.SetField(pc, "_rigidbody", go.GetComponent<Rigidbody>());
 			Host.SetField(pc, "_playerBlockBlock", Child(go.transform, "PlayerBlockBlock").AddComponent<BoxCollider>());
 			var body = Child(go.transform, "ColliderCharacter");
 			body.tag = "PlayerColider";

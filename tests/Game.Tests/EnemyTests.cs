@@ -23,20 +23,10 @@ namespace Game.Tests
 
 		protected static T Character<T, A>(string name, int attributes, float x, float z) where T : PlayerControllerScript where A : PlayerAnimationScript
 		{
-			var go = new GameObject(name) { tag = attributes < 8 ? "Player" : "enemy" };
-			go.transform.position = new Vector3(x, 0f, z);
-			go.AddComponent<AudioSource>();
-			var anim = go.AddComponent<A>();
-			Host.SetField(anim, "_animator", go.GetComponent<Animator>());
-			go.AddComponent<UnitComponent>().attributes = attributes;
-			var path = go.AddComponent<SteerForPathComponent>();
-			var c = go.AddComponent<T>();
-			Host.SetField(c, "_animation", anim);
-			Host.SetField(c, "_steerable", go.GetComponent<Apex.Steering.SteerableUnitComponent>());
-			Host.SetField(c, "_pathable", path);
-			Host.SetField(c, "_rigidbody", go.GetComponent<Rigidbody>());
-			Host.SetField(c, "_colliderCharacter", Child(go, "ColliderCharacter", "PlayerColider"));
-			Host.SetField(c, "_playerBlockBlock", Child(go, "BlockBlock", "Untagged"));
+			var c = Unit<T, A>(name, attributes, new Vector3(x, 0f, z));
+			c.tag = attributes < 8 ? "Player" : "enemy";
+			Host.SetField(c, "_colliderCharacter", Child(c.gameObject, "ColliderCharacter", "PlayerColider"));
+			Host.SetField(c, "_playerBlockBlock", Child(c.gameObject, "BlockBlock", "Untagged"));
 			return c;
 		}
 

@@ -1,5 +1,4 @@
 using Apex.Input;
-using Apex.Steering;
 using Apex.Steering.Components;
 using Apex.Units;
 using Apex.WorldGeometry;
@@ -60,22 +59,15 @@ namespace Game.Tests
 		/// <summary>A character with his body, his cell blocker, the sensor under his feet and climbing data.</summary>
 		protected static T Character<T, TAnim>(string name, Vector3 feet, int attributes) where T : PlayerControllerScript where TAnim : PlayerAnimationScript
 		{
-			var go = new GameObject(name);
-			go.transform.position = feet;
-			go.AddComponent<AudioSource>();
-			go.AddComponent<Rigidbody>().isKinematic = true;
-			var anim = go.AddComponent<TAnim>();
-			Host.SetField(anim, "_animator", go.GetComponent<Animator>());
-			go.AddComponent<UnitComponent>().attributes = attributes;
-			var path = go.AddComponent<SteerForPathComponent>();
-			var controller = go.AddComponent<T>();
+			var controller = Unit<T, TAnim>(name, attributes, feet);
+			var go = controller.gameObject;
+			go.GetComponent<Rigidbody>().isKinematic = true;
 			ClimbLadderData up = new ClimbLadderData(), down = new ClimbLadderData();
 			Set(up, ("_closerToLadderOffset", 1.2f), ("_finalDelay", 0.5f));
 			Set(down, ("_closerToLadderOffset", 0.8f), ("_heightOffset", 1f), ("_finalDelay", 0.5f));
 			var body = Trigger(go, "ColliderCharacter", 0.9f, 1.8f);
 			body.gameObject.AddComponent<ApexDeactiveWhileOnLadder>();
-			Set(controller, ("_animation", anim), ("_steerable", go.GetComponent<SteerableUnitComponent>()), ("_pathable", path), ("_rigidbody", go.GetComponent<Rigidbody>()),
-				("_colliderCharacter", body), ("_playerBlockBlock", Trigger(go, "PlayerBlockBlock", 0.9f, 1.8f)), ("_ladderUpData", up), ("_ladderDownData", down));
+			Set(controller, ("_colliderCharacter", body), ("_playerBlockBlock", Trigger(go, "PlayerBlockBlock", 0.9f, 1.8f)), ("_ladderUpData", up), ("_ladderDownData", down));
 			Trigger(go, "Czujka", -0.2f, 0.2f);
 			return controller;
 		}

@@ -1,7 +1,5 @@
 using System;
 using Apex.Input;
-using Apex.Steering;
-using Apex.Steering.Components;
 using Apex.Units;
 using Apex.WorldGeometry;
 using UnityEngine;
@@ -70,17 +68,10 @@ namespace Game.Tests
 		/// <summary>A character standing on the field at x, z, selected, with its body collider.</summary>
 		static PlayerControllerScript Character(string name, float x, float z)
 		{
-			var go = new GameObject(name) { tag = "Player" };
-			go.transform.position = new Vector3(x, 0f, z);
-			go.AddComponent<AudioSource>();
-			var anim = go.AddComponent<PlayerAnimationScript>();
-			Host.SetField(anim, "_animator", go.GetComponent<Animator>());
-			go.AddComponent<UnitComponent>().isSelected = true;
-			var pc = go.AddComponent<PlayerControllerScript>();
-			Host.SetField(pc, "_animation", anim);
-			Host.SetField(pc, "_steerable", go.AddComponent<SteerableUnitComponent>());
-			Host.SetField(pc, "_pathable", go.AddComponent<SteerForPathComponent>());
-			var body = Child(go.transform, "ColliderCharacter").AddComponent<CapsuleCollider>();
+			var pc = Unit<PlayerControllerScript, PlayerAnimationScript>(name, 0, new Vector3(x, 0f, z));
+			pc.tag = "Player";
+			pc.GetComponent<UnitComponent>().isSelected = true;
+			var body = Child(pc.transform, "ColliderCharacter").AddComponent<CapsuleCollider>();
 			body.center = new Vector3(0f, 1f, 0f);
 			return pc;
 		}

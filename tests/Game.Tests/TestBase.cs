@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using Apex.Steering;
+using Apex.Steering.Components;
+using Apex.Units;
 using UnityEngine;
 using Xunit;
 
@@ -44,6 +47,26 @@ namespace Game.Tests
 		}
 
 		protected static GameObject Child(Transform parent, string name) { return Child(parent.gameObject, name); }
+
+		/// <summary>A character's root standing at feet, wired as the game joins it: its sound, its animation,
+		/// its unit with the attributes (1 Tamino, 2 Papageno, 4 Pamina, 8 an enemy), path steering and
+		/// the controller T; the caller adds the tag and the colliders.</summary>
+		internal static T Unit<T, TAnim>(string name, int attributes, Vector3 feet) where T : PlayerControllerScript where TAnim : PlayerAnimationScript
+		{
+			var go = new GameObject(name);
+			go.transform.position = feet;
+			go.AddComponent<AudioSource>();
+			var anim = go.AddComponent<TAnim>();
+			Host.SetField(anim, "_animator", go.GetComponent<Animator>());
+			go.AddComponent<UnitComponent>().attributes = attributes;
+			var path = go.AddComponent<SteerForPathComponent>();
+			var c = go.AddComponent<T>();
+			Host.SetField(c, "_animation", anim);
+			Host.SetField(c, "_steerable", go.GetComponent<SteerableUnitComponent>());
+			Host.SetField(c, "_pathable", path);
+			Host.SetField(c, "_rigidbody", go.GetComponent<Rigidbody>());
+			return c;
+		}
 
 		protected static T Add<T>(string name, params (string field, object value)[] fields) where T : Component
 		{

@@ -1,7 +1,6 @@
 using Apex;
 using Apex.Input;
 using Apex.Steering.Components;
-using Apex.Units;
 using Apex.WorldGeometry;
 using UnityEngine;
 using UnityEngine.UI;
@@ -73,12 +72,9 @@ namespace Game.Tests
 		/// enemy; the players (ids 0 to 2) carry a PlayerSwitcher.</summary>
 		public static PlayerControllerScript Unit(string name, int attributes, float x, float z, bool first = false)
 		{
-			var root = new GameObject(name);
-			root.transform.position = new Vector3(x, 0f, z);
-			root.AddComponent<Rigidbody>().isKinematic = true;
-			root.AddComponent<AudioSource>();
-			root.AddComponent<UnitComponent>().attributes = attributes;
-			var path = root.AddComponent<SteerForPathComponent>();
+			var pc = TestBase.Unit<PlayerControllerScript, PlayerAnimationScript>(name, attributes, new Vector3(x, 0f, z));
+			var root = pc.gameObject;
+			root.GetComponent<Rigidbody>().isKinematic = true;
 			if (attributes < 8)
 			{
 				root.tag = "Player";
@@ -91,13 +87,6 @@ namespace Game.Tests
 			feet.AddComponent<ApexDeactiveWhileOnLadder>();
 			var block = Box("PlayerBlockBlock", root.transform, new Vector3(x, 0.9f, z), new Vector3(1.6f, 1.8f, 1.6f), false);
 			block.tag = "PlayerColider";
-			var pc = root.AddComponent<PlayerControllerScript>();
-			var anim = root.GetComponent<PlayerAnimationScript>();
-			Host.SetField(anim, "_animator", root.GetComponent<Animator>());
-			Host.SetField(pc, "_animation", anim);
-			Host.SetField(pc, "_steerable", root.GetComponent<Apex.Steering.SteerableUnitComponent>());
-			Host.SetField(pc, "_pathable", path);
-			Host.SetField(pc, "_rigidbody", root.GetComponent<Rigidbody>());
 			Host.SetField(pc, "_colliderCharacter", feet.GetComponent<Collider>());
 			Host.SetField(pc, "_playerBlockBlock", block.GetComponent<Collider>());
 			return pc;
