@@ -97,12 +97,6 @@ namespace Game.Tests
 			Set(button.AddComponent<ActivationButtonScript>(), ("_invoker", Tamino.GetComponent<Rigidbody>()), ("_activable", new[] { activable }), ("_offset", 0.1f));
 		}
 
-		protected static void Set(object target, params (string field, object value)[] fields)
-		{
-			foreach (var f in fields)
-				Host.SetField(target, f.field, f.value);
-		}
-
 		/// <summary>Taps the screen over a world point and waits.</summary>
 		protected static void Tap(Vector3 world, float seconds)
 		{

@@ -72,9 +72,15 @@ namespace Game.Tests
 		{
 			var go = new GameObject(name);
 			var c = go.AddComponent<T>();
-			foreach (var f in fields)
-				Host.SetField(c, f.field, f.value);
+			Set(c, fields);
 			return c;
+		}
+
+		/// <summary>Sets fields (private or serialized) by name, as a scene would.</summary>
+		protected static void Set(object target, params (string field, object value)[] fields)
+		{
+			foreach (var f in fields)
+				Host.SetField(target, f.field, f.value);
 		}
 	}
 }
