@@ -289,11 +289,7 @@ namespace Game.Tests
 
 		static void Tap(Component field)
 		{
-			float x = 640f + 100f * field.transform.position.x, y = 360f + 100f * field.transform.position.z;
-			Host.PressMouse(x, y);
-			Host.Step();
-			Host.ReleaseMouse(x, y);
-			Host.Step();
+			Click(640f + 100f * field.transform.position.x, 360f + 100f * field.transform.position.z);
 		}
 
 		static void Until(Func<bool> done, float seconds)

@@ -86,10 +86,7 @@ namespace Game.Tests
 
 		private static void Tap(float x, float z)
 		{
-			Host.PressMouse((x / 6f + 1f) * 300f, (z / 6f + 1f) * 300f);
-			Host.Step();
-			Host.ReleaseMouse((x / 6f + 1f) * 300f, (z / 6f + 1f) * 300f);
-			Host.Step();
+			Click((x / 6f + 1f) * 300f, (z / 6f + 1f) * 300f);
 		}
 
 		[Theory]

@@ -90,13 +90,7 @@ namespace Game.Tests
 			return go;
 		}
 
-		static void TapBoardCentre()
-		{
-			Host.PressMouse(640f, 360f);
-			Host.Step();
-			Host.ReleaseMouse(640f, 360f);
-			Host.Step();
-		}
+		static void TapBoardCentre() { Click(640f, 360f); }
 
 		[Fact]
 		public void GoalAfterThePicturesWinsSavesOpensTheNextLevelAndOrbitsToIt()

@@ -48,6 +48,15 @@ namespace Game.Tests
 
 		protected static GameObject Child(Transform parent, string name) { return Child(parent.gameObject, name); }
 
+		/// <summary>A press and release at screen x, y, a frame each.</summary>
+		internal static void Click(float x, float y)
+		{
+			Host.PressMouse(x, y);
+			Host.Step();
+			Host.ReleaseMouse(x, y);
+			Host.Step();
+		}
+
 		/// <summary>A character's root standing at feet, wired as the game joins it: its sound, its animation,
 		/// its unit with the attributes (1 Tamino, 2 Papageno, 4 Pamina, 8 an enemy), path steering and
 		/// the controller T; the caller adds the tag and the colliders.</summary>

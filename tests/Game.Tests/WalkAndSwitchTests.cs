@@ -95,11 +95,7 @@ namespace Game.Tests
 		/// <summary>Taps the board at world x, z (the camera looks down on the board's centre).</summary>
 		public static void Tap(float x, float z)
 		{
-			float px = 640f + (x - 3f) / (5f * 1280f / 720f) * 640f, py = 360f + (z - 3f) / 5f * 360f;
-			Host.PressMouse(px, py);
-			Host.Step();
-			Host.ReleaseMouse(px, py);
-			Host.Step();
+			TestBase.Click(640f + (x - 3f) / (5f * 1280f / 720f) * 640f, 360f + (z - 3f) / 5f * 360f);
 		}
 
 		/// <summary>Runs frames until the unit stops; returns its nearest approach to the point.</summary>
