@@ -110,11 +110,7 @@ namespace Game.Tests
 				var audio = Add<RandomAudioScript>("EarthAudio", ("_runClips", new System.Collections.Generic.List<AudioClip>()),
 					("_failClips", new System.Collections.Generic.List<AudioClip> { Host.MakeClip("fail", 1f) }));
 				Host.SetField(audio, "_audio", audio.GetComponent<AudioSource>());
-				var pit = new GameObject("FallDown").AddComponent<BoxCollider>();
-				pit.isTrigger = true;
-				pit.size = new Vector3(20f, 2f, 20f);
-				pit.transform.position = new Vector3(0f, -6f, 0f);
-				pit.gameObject.AddComponent<FallDownControler>();
+				FallDown();
 				var quake = Add<EartquakeControler>("Quake", perQuake);
 				Host.SetField(quake, "_earthAudio", audio);
 			}, "Earthquake_lvl1");

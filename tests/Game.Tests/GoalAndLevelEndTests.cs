@@ -206,11 +206,7 @@ namespace Game.Tests
 			_extra = () =>
 			{
 				tamino = Character("TAMINO", -4f, 0f);
-				var pit = new GameObject("FallDown").AddComponent<BoxCollider>();
-				pit.isTrigger = true;
-				pit.size = new Vector3(20f, 2f, 20f);
-				pit.transform.position = new Vector3(0f, -6f, 0f);
-				pit.gameObject.AddComponent<FallDownControler>();
+				FallDown();
 			};
 			Open("01_3x3", Level, Build);
 			Host.Step();

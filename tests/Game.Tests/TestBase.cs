@@ -57,6 +57,17 @@ namespace Game.Tests
 			Host.Step();
 		}
 
+		/// <summary>The trigger 6 under the board, 20 wide, whose FallDownControler fails the level for
+		/// a character that falls into it.</summary>
+		protected static void FallDown()
+		{
+			var pit = new GameObject("FallDown").AddComponent<BoxCollider>();
+			pit.isTrigger = true;
+			pit.size = new Vector3(20f, 2f, 20f);
+			pit.transform.position = new Vector3(0f, -6f, 0f);
+			pit.gameObject.AddComponent<FallDownControler>();
+		}
+
 		/// <summary>A character's root standing at feet, wired as the game joins it: its sound, its animation,
 		/// its unit with the attributes (1 Tamino, 2 Papageno, 4 Pamina, 8 an enemy), path steering and
 		/// the controller T; the caller adds the tag and the colliders.</summary>
