@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Apex.Input;
 using Apex.Steering;
-using Apex.Steering.Components;
 using Apex.Units;
 using Apex.WorldGeometry;
 using UnityEngine;
@@ -16,8 +15,6 @@ namespace Game.Tests
 	public abstract class SpecialLevelTest : TestBase
 	{
 		protected GameObject Failed;
-
-		protected SpecialLevelTest() { PrefabRegistry.Register(); }
 
 		protected Transform Hud()
 		{
@@ -37,28 +34,13 @@ namespace Game.Tests
 			return hud.transform;
 		}
 
-		protected static GameObject Child(Transform parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent, false);
-			return go;
-		}
-
 		/// <summary>A unit standing at x, z with its body colliders.</summary>
 		protected static PlayerControllerScript Unit(string name, string tag, int attributes, float x, float z)
 		{
-			var go = new GameObject(name) { tag = tag };
-			go.transform.position = new Vector3(x, 0f, z);
-			go.AddComponent<AudioSource>();
-			var anim = go.AddComponent<PlayerAnimationScript>();
-			Host.SetField(anim, "_animator", go.GetComponent<Animator>());
-			go.AddComponent<UnitComponent>().attributes = attributes;
-			var pc = go.AddComponent<PlayerControllerScript>();
+			var pc = Unit<PlayerControllerScript, PlayerAnimationScript>(name, attributes, new Vector3(x, 0f, z));
+			var go = pc.gameObject;
+			go.tag = tag;
 			go.GetComponent<Rigidbody>().isKinematic = true;
-			Host.SetField(pc, "_animation", anim);
-			Host.SetField(pc, "_steerable", go.AddComponent<SteerableUnitComponent>());
-			Host.SetField(pc, "_pathable", go.AddComponent<SteerForPathComponent>());
-			Host.SetField(pc, "_rigidbody", go.GetComponent<Rigidbody>());
 			Host.SetField(pc, "_playerBlockBlock", Child(go.transform, "PlayerBlockBlock").AddComponent<BoxCollider>());
 			var body = Child(go.transform, "ColliderCharacter");
 			body.tag = "PlayerColider";
@@ -128,11 +110,7 @@ namespace Game.Tests
 				var audio = Add<RandomAudioScript>("EarthAudio", ("_runClips", new System.Collections.Generic.List<AudioClip>()),
 					("_failClips", new System.Collections.Generic.List<AudioClip> { Host.MakeClip("fail", 1f) }));
 				Host.SetField(audio, "_audio", audio.GetComponent<AudioSource>());
-				var pit = new GameObject("FallDown").AddComponent<BoxCollider>();
-				pit.isTrigger = true;
-				pit.size = new Vector3(20f, 2f, 20f);
-				pit.transform.position = new Vector3(0f, -6f, 0f);
-				pit.gameObject.AddComponent<FallDownControler>();
+				FallDown();
 				var quake = Add<EartquakeControler>("Quake", perQuake);
 				Host.SetField(quake, "_earthAudio", audio);
 			}, "Earthquake_lvl1");
@@ -307,11 +285,7 @@ namespace Game.Tests
 
 		static void Tap(Component field)
 		{
-			float x = 640f + 100f * field.transform.position.x, y = 360f + 100f * field.transform.position.z;
-			Host.PressMouse(x, y);
-			Host.Step();
-			Host.ReleaseMouse(x, y);
-			Host.Step();
+			Click(640f + 100f * field.transform.position.x, 360f + 100f * field.transform.position.z);
 		}
 
 		static void Until(Func<bool> done, float seconds)

@@ -23,20 +23,10 @@ namespace Game.Tests
 
 		protected static T Character<T, A>(string name, int attributes, float x, float z) where T : PlayerControllerScript where A : PlayerAnimationScript
 		{
-			var go = new GameObject(name) { tag = attributes < 8 ? "Player" : "enemy" };
-			go.transform.position = new Vector3(x, 0f, z);
-			go.AddComponent<AudioSource>();
-			var anim = go.AddComponent<A>();
-			Host.SetField(anim, "_animator", go.GetComponent<Animator>());
-			go.AddComponent<UnitComponent>().attributes = attributes;
-			var path = go.AddComponent<SteerForPathComponent>();
-			var c = go.AddComponent<T>();
-			Host.SetField(c, "_animation", anim);
-			Host.SetField(c, "_steerable", go.GetComponent<Apex.Steering.SteerableUnitComponent>());
-			Host.SetField(c, "_pathable", path);
-			Host.SetField(c, "_rigidbody", go.GetComponent<Rigidbody>());
-			Host.SetField(c, "_colliderCharacter", Child(go, "ColliderCharacter", "PlayerColider"));
-			Host.SetField(c, "_playerBlockBlock", Child(go, "BlockBlock", "Untagged"));
+			var c = Unit<T, A>(name, attributes, new Vector3(x, 0f, z));
+			c.tag = attributes < 8 ? "Player" : "enemy";
+			Host.SetField(c, "_colliderCharacter", Child(c.gameObject, "ColliderCharacter", "PlayerColider"));
+			Host.SetField(c, "_playerBlockBlock", Child(c.gameObject, "BlockBlock", "Untagged"));
 			return c;
 		}
 
@@ -77,8 +67,7 @@ namespace Game.Tests
 			Add<InputReceiverBasic>("Apex").tag = "APEX";
 			gc = Add<GameControler>("Canvas1");
 			gc.tag = "Canvas1";
-			var failed = new GameObject("FailedPanel");
-			failed.transform.SetParent(gc.transform, false);
+			var failed = Child(gc.transform, "FailedPanel");
 			failed.SetActive(false);
 			tamino = Character("TAMINO", 2, -5f, -5f);
 			tamino.GetComponent<UnitComponent>().isSelected = true;
@@ -97,10 +86,7 @@ namespace Game.Tests
 
 		private static void Tap(float x, float z)
 		{
-			Host.PressMouse((x / 6f + 1f) * 300f, (z / 6f + 1f) * 300f);
-			Host.Step();
-			Host.ReleaseMouse((x / 6f + 1f) * 300f, (z / 6f + 1f) * 300f);
-			Host.Step();
+			Click((x / 6f + 1f) * 300f, (z / 6f + 1f) * 300f);
 		}
 
 		[Theory]
@@ -221,8 +207,7 @@ namespace Game.Tests
 				pamina.gameObject.AddComponent<magicBells>();
 				var wander = pamina.gameObject.AddComponent<WanderBehaviour>();
 				wander.minPause = wander.maxPause = 5f;
-				new GameObject("Bell").transform.SetParent(pamina.transform, false);
-				pamina.transform.FindChild("Bell").gameObject.AddComponent<ShowTheBell>();
+				Child(pamina.transform, "Bell").AddComponent<ShowTheBell>();
 				bell = new GameObject("dzwonek_krotki_mdl_dzwonek");
 			}, "Bells");
 			Host.Run(0.3f);
@@ -250,9 +235,7 @@ namespace Game.Tests
 				Host.SetField(marker, "_renderer", marker.GetComponent<Renderer>());
 				Host.SetField(marker, "_animation", marker.GetComponent<Animator>());
 				queen = Add<emergeQueen>("Queen", ("_marker", marker));
-				var cylinder = new GameObject("Cylinder");
-				cylinder.transform.SetParent(queen.transform, false);
-				new GameObject("Krolowa").transform.SetParent(cylinder.transform, false);
+				Child(Child(queen.transform, "Cylinder"), "Krolowa");
 				queen.transform.position = new Vector3(-1f, -5f, 1f);
 			}, "Queen");
 			Host.Run(9.9f);

@@ -1,7 +1,5 @@
 using System;
 using Apex.Input;
-using Apex.Steering;
-using Apex.Steering.Components;
 using Apex.Units;
 using Apex.WorldGeometry;
 using UnityEngine;
@@ -18,8 +16,6 @@ namespace Game.Tests
 		GameObject _success, _failed;
 		Text _bigScore;
 		Action _extra;
-
-		public GoalAndLevelEndTests() { PrefabRegistry.Register(); }
 
 		public override void Dispose()
 		{
@@ -69,27 +65,13 @@ namespace Game.Tests
 				_extra();
 		}
 
-		static GameObject Child(Transform parent, string name)
-		{
-			var go = new GameObject(name);
-			go.transform.SetParent(parent, false);
-			return go;
-		}
-
 		/// <summary>A character standing on the field at x, z, selected, with its body collider.</summary>
 		static PlayerControllerScript Character(string name, float x, float z)
 		{
-			var go = new GameObject(name) { tag = "Player" };
-			go.transform.position = new Vector3(x, 0f, z);
-			go.AddComponent<AudioSource>();
-			var anim = go.AddComponent<PlayerAnimationScript>();
-			Host.SetField(anim, "_animator", go.GetComponent<Animator>());
-			go.AddComponent<UnitComponent>().isSelected = true;
-			var pc = go.AddComponent<PlayerControllerScript>();
-			Host.SetField(pc, "_animation", anim);
-			Host.SetField(pc, "_steerable", go.AddComponent<SteerableUnitComponent>());
-			Host.SetField(pc, "_pathable", go.AddComponent<SteerForPathComponent>());
-			var body = Child(go.transform, "ColliderCharacter").AddComponent<CapsuleCollider>();
+			var pc = Unit<PlayerControllerScript, PlayerAnimationScript>(name, 0, new Vector3(x, 0f, z));
+			pc.tag = "Player";
+			pc.GetComponent<UnitComponent>().isSelected = true;
+			var body = Child(pc.transform, "ColliderCharacter").AddComponent<CapsuleCollider>();
 			body.center = new Vector3(0f, 1f, 0f);
 			return pc;
 		}
@@ -108,13 +90,7 @@ namespace Game.Tests
 			return go;
 		}
 
-		static void TapBoardCentre()
-		{
-			Host.PressMouse(640f, 360f);
-			Host.Step();
-			Host.ReleaseMouse(640f, 360f);
-			Host.Step();
-		}
+		static void TapBoardCentre() { Click(640f, 360f); }
 
 		[Fact]
 		public void GoalAfterThePicturesWinsSavesOpensTheNextLevelAndOrbitsToIt()
@@ -230,11 +206,7 @@ namespace Game.Tests
 			_extra = () =>
 			{
 				tamino = Character("TAMINO", -4f, 0f);
-				var pit = new GameObject("FallDown").AddComponent<BoxCollider>();
-				pit.isTrigger = true;
-				pit.size = new Vector3(20f, 2f, 20f);
-				pit.transform.position = new Vector3(0f, -6f, 0f);
-				pit.gameObject.AddComponent<FallDownControler>();
+				FallDown();
 			};
 			Open("01_3x3", Level, Build);
 			Host.Step();

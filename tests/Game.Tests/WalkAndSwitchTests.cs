@@ -1,7 +1,6 @@
 using Apex;
 using Apex.Input;
 using Apex.Steering.Components;
-using Apex.Units;
 using Apex.WorldGeometry;
 using UnityEngine;
 using UnityEngine.UI;
@@ -73,12 +72,9 @@ namespace Game.Tests
 		/// enemy; the players (ids 0 to 2) carry a PlayerSwitcher.</summary>
 		public static PlayerControllerScript Unit(string name, int attributes, float x, float z, bool first = false)
 		{
-			var root = new GameObject(name);
-			root.transform.position = new Vector3(x, 0f, z);
-			root.AddComponent<Rigidbody>().isKinematic = true;
-			root.AddComponent<AudioSource>();
-			root.AddComponent<UnitComponent>().attributes = attributes;
-			var path = root.AddComponent<SteerForPathComponent>();
+			var pc = TestBase.Unit<PlayerControllerScript, PlayerAnimationScript>(name, attributes, new Vector3(x, 0f, z));
+			var root = pc.gameObject;
+			root.GetComponent<Rigidbody>().isKinematic = true;
 			if (attributes < 8)
 			{
 				root.tag = "Player";
@@ -91,13 +87,6 @@ namespace Game.Tests
 			feet.AddComponent<ApexDeactiveWhileOnLadder>();
 			var block = Box("PlayerBlockBlock", root.transform, new Vector3(x, 0.9f, z), new Vector3(1.6f, 1.8f, 1.6f), false);
 			block.tag = "PlayerColider";
-			var pc = root.AddComponent<PlayerControllerScript>();
-			var anim = root.GetComponent<PlayerAnimationScript>();
-			Host.SetField(anim, "_animator", root.GetComponent<Animator>());
-			Host.SetField(pc, "_animation", anim);
-			Host.SetField(pc, "_steerable", root.GetComponent<Apex.Steering.SteerableUnitComponent>());
-			Host.SetField(pc, "_pathable", path);
-			Host.SetField(pc, "_rigidbody", root.GetComponent<Rigidbody>());
 			Host.SetField(pc, "_colliderCharacter", feet.GetComponent<Collider>());
 			Host.SetField(pc, "_playerBlockBlock", block.GetComponent<Collider>());
 			return pc;
@@ -106,11 +95,7 @@ namespace Game.Tests
 		/// <summary>Taps the board at world x, z (the camera looks down on the board's centre).</summary>
 		public static void Tap(float x, float z)
 		{
-			float px = 640f + (x - 3f) / (5f * 1280f / 720f) * 640f, py = 360f + (z - 3f) / 5f * 360f;
-			Host.PressMouse(px, py);
-			Host.Step();
-			Host.ReleaseMouse(px, py);
-			Host.Step();
+			TestBase.Click(640f + (x - 3f) / (5f * 1280f / 720f) * 640f, 360f + (z - 3f) / 5f * 360f);
 		}
 
 		/// <summary>Runs frames until the unit stops; returns its nearest approach to the point.</summary>
@@ -230,13 +215,12 @@ namespace Game.Tests
 			var menu = new GameObject("SwitchPlayer2");
 			foreach (string name in new[] { "Tamino", "Papageno", "Pamina", "dot", "dot2", "line L", "line R" })
 			{
-				var item = new GameObject(name);
-				item.transform.SetParent(menu.transform, false);
+				var item = Child(menu, name);
 				item.AddComponent<RectTransform>();
 				if (System.Array.IndexOf(Names, name) >= 0)
 				{
 					item.AddComponent<Button>();
-					new GameObject("Image").transform.SetParent(item.transform, false);
+					Child(item, "Image");
 				}
 			}
 			menu.AddComponent<DisableSwitcherIfOnePlayer>();
