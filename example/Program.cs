@@ -1,8 +1,8 @@
 // The start: a console host that does the engine's part for the game's menu screens (not Unity).
 // It sets the build list, builds each screen the game loads (splash, home, map: the objects and
 // components that their scripts look up), runs frames in real time, feeds the input lines read from
-// standard input (wait S, press X Y, move X Y, release X Y, key NAME) and prints each screen loaded;
-// log lines reach the console through the stand-in's Debug.
+// standard input (wait S, press X Y, move X Y, release X Y, key NAME, click NAME, slide NAME V) and
+// prints each screen loaded; log lines reach the console through the stand-in's Debug.
 //
 //   dotnet run --project example             the splash, behind its date check
 //   dotnet run --project example -- Home     begins at that screen (Home, Map, or any build-list name)
@@ -15,6 +15,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -141,13 +142,24 @@ static class Program
 			case "key":
 				Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
 				break;
+			case "click":
+				Button button = Find<Button>(Name(w, w.Length), "button");
+				if (button != null)
+					button.onClick.Invoke();
+				break;
+			case "slide":
+				float value = Number(w[w.Length - 1]);
+				Slider slider = Find<Slider>(Name(w, w.Length - 1), "slider");
+				if (slider != null)
+					slider.value = value;
+				break;
 			default:
 				throw new FormatException();
 			}
 		}
 		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is OverflowException)
 		{
-			Console.WriteLine("   not understood (wait S, press X Y, move X Y, release X Y, key NAME)");
+			Console.WriteLine("   not understood (wait S, press X Y, move X Y, release X Y, key NAME, click NAME, slide NAME V)");
 			return;
 		}
 
@@ -156,6 +168,30 @@ static class Program
 	}
 
 	static float Number(string s) { return float.Parse(s, NumberStyles.Float, CultureInfo.InvariantCulture); }
+
+	/// <summary>
+	/// The words after the first, up to the given end, as one name (a name may hold spaces).
+	/// </summary>
+	static string Name(string[] w, int end)
+	{
+		if (end < 2)
+			throw new FormatException();
+		return string.Join(" ", w, 1, end - 1);
+	}
+
+	/// <summary>
+	/// The active button or slider of that name on the screen; else it says there is none.
+	/// </summary>
+	static T Find<T>(string name, string kind) where T : Component
+	{
+		foreach (T c in UnityEngine.Object.FindObjectsOfType<T>())
+		{
+			if (c.name == name)
+				return c;
+		}
+		Console.WriteLine("   no " + kind + " " + name);
+		return null;
+	}
 
 	/// <summary>
 	/// Runs frames of 1/60 s for the given seconds, keeping pace with the clock as the engine does
@@ -222,39 +258,61 @@ static class Program
 
 	/// <summary>
 	/// The home screen: GameManager, HOME_UI_scaler, buttonURLs and AudioController on the Canvas
-	/// (TITLE, MENU, and PausedPanel, the settings panel with its reset panels and volume sliders),
-	/// the music, the buy popup, the SFX object and the persistent wrappers.
+	/// (TITLE, MENU with its buttons, and PausedPanel, the settings panel with its buttons, reset
+	/// panels and volume sliders), the music, the buy popup, the SFX object, the EventSystem and the
+	/// persistent wrappers. Each button and slider calls the game's method, as the scene wires it.
 	/// </summary>
 	static void Home()
 	{
 		Sfx();
+		new GameObject("EventSystem").AddComponent<EventSystem>();
 
 		GameObject canvas = Ui("Canvas", null);
 		canvas.AddComponent<Canvas>();
 		canvas.AddComponent<CanvasScaler>();
 		Ui("TITLE", canvas).AddComponent<CanvasScaler>();
-		Ui("MENU", canvas).AddComponent<CanvasScaler>();
+		GameObject menu = Ui("MENU", canvas);
+		menu.AddComponent<CanvasScaler>();
 		GameObject settings = Ui("PausedPanel", canvas);
 		settings.AddComponent<CanvasScaler>();
-		settings.AddComponent<GameSettings>();
-		Ui("Reset", settings);
-		Ui("ResetPanel", settings);
-		Ui("Confirmed", settings);
+		GameSettings settingsPanel = settings.AddComponent<GameSettings>();
+		GameObject reset = Ui("Reset", settings);
+		GameObject resetPanel = Ui("ResetPanel", settings);
+		resetPanel.SetActive(false);
+		Ui("Confirmed", settings).SetActive(false);
 
-		canvas.AddComponent<GameManager>();
+		GameManager manager = canvas.AddComponent<GameManager>();
 		canvas.AddComponent<HOME_UI_scaler>();
-		canvas.AddComponent<buttonURLs>();
+		buttonURLs links = canvas.AddComponent<buttonURLs>();
 		AudioController audio = canvas.AddComponent<AudioController>();
 		Host.SetField(audio, "masterMixer", Host.MakeMixer("MasterMixer"));
-		Host.SetField(audio, "musicSlider", VolumeSlider("Music Slider", settings));
-		Host.SetField(audio, "sfxSlider", VolumeSlider("SFX Slider", settings));
+		Host.SetField(audio, "musicSlider", VolumeSlider("Music Slider", settings, audio.SetMusicVolume));
+		Host.SetField(audio, "sfxSlider", VolumeSlider("SFX Slider", settings, audio.SetSFXVolume));
 		Music(canvas, "home_music");
 
 		GameObject popup = Ui("BuyPopup", null);
 		popup.AddComponent<Canvas>();
 		popup.AddComponent<CanvasScaler>();
-		Image buyButton = Ui("BuyButton", popup).AddComponent<Image>();
-		Host.SetField(popup.AddComponent<BuyPopupScript>(), "_buyButtonImage", buyButton);
+		GameObject buyButton = Ui("BuyButton", popup);
+		BuyPopupScript buy = popup.AddComponent<BuyPopupScript>();
+		Host.SetField(buy, "_buyButtonImage", buyButton.AddComponent<Image>());
+
+		Clickable(Ui("Play", menu), manager.MapScene);
+		Clickable(Ui("Settings", menu), settingsPanel.ShowSettingsPanel);
+		Clickable(Ui("Buy", menu), buy.ShowPopup);
+		Clickable(Ui("Unlock", menu), manager.UnlockAllScenes);
+		Clickable(Ui("Clear", menu), manager.ClearAllPrefabs);
+		Clickable(Ui("CloseSettings", settings), settingsPanel.HideSettingsPanel);
+		Clickable(Ui("MusicToggle", settings), audio.ToggleMusic);
+		Clickable(Ui("SFXToggle", settings), audio.ToggleSFX);
+		Clickable(Ui("Twitter", settings), links.OpenTwitter);
+		Clickable(Ui("WWW", settings), links.OpenWWW);
+		Clickable(Ui("Facebook", settings), links.OpenFB);
+		Clickable(reset, links.ShowResetPanel);
+		Clickable(Ui("ResetYes", resetPanel), links.ResetSaveProgress);
+		Clickable(Ui("ResetNo", resetPanel), links.HideResetPanel);
+		Clickable(buyButton, buy.BuyUrl);
+		Clickable(Ui("ClosePopup", popup), buy.HidePopup);
 
 		new GameObject("AnalyticsWrapper").AddComponent<AnalyticsWrapperScript>();
 		new GameObject("SocialsWrapper").AddComponent<SocialsWrapperScript>();
@@ -265,7 +323,7 @@ static class Program
 	/// The world map: the level blocks under LEVELE (each a "Points" with MapsPoints and a collider,
 	/// its "LvlNum" and its "Cube" with SetMapCubeBlick), CheckPoints per group of 8 levels and
 	/// CheckPointInfo between the groups, the marker, Canvas1 with GameManager, MapMenuController,
-	/// the music and its "exit", the Main Camera with MapCameraScript, the EventSystem and the SFX.
+	/// the music, its "exit" button and the "FadePanel" that a level's tap fades in, the Main Camera with MapCameraScript, the EventSystem and the SFX.
 	/// </summary>
 	static void Map()
 	{
@@ -279,7 +337,8 @@ static class Program
 		GameObject canvas = Ui("Canvas1", null);
 		canvas.tag = "Canvas1";
 		canvas.AddComponent<Canvas>();
-		Ui("exit", canvas);
+		GameObject exit = Ui("exit", canvas);
+		Ui("FadePanel", canvas).AddComponent<CanvasGroup>().alpha = 0f;
 		CheckPointGroups(canvas);
 
 		GameObject markerObject = new GameObject("Marker");
@@ -288,7 +347,7 @@ static class Program
 		Host.SetField(marker, "_renderer", markerObject.GetComponent<Renderer>());
 		Host.SetField(marker, "_animation", markerObject.GetComponent<Animator>());
 
-		canvas.AddComponent<GameManager>();
+		Clickable(exit, canvas.AddComponent<GameManager>().MainMenuScene);
 		MapMenuController menu = canvas.AddComponent<MapMenuController>();
 		Host.SetField(menu, "_marker", marker);
 		Music(canvas, "map_music");
@@ -384,14 +443,23 @@ static class Program
 	}
 
 	/// <summary>
-	/// A volume slider from -80 (mute) to 0 dB, as AudioController reads it.
+	/// A volume slider from -80 (mute) to 0 dB, as AudioController reads it, calling its setter.
 	/// </summary>
-	static Slider VolumeSlider(string name, GameObject parent)
+	static Slider VolumeSlider(string name, GameObject parent, UnityAction<float> setVolume)
 	{
 		Slider slider = Ui(name, parent).AddComponent<Slider>();
 		Host.SetField(slider, "m_MinValue", -80f);
 		Host.SetField(slider, "m_MaxValue", 0f);
+		slider.onValueChanged.AddListener(setVolume);
 		return slider;
+	}
+
+	/// <summary>
+	/// Makes the object a button whose click calls the action.
+	/// </summary>
+	static void Clickable(GameObject go, UnityAction action)
+	{
+		go.AddComponent<Button>().onClick.AddListener(action);
 	}
 
 	static GameObject Child(string name, GameObject parent)

@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): UnityEngine.UI Selectable, Button and Slider (value kept within m_MinValue..m_MaxValue, 0..1 unless the scene sets them; a change calls onValueChanged, where the scene wires its handler).
+// Engine stand-in (not Unity): UnityEngine.UI Selectable, Button (onClick, where the scene wires its handler) and Slider (value kept within m_MinValue..m_MaxValue, 0..1 unless the scene sets them; a change calls onValueChanged, where the scene wires its handler).
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
@@ -10,7 +10,13 @@ namespace UnityEngine.UI
 		public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
 	}
 
-	public class Button : Selectable { }
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent { }
+
+		ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+		public ButtonClickedEvent onClick { get { return m_OnClick; } }
+	}
 
 	public class Slider : Selectable
 	{
@@ -35,7 +41,15 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Events
 {
+	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
+
+	public class UnityEvent
+	{
+		UnityAction m_Calls;
+		public void AddListener(UnityAction call) { m_Calls += call; }
+		public void Invoke() { if (m_Calls != null) m_Calls(); }
+	}
 
 	public class UnityEvent<T0>
 	{
