@@ -168,14 +168,12 @@ namespace Game.Tests
 		public void HeroOnABrokenFieldFallsAndFailsTheLevel(int destroyed, int slid, int cracked, bool falls)
 		{
 			Level(1, true, ("_destroyedFieldsPerQuake", destroyed), ("_slidedFieldsPerQuake", slid), ("_crackedFieldsPerQuake", cracked));
-			Host.Run(18f);
+			for (int i = 0; i < 180 && _hero.IsAlive; i++)
+				Host.Run(0.1f);
 
 			Assert.Equal(falls, !_hero.IsAlive);
 			Assert.Equal(falls, _hero.GetComponent<Rigidbody>().useGravity && !_hero.GetComponent<Rigidbody>().isKinematic);
-			if (falls)
-				// The stand-in has no gravity: the fall is the body's move under the board.
-				_hero.transform.position = new Vector3(-3f, -6f, 1f);
-			Host.Run(0.1f);
+			Host.Run(1.5f);
 			Assert.Equal(falls, Failed.activeSelf);
 		}
 
@@ -191,6 +189,8 @@ namespace Game.Tests
 				Child(field.transform, "platform").AddComponent<MeshRenderer>();
 				Child(field.transform, "DestroyParticles").AddComponent<ParticleSystem>();
 				field.AddComponent<CrackedField>();
+				// The level's ground where the crack sends the hero.
+				new GameObject("Landing").AddComponent<BoxCollider>().transform.position = new Vector3(-5f, 4.01f, -1f);
 			}, "Earthquake_lvl1");
 			Host.Run(3f);
 			Assert.True(Vector3.Distance(new Vector3(-5f, 4.51f, -1f), _hero.transform.position) < 0.2f);

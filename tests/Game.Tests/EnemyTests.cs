@@ -25,6 +25,7 @@ namespace Game.Tests
 		{
 			var c = Unit<T, A>(name, attributes, new Vector3(x, 0f, z));
 			c.tag = attributes < 8 ? "Player" : "enemy";
+			c.GetComponent<Rigidbody>().isKinematic = true;
 			Host.SetField(c, "_colliderCharacter", Child(c.gameObject, "ColliderCharacter", "PlayerColider"));
 			Host.SetField(c, "_playerBlockBlock", Child(c.gameObject, "BlockBlock", "Untagged"));
 			return c;

@@ -211,9 +211,9 @@ namespace Game.Tests
 			Open("01_3x3", Level, Build);
 			Host.Step();
 			var level = GameControler.Instance;
-			// The stand-in has no gravity: the fall is the body's move under the board.
-			tamino.transform.position = new Vector3(-4f, -6f, 0f);
-			Host.Run(0.1f);
+			// He steps off the board's edge.
+			tamino.transform.position = new Vector3(-6f, 0f, 0f);
+			Host.Run(1.5f);
 
 			Assert.True(level.HasLevelEnded);
 			Assert.False(level.HasLevelSuccess);

@@ -73,6 +73,7 @@ namespace Game.Tests
 			var anim = player.AddComponent<PlayerAnimationScript>();
 			Host.SetField(anim, "_animator", player.GetComponent<Animator>());
 			var pc = player.AddComponent<PlayerControllerScript>();
+			player.GetComponent<Rigidbody>().isKinematic = true;
 			Host.SetField(pc, "_animation", anim);
 			Host.SetField(pc, "_steerable", player.AddComponent<SteerableUnitComponent>());
 			Child(player, "Czujka").AddComponent<BoxCollider>().size = new Vector3(0.2f, 0.2f, 0.2f);

@@ -1,4 +1,4 @@
-// Engine stand-in (not Unity): Physics, raycasts against the colliders' world boxes and trigger enter/stay/exit.
+// Engine stand-in (not Unity): Physics, raycasts against the colliders' world boxes, gravity on the bodies that use it, and trigger enter/stay/exit.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,6 +7,9 @@ namespace UnityEngine
 	{
 		// Unity's DefaultRaycastLayers: every layer but 2 (Ignore Raycast).
 		const int DefaultRaycastLayers = ~(1 << 2);
+
+		// Unity's default gravity, on y.
+		const float Gravity = -9.81f;
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
@@ -79,12 +82,56 @@ namespace UnityEngine
 		sealed class Pair { public Collider a, b; public Rigidbody ra, rb; }
 		static Dictionary<long, Pair> s_Pairs = new Dictionary<long, Pair>();
 
-		// Called by the frame loop after each FixedUpdate: pairs of enabled colliders on active objects whose
+		// Each physics step first: a Rigidbody that is not kinematic and uses gravity falls, keeping its speed,
+		// and stops where the box around its own enabled non-trigger colliders (with none, its position) meets
+		// the top of another enabled non-trigger collider under it: one that overlaps it across (touching
+		// faces do not count; the position may lie on an edge) with its top no higher than the box's top.
+		// A body already inside such a collider stays where it is; it is never pushed up.
+		static void Fall(float dt)
+		{
+			const float eps = 1e-4f;
+			List<Collider> solids = new List<Collider>();
+			foreach (Collider c in Engine.Live<Collider>()) if (c.enabled && !c.isTrigger) solids.Add(c);
+			int n = solids.Count;
+			Vector3[] mins = new Vector3[n], maxs = new Vector3[n];
+			Rigidbody[] owners = new Rigidbody[n];
+			for (int i = 0; i < n; i++) { solids[i].WorldBox(out mins[i], out maxs[i]); owners[i] = solids[i].attachedRigidbody; }
+			foreach (Rigidbody body in Engine.Live<Rigidbody>())
+			{
+				if (body.isKinematic || !body.useGravity) { body.m_FallSpeed = 0f; continue; }
+				Vector3 p = body.transform.position, lo = p, hi = p;
+				bool box = false;
+				for (int i = 0; i < n; i++)
+				{
+					if ((object)owners[i] != body) continue;
+					Vector3 a = mins[i], b = maxs[i];
+					lo = box ? new Vector3(System.Math.Min(lo.x, a.x), System.Math.Min(lo.y, a.y), System.Math.Min(lo.z, a.z)) : a;
+					hi = box ? new Vector3(System.Math.Max(hi.x, b.x), System.Math.Max(hi.y, b.y), System.Math.Max(hi.z, b.z)) : b;
+					box = true;
+				}
+				float ground = float.NegativeInfinity;
+				for (int i = 0; i < n; i++)
+				{
+					if ((object)owners[i] == body) continue;
+					Vector3 a = mins[i], b = maxs[i];
+					bool under = box ? hi.x > a.x + eps && b.x > lo.x + eps && hi.z > a.z + eps && b.z > lo.z + eps
+						: p.x >= a.x && p.x <= b.x && p.z >= a.z && p.z <= b.z;
+					if (under && b.y <= hi.y + eps && b.y > ground) ground = b.y;
+				}
+				body.m_FallSpeed += Gravity * dt;
+				float drop = body.m_FallSpeed * dt;
+				if (lo.y + drop <= ground) { drop = System.Math.Min(0f, ground - lo.y); body.m_FallSpeed = 0f; }
+				if (drop != 0f) body.transform.position = new Vector3(p.x, p.y + drop, p.z);
+			}
+		}
+
+		// Called by the frame loop after each FixedUpdate, after the bodies fall: pairs of enabled colliders on active objects whose
 		// boxes overlap (touching faces do not count), one a trigger, one side with a Rigidbody (not the same
 		// one), get OnTriggerEnter, then OnTriggerStay each step, and OnTriggerExit when they part or one is
 		// disabled or made inactive; a destroyed collider's pairs are dropped without a message.
 		internal static void Step()
 		{
+			Fall(Time.s_FixedDeltaTime);
 			const float eps = 1e-4f;
 			List<Collider> cols = new List<Collider>();
 			foreach (Collider c in Engine.Live<Collider>()) if (c.enabled) cols.Add(c);
