@@ -323,7 +323,8 @@ static class Program
 	/// The world map: the level blocks under LEVELE (each a "Points" with MapsPoints and a collider,
 	/// its "LvlNum" and its "Cube" with SetMapCubeBlick), CheckPoints per group of 8 levels and
 	/// CheckPointInfo between the groups, the marker, Canvas1 with GameManager, MapMenuController,
-	/// the music, its "exit" button and the "FadePanel" that a level's tap fades in, the Main Camera with MapCameraScript, the EventSystem and the SFX.
+	/// the music, its "exit" button and the "FadePanel" that a level's tap fades in, the Main Camera
+	/// with MapCameraScript, the EventSystem and the SFX.
 	/// </summary>
 	static void Map()
 	{

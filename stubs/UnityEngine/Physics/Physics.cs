@@ -11,6 +11,10 @@ namespace UnityEngine
 		// Unity's default gravity, on y.
 		const float Gravity = -9.81f;
 
+		// The tolerance of box comparisons: boxes must overlap by more than this to meet, so touching faces
+		// do not.
+		const float eps = 1e-4f;
+
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast(origin, direction, maxDistance, layerMask).Count > 0;
@@ -89,16 +93,21 @@ namespace UnityEngine
 		// A body already inside such a collider stays where it is; it is never pushed up.
 		static void Fall(float dt)
 		{
-			const float eps = 1e-4f;
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			foreach (Rigidbody body in Engine.Live<Rigidbody>())
+			{
+				if (body.isKinematic || !body.useGravity) body.m_FallSpeed = 0f;
+				else bodies.Add(body);
+			}
+			if (bodies.Count == 0) return;
 			List<Collider> solids = new List<Collider>();
 			foreach (Collider c in Engine.Live<Collider>()) if (c.enabled && !c.isTrigger) solids.Add(c);
 			int n = solids.Count;
 			Vector3[] mins = new Vector3[n], maxs = new Vector3[n];
 			Rigidbody[] owners = new Rigidbody[n];
 			for (int i = 0; i < n; i++) { solids[i].WorldBox(out mins[i], out maxs[i]); owners[i] = solids[i].attachedRigidbody; }
-			foreach (Rigidbody body in Engine.Live<Rigidbody>())
+			foreach (Rigidbody body in bodies)
 			{
-				if (body.isKinematic || !body.useGravity) { body.m_FallSpeed = 0f; continue; }
 				Vector3 p = body.transform.position, lo = p, hi = p;
 				bool box = false;
 				for (int i = 0; i < n; i++)
@@ -125,14 +134,14 @@ namespace UnityEngine
 			}
 		}
 
-		// Called by the frame loop after each FixedUpdate, after the bodies fall: pairs of enabled colliders on active objects whose
-		// boxes overlap (touching faces do not count), one a trigger, one side with a Rigidbody (not the same
-		// one), get OnTriggerEnter, then OnTriggerStay each step, and OnTriggerExit when they part or one is
-		// disabled or made inactive; a destroyed collider's pairs are dropped without a message.
+		// Called by the frame loop after each FixedUpdate: once the bodies have fallen, pairs of enabled
+		// colliders on active objects whose boxes overlap (touching faces do not count), one a trigger, one
+		// side with a Rigidbody (not the same one), get OnTriggerEnter, then OnTriggerStay each step, and
+		// OnTriggerExit when they part or one is disabled or made inactive; a destroyed collider's pairs are
+		// dropped without a message.
 		internal static void Step()
 		{
 			Fall(Time.s_FixedDeltaTime);
-			const float eps = 1e-4f;
 			List<Collider> cols = new List<Collider>();
 			foreach (Collider c in Engine.Live<Collider>()) if (c.enabled) cols.Add(c);
 			int n = cols.Count;
