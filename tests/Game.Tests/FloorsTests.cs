@@ -286,11 +286,21 @@ namespace Game.Tests
 			Trigger(stairs.gameObject, "czujkaTop", 0f, 0.2f, "StairTop").transform.position = new Vector3(-3.5f, 2.3f, 1f);
 			Trigger(stairs.gameObject, "lastStair", 0f, 0.2f).transform.position = new Vector3(-4.5f, 1f, 1f);
 			upper = Block<swipeBox>("Upper", -3f, 1, 1f);
+			// The stair model's steps under the walk line, on the default layer: what a character stands on
+			// while the stair's own collider is off for the walk.
+			for (int i = 0; i < 4; i++)
+			{
+				var step = new GameObject("Step").AddComponent<BoxCollider>();
+				float top = 0.25f + 0.375f * i;
+				step.size = new Vector3(0.75f, top + 1f, 1f);
+				step.transform.position = new Vector3(-6.125f + 0.75f * i, (top - 1f) / 2f, 1f);
+				step.transform.SetParent(stairs.transform);
+			}
 			Character(-7f, 0, 1f);
 		}
 
 		[Fact]
-		public void StairLinkTakesTaminoUpAndClosesWhenTheBlocksPart()
+		public void StairLinkTakesTaminoUpAndDownAndClosesWhenTheBlocksPart()
 		{
 			Open("Level", Scene, "Level");
 			Host.Run(0.2f);
@@ -300,6 +310,11 @@ namespace Game.Tests
 			Host.Run(2f);
 			Assert.Equal(new Vector3(-3f, 2f, 1f), Tamino.transform.position);
 			Assert.False(upper.unMovable);
+			Tap(new Vector3(-7f, 0f, 1f), 1f);
+			Assert.True(lower.unMovable);
+			Host.Run(2f);
+			Assert.Equal(new Vector3(-7f, 0f, 1f), Tamino.transform.position);
+			Assert.False(lower.unMovable);
 			Drag(lower, new Vector3(-7f, -1f, 3f));
 			Assert.False(stairs.canClimbStairs);
 			Assert.Null(stairs.GetComponent<GridPortalComponent>());

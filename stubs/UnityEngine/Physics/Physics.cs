@@ -89,8 +89,9 @@ namespace UnityEngine
 		// Each physics step first: a Rigidbody that is not kinematic and uses gravity falls, keeping its speed,
 		// and stops where the box around its own enabled non-trigger colliders (with none, its position) meets
 		// the top of another enabled non-trigger collider under it: one that overlaps it across (touching
-		// faces do not count; the position may lie on an edge) with its top no higher than the box's top.
-		// A body already inside such a collider stays where it is; it is never pushed up.
+		// faces do not count; the position may lie on an edge) with its top no higher than the box's top,
+		// or with its bottom lower than the box's bottom. A body already inside such a collider, as feet a
+		// little inside the block they walk on, stays where it is; it is never pushed up.
 		static void Fall(float dt)
 		{
 			List<Rigidbody> bodies = new List<Rigidbody>();
@@ -125,7 +126,7 @@ namespace UnityEngine
 					Vector3 a = mins[i], b = maxs[i];
 					bool under = box ? hi.x > a.x + eps && b.x > lo.x + eps && hi.z > a.z + eps && b.z > lo.z + eps
 						: p.x >= a.x && p.x <= b.x && p.z >= a.z && p.z <= b.z;
-					if (under && b.y <= hi.y + eps && b.y > ground) ground = b.y;
+					if (under && (b.y <= hi.y + eps || a.y < lo.y) && b.y > ground) ground = b.y;
 				}
 				body.m_FallSpeed += Gravity * dt;
 				float drop = body.m_FallSpeed * dt;
