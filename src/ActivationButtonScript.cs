@@ -62,9 +62,8 @@ public class ActivationButtonScript : MonoBehaviour
             // ignored until the owner leaves and this is reset to null.
             if (_acceptableCollider == null || _acceptableCollider == other)
             {
-                // Enter matches the collider's name against this field, while exit matches its
-                // tag, so the accepted collider needs both name and tag set to this value for
-                // press and release to pair up.
+                // Enter and exit both match the collider's name against this field, so press and
+                // release pair up whatever the collider's tag.
                 if (other.name.Equals(_acceptableColliderTag))
                 {
                     if (other.transform.root.tag == "Player")
@@ -109,7 +108,7 @@ public class ActivationButtonScript : MonoBehaviour
         {
             if (_acceptableCollider == null || _acceptableCollider == other)
             {
-                if (other.tag.Equals(_acceptableColliderTag))
+                if (other.name.Equals(_acceptableColliderTag))
                 {
                     if (other.transform.root.tag == "Player")
                     {

@@ -343,7 +343,7 @@ public class LiftControllerScript : AActivateBlockScript
                     // Hits on lifts and players are ignored; only static blocks limit the height.
                     if(temp.GetComponent<LiftControllerScript>() == null && temp.GetComponent<PlayerControllerScript>() == null)
                     {
-                        height = Mathf.Min(_gameBoard.boxSize * (_gameBoard.boardSize - 1), PrepareRoundedDist(Vector3.Distance(transform.position, raycasts[i].transform.position)) - _gameBoard.boxSize);
+                        height = Mathf.Min(_gameBoard.boxSize * (_gameBoard.boardSize - 1), PrepareRoundedDist(Vector3.Distance(lfitStartPosition, raycasts[i].transform.position)) - _gameBoard.boxSize);
                     }
                 }
             }

@@ -217,6 +217,25 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(-5f, -1f, 1f), lift.transform.position);
 			Assert.False(PublicStatics.usingLift);
 		}
+
+		[Fact]
+		public void ButtonPairsPressAndReleaseForABodyTaggedOtherwise()
+		{
+			Open("Level", s => { Scene(s); Tamino.transform.Find("ColliderCharacter").tag = "Untagged"; }, "Level");
+			Tap(new Vector3(-5f, 0f, 1f), 3f);
+			Assert.Equal(new Vector3(-5f, 1f, 1f), lift.transform.position);
+			Tap(new Vector3(-3f, 2f, 1f), 3f);
+			Assert.Equal(new Vector3(-5f, -1f, 1f), lift.transform.position);
+		}
+
+		[Fact]
+		public void LiftStandingAboveItsGroundRisesAsHighAsFromTheGround()
+		{
+			Open("Level", s => { Scene(s); lift.GetComponent<LiftBuilderScript>().Ground.position += Vector3.down * 2f; }, "Level");
+			Tap(new Vector3(-5f, 0f, 1f), 3f);
+			Assert.Equal(new Vector3(-5f, 1f, 1f), lift.transform.position);
+			Assert.Equal(new Vector3(-5f, 2f, 1f), Tamino.transform.position);
+		}
 	}
 
 	/// <summary>J15: a button drops the cage on the guard standing in it; leaving the button lets him out.</summary>
