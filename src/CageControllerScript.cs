@@ -112,7 +112,8 @@ public class CageControllerScript : AActivateBlockScript
     public void OnTriggerExit(Collider other)
     {
         PlayerControllerScript player = other.attachedRigidbody == null ? null : other.attachedRigidbody.GetComponent<PlayerControllerScript>();
-        if (_candidate != null && player != null && other.name == _acceptTag)
+        // Only the tracked character leaving empties the cage.
+        if (_candidate != null && player == _candidate && other.name == _acceptTag)
         {
             _candidate = null;
 
@@ -134,9 +135,8 @@ public class CageControllerScript : AActivateBlockScript
         while (_startTime < _offsetTime)
         {
             yield return null;
-            // Clamped to 1 rather than _offsetTime, so with _offsetTime above 1 the loop would
-            // never end; with the default 1 it finishes after one second.
-            _startTime = Mathf.Min(1f, (_startTime + Time.deltaTime));
+            // Clamped to _offsetTime so the factor never exceeds 1 and the loop ends.
+            _startTime = Mathf.Min(_offsetTime, (_startTime + Time.deltaTime));
             _spikes.localScale = Vector3.Lerp(_spikes.localScale, destination, _startTime / _offsetTime);
         }
     }
@@ -181,9 +181,11 @@ public class CageControllerScript : AActivateBlockScript
         sfx.Play("cageDown");
         HapticsManager.Instance.Play(35);
         _isClosed = true;
-        // Needs a RemoveDynamicObstacle to have entered the trigger first, otherwise
-        // _dynamicObstacle is null here.
-        _dynamicObstacle.EnableScript(true);        
+        // Skipped while no RemoveDynamicObstacle has entered the trigger yet.
+        if (_dynamicObstacle != null)
+        {
+            _dynamicObstacle.EnableScript(true);
+        }
         if (_lerpCoroutine != null)
         {
             StopCoroutine(_lerpCoroutine);
@@ -225,7 +227,7 @@ public class CageControllerScript : AActivateBlockScript
 
         sfx.Play("cageUp");
         HapticsManager.Instance.Play(41);
-        if (IsEmpty)
+        if (IsEmpty && _dynamicObstacle != null)
         {
             _dynamicObstacle.EnableScript(false);
         }

@@ -285,6 +285,27 @@ namespace Game.Tests
 			Assert.Equal("Platform", cage.tag);
 			Assert.True(guard.GetComponent<SteerForPathComponent>().enabled);
 		}
+
+		[Fact]
+		public void CageWithNoFloorTileUnderItStillDropsAndLifts()
+		{
+			Open("Level", s => { Scene(s); tile.transform.position = new Vector3(-3f, 0f, 9f); }, "Level");
+			Tap(new Vector3(-5f, 0f, 1f), 3f);
+			Assert.Equal(6f, spikes.localScale.y, 3);
+			Tap(new Vector3(-7f, 0f, 1f), 3f);
+			Assert.Equal(0f, spikes.localScale.y, 3);
+		}
+
+		[Fact]
+		public void CageKeepsTheGuardWhenAnotherCharacterPassesThrough()
+		{
+			Open("Level", s => { Scene(s); Block<swipeBox>("Side", -3f, 0, 3f); Tamino.transform.position = new Vector3(-3f, 0f, 3f); }, "Level");
+			Host.Run(0.2f);
+			Tap(new Vector3(-3f, 0f, 1f), 3f);
+			Tap(new Vector3(-3f, 0f, 3f), 3f);
+			Assert.Equal(new Vector3(-3f, 0f, 3f), Tamino.transform.position);
+			Assert.False(cage.IsEmpty);
+		}
 	}
 
 	/// <summary>J16: a stair block between a ground-floor block and an upper-floor block links the floors.</summary>
