@@ -313,6 +313,7 @@ public class LockerCube : MonoBehaviour {
                 if (_lockTimeStart + 0.5f < Time.time)
                 {
                     _LockSwiping = false;
+                    _lockTimeSet = false;
                 }
             }
         }
@@ -332,9 +333,9 @@ public class LockerCube : MonoBehaviour {
                 _LockSwiping = true;
                 _lockTimeStart = Time.time;
                 _lockTimeSet = true;
-                if (!_playerStepOnMe)
+                if (_playerStepOnMe)
                 {
-                    _playerStepOnMe = true;
+                    _playerStepOnMe = false;
                 }
             }
         }

@@ -106,6 +106,19 @@ namespace Game.Tests
 			At(a, -5, 5);
 		}
 
+		[Fact]
+		public void TimedLockOnABlockNobodyStandsOnLiftsItself()
+		{
+			swipeBox a = null;
+			Level(() => a = Block(-5, 5));
+			var locker = a.gameObject.AddComponent<LockerCube>();
+			Host.Run(2f);
+			locker.TimeLock();
+			Assert.True(a.unMovable);
+			Host.Run(1f);
+			Assert.False(a.unMovable);
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
