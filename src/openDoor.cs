@@ -87,9 +87,8 @@ public class openDoor : MonoBehaviour {
 
     void OpenDoors()
     {
-        // The lerping flag makes a repeat trigger do nothing while the bars are still shrinking.
-        // Once it clears, the trigger runs again.
-        if (!lerping)
+        // A repeat trigger does nothing while the bars are still shrinking or once they are gone.
+        if (!lerping && kraty.gameObject.activeSelf)
         {
             HapticsManager.Instance.Play(13);
             if (GameCenterManagerScript.Instance)

@@ -166,8 +166,10 @@ namespace Game.Tests
 			Assert.False(PlayerPrefs.HasKey("LastPlayLevel"));
 		}
 
-		[Fact]
-		public void KeyOpensTheCage()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void KeyOpensTheCage(bool papagenoComesBack)
 		{
 			GameObject cage = null;
 			PlayerControllerScript papageno = null, pamina = null;
@@ -185,6 +187,7 @@ namespace Game.Tests
 				cage.AddComponent<openDoor>();
 				Host.SetField(cage.GetComponent<openDoor>(), "sfx", sfx);
 				Host.SetField(cage.GetComponent<openDoor>(), "monostatosOnStage", new MonostatosControllerScript[0]);
+				Add<GameCenterManagerScript>("GameCenter");
 			};
 			Open("01_3x3", Level, Build);
 			GameControler.Instance.itemsLeftToForCollection = 1;
@@ -197,6 +200,15 @@ namespace Game.Tests
 			Assert.Equal(0, GameControler.Instance.itemsLeftToForCollection);
 			Host.Run(6f);
 			Assert.False(cage.transform.Find("kraty").gameObject.activeSelf);
+			if (!papagenoComesBack)
+				return;
+			// Papageno walks back to the field at x -4, then into the open cage again.
+			Click(390.6f, 360f);
+			Host.Run(3f);
+			Assert.Equal(new Vector3(-4f, 0f, 0f), papageno.transform.position);
+			TapBoardCentre();
+			Host.Run(3f);
+			Assert.Single(Host.LogLines, l => l.Contains("Achieved 20"));
 		}
 
 		[Fact]
