@@ -79,7 +79,7 @@ public class CollectItem : MonoBehaviour
                         goalCount++;
                         other.GetComponent<Collider>().enabled = false;
 
-                        gc.LevelSuccess(0.5f, 0);
+                        if (goalCount == numberOfPlayers) gc.LevelSuccess(0.5f, 0);
                     }
                 }
 

@@ -167,6 +167,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void GoalWinsOnlyOnceEveryPlayerHasReachedIt()
+		{
+			PlayerControllerScript papageno = null;
+			_extra = () =>
+			{
+				Character("TAMINO", -4f, 0f);
+				papageno = Character("PAPAGENO", 4f, 4f);
+				papageno.GetComponent<UnitComponent>().isSelected = false;
+				Item("Goal", "GOAL", 0f, 0f);
+			};
+			Open("01_3x3", Level, Build);
+			TapBoardCentre();
+			Host.Run(3f);
+			Assert.False(GameControler.Instance.HasLevelEnded);
+
+			papageno.transform.position = Vector3.zero;
+			Host.Run(1f);
+			Assert.True(GameControler.Instance.HasLevelSuccess);
+		}
+
+		[Fact]
 		public void KeyOpensTheCage()
 		{
 			GameObject cage = null;
