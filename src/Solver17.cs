@@ -74,16 +74,16 @@ public class Solver17 : MonoBehaviour {
 			// stays above height 1.
 			if(Lift.position.y < 1.0f) {
 				if(_activePlayer.position.y < 1.0f) {
-					if(players[1].Player.position.y > 1.0f) {
+					if(players[1 - _playerDataElement].Player.position.y > 1.0f) {
 						GameControler.Instance.LevelFailed(1.0f);
 						_startSolver = false;
 					}
 				}
 			}
-			// Also fails when the second button and second player are both low after the watched
-			// player has left.
-			if(players[1].Button.position.y < 1.0f) {
-				if(players[1].Player.position.y < 1.0f && _activePlayer.GetComponent<PlayerControllerScript>().didLeaveStage) {
+			// Also fails when the other player's button and the other player are both low after
+			// the watched player has left.
+			if(players[1 - _playerDataElement].Button.position.y < 1.0f) {
+				if(players[1 - _playerDataElement].Player.position.y < 1.0f && _activePlayer.GetComponent<PlayerControllerScript>().didLeaveStage) {
 					GameControler.Instance.LevelFailed(1.0f);
 					_startSolver = false;
 				}

@@ -247,9 +247,10 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(2f, true)]
-		[InlineData(0f, false)]
-		public void SolverFailsTheLevelOnAnUnsolvableBoard(float papagenoHeight, bool fails)
+		[InlineData(2f, true, false)]
+		[InlineData(0f, false, false)]
+		[InlineData(2f, true, true)]
+		public void SolverFailsTheLevelOnAnUnsolvableBoard(float papagenoHeight, bool fails, bool taminoSecond)
 		{
 			_extra = () =>
 			{
@@ -261,6 +262,8 @@ namespace Game.Tests
 					new Solver17.PlayerData { Player = Character("PAPAGENO", 4f, 0f).transform, Button = new GameObject("Button2").transform },
 				};
 				solver.players[1].Player.position = new Vector3(4f, papagenoHeight, 0f);
+				if (taminoSecond)
+					Array.Reverse(solver.players);
 			};
 			Open("01_3x3", Level, Build);
 			Host.Step();
