@@ -234,22 +234,24 @@ public class DiscoField : MonoBehaviour {
     /// <param name="waitTime">Wait time.</param>
     IEnumerator StartToggleMove(float waitTime){
 
+	GameObject _collider = _tmpCollider;
+
 	yield return new WaitForSeconds(waitTime);
 
 
 	// Moves the collider down 1.6 units, back up for one frame, then down again before destroying
 	// it 0.1 seconds later, so it ends level with the tile it started above.
-	_tmpCollider.transform.position -= Vector3.up * 1.6f;
+	_collider.transform.position -= Vector3.up * 1.6f;
 
 	yield return new WaitForEndOfFrame();
 
-	_tmpCollider.transform.position += Vector3.up * 1.6f;
+	_collider.transform.position += Vector3.up * 1.6f;
 
 	yield return new WaitForEndOfFrame();
 
-	_tmpCollider.transform.position -= Vector3.up * 1.6f;
+	_collider.transform.position -= Vector3.up * 1.6f;
 
-	GameObject.Destroy(_tmpCollider, 0.1f);
+	GameObject.Destroy(_collider, 0.1f);
 
     yield break;
     
@@ -464,9 +466,8 @@ public class DiscoField : MonoBehaviour {
 	_apexCollider.GetComponent<Rigidbody>().useGravity = false;
 	_apexCollider.GetComponent<Rigidbody>().isKinematic = true;
 
-	// Only the newest collider is kept in _tmpCollider, so a second call before the first finishes
-	// leaves the earlier one to be destroyed by its own coroutine while both coroutines move the
-	// newer one.
+	// Only the newest collider is kept in _tmpCollider; each StartToggleMove moves and destroys the
+	// one made for it, so a second call before the first finishes leaves no collider behind.
 	_tmpCollider = _apexCollider;
 
 	// Raised 1.6 units above the tile so it sits where a landing piece would arrive;

@@ -343,6 +343,17 @@ namespace Game.Tests
 			Assert.DoesNotContain(Host.LogLines, l => l.StartsWith("Exception") || l.StartsWith("Error"));
 		}
 
+		[Fact]
+		public void AQuickShuffleLeavesNoTemporaryColliderBehind()
+		{
+			Level("PAPAGENO", 2);
+			Host.SetField(_disco, "_shuffleTime", 0.05f);
+			Tap(Step(DiscoField.Player.Papageno));
+			Until(() => _disco.PrepareForShuffle, 5f);
+			Host.Run(2f);
+			Assert.Null(GameObject.Find("DiscoTmp"));
+		}
+
 		[Theory]
 		[InlineData("PAMINA", 4, DiscoField.Player.Pamina, true)]
 		[InlineData("PAMINA", 4, DiscoField.Player.Papageno, false)]
