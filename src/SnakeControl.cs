@@ -533,6 +533,7 @@ public class SnakeControl : MonoBehaviour {
 			
 				StartCoroutine(PlayerIsFainting());
 				Destroy(_fieldLocker);
+				_actionsAfterSnakeAttackDeploied = true;
 
 				return;
 			}

@@ -15,6 +15,7 @@ namespace Game.Tests
 		MatteControler matte;
 		GameObject player, failed;
 		readonly List<GameObject> fields = new List<GameObject>();
+		int[] columns = { -1, -3, -5, -7 };
 
 		static void Path(GameObject container, string name)
 		{
@@ -53,7 +54,7 @@ namespace Game.Tests
 			Child(container, "PlayerLocalPoint");
 			Child(container, "DestroyerParticles").AddComponent<ParticleSystem>();
 			var board = new GameObject("GameBoard") { tag = "GameBoard" };
-			foreach (var x in new[] { -1, -3, -5, -7 })
+			foreach (var x in columns)
 			{
 				var f = Child(board, "Field" + x);
 				f.transform.localPosition = new Vector3(x, 0, 1);
@@ -114,6 +115,17 @@ namespace Game.Tests
 			Assert.True(snake.HasTaminoEndHisLife);
 			Assert.True(player.transform.position.x > 0, "carried along the path in the snake's mouth");
 			Assert.True(failed.activeSelf);
+		}
+
+		/// <summary>The strike that leaves one field ends the level, breaking no field, and is not run again.</summary>
+		[Fact]
+		public void StrikeLeavingOneFieldEndsTheLevelOnce()
+		{
+			columns = new[] { -1, -3 };
+			Start();
+			Host.Run(4.9f);
+			Assert.Equal(new[] { true, true }, fields.ConvertAll(f => f.activeSelf));
+			Assert.True(snake.HasTaminoEndHisLife);
 		}
 
 		[Fact]
