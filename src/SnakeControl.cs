@@ -483,7 +483,7 @@ public class SnakeControl : MonoBehaviour {
 				} else if (Vector3.Distance(SnakePathContainer.InverseTransformPoint(child.position), _playerPoint.localPosition) > 1.9f) {
 					_playerIsNearSafeField = false;
 				} else if (Vector3.Distance(SnakePathContainer.InverseTransformPoint(child.position), _playerPoint.localPosition) < minDist) {
-					minDist = Vector3.Distance(child.position, _playerPoint.localPosition);
+					minDist = Vector3.Distance(SnakePathContainer.InverseTransformPoint(child.position), _playerPoint.localPosition);
 					_fieldFoundForDestroy = child;
 				}
 			}

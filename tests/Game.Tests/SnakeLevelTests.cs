@@ -16,6 +16,7 @@ namespace Game.Tests
 		GameObject player, failed;
 		readonly List<GameObject> fields = new List<GameObject>();
 		int[] columns = { -1, -3, -5, -7 };
+		Vector3 containerAt;
 
 		static void Path(GameObject container, string name)
 		{
@@ -48,6 +49,7 @@ namespace Game.Tests
 			matte.cameraFOVpoints = new[] { new MatteControler.FOVPoints { point = cam.transform, time = 30, FOVValue = 60 } };
 
 			var container = new GameObject("Container") { tag = "Container" };
+			container.transform.position = containerAt;
 			Path(container, "SnakePath1");
 			Path(container, "SnakePath2");
 			Path(container, "Ellipse Shape");
@@ -115,6 +117,18 @@ namespace Game.Tests
 			Assert.True(snake.HasTaminoEndHisLife);
 			Assert.True(player.transform.position.x > 0, "carried along the path in the snake's mouth");
 			Assert.True(failed.activeSelf);
+		}
+
+		/// <summary>The path container stands away from the board: the field nearest the player is
+		/// struck, not the farther one that is also within reach.</summary>
+		[Fact]
+		public void TheSnakeStrikesTheNearestFieldWhereverItsPathsStand()
+		{
+			containerAt = new Vector3(0, 0, 10);
+			Start();
+			player.transform.position = new Vector3(-3.4f, 0.5f, 1);
+			Host.Run(4.9f);
+			Assert.Equal(new[] { true, false, true, true }, fields.ConvertAll(f => f.activeSelf));
 		}
 
 		/// <summary>The strike that leaves one field ends the level, breaking no field, and is not run again.</summary>
