@@ -640,7 +640,7 @@ public class SnakeControl : MonoBehaviour {
 		if (_currentSafeFieldCounter < NumberOfSafeFields) {
 			bool safeFieldFound = false;
 			if (RandomizeSafeFields) {
-				int _lastField = _lastRandomFoundSafeField;
+				Transform _lastField = _currentSafeField;
 				GameObject[] _platforms = GameObject.FindGameObjectsWithTag("Platform");
 				int _maxDistanceLabyrinth= 0;
 				while(safeFieldFound != true) {
@@ -669,9 +669,9 @@ public class SnakeControl : MonoBehaviour {
 						}
 					} else {
 						_lastRandomFoundSafeField = Random.Range(0, _platforms.Length);
-						// Never repeats the index of the last safe field nor picks the player's
-						// field; the radius grows as at level start.
-						if (_lastField != _lastRandomFoundSafeField && 
+						// Never repeats the last safe field nor picks the player's field; the
+						// radius grows as at level start.
+						if (_lastField != _platforms[_lastRandomFoundSafeField].transform && 
 						    !_platforms[_lastRandomFoundSafeField].GetComponent<SnakeAttackOnCube>().IsPlayerOnThisField) {
 							if (Vector3.Distance(_platforms[_lastRandomFoundSafeField].transform.position, _player.transform.position) <= _startSearchPlatformsMaxDistance) {
 								safeFieldFound = true;
@@ -686,7 +686,7 @@ public class SnakeControl : MonoBehaviour {
 				}
 				_currentSafeField = _platforms[_lastRandomFoundSafeField].transform;
 				_currentSafeField.GetComponent<SnakeAttackOnCube>().SafeField = true;
-                if(_currentSafeFieldCounter == NumberOfSafeFields && NumberOfSafeFields > 8)
+                if(_currentSafeFieldCounter == NumberOfSafeFields - 1 && NumberOfSafeFields > 8)
                     _currentSafeField.GetComponent<SnakeAttackOnCube>().isLastField = true;
 
 				_currentSafeFieldCounter++;
@@ -694,7 +694,7 @@ public class SnakeControl : MonoBehaviour {
 				// Fixed order walks GameBoard children by index and wraps to 0; if no active child
 				// without the player exists this loops forever.
 				if(_currentSafeFieldCounter >= _totalSafeFieldCounter) _currentSafeFieldCounter = 0;
-                GameObject whichOne = new GameObject();
+                GameObject whichOne = null;
 				while(safeFieldFound != true) {
 					whichOne = GameObject.FindGameObjectWithTag("GameBoard").transform.GetChild(_currentSafeFieldCounter).gameObject;
 					if( whichOne.activeSelf == true && whichOne.GetComponent<SnakeAttackOnCube>().IsPlayerOnThisField == false) {
