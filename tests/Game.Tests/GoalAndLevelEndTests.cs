@@ -166,6 +166,27 @@ namespace Game.Tests
 			Assert.False(PlayerPrefs.HasKey("LastPlayLevel"));
 		}
 
+		[Fact]
+		public void GoalWinsOnlyOnceEveryPlayerHasReachedIt()
+		{
+			PlayerControllerScript papageno = null;
+			_extra = () =>
+			{
+				Character("TAMINO", -4f, 0f);
+				papageno = Character("PAPAGENO", 4f, 4f);
+				papageno.GetComponent<UnitComponent>().isSelected = false;
+				Item("Goal", "GOAL", 0f, 0f);
+			};
+			Open("01_3x3", Level, Build);
+			TapBoardCentre();
+			Host.Run(3f);
+			Assert.False(GameControler.Instance.HasLevelEnded);
+
+			papageno.transform.position = Vector3.zero;
+			Host.Run(1f);
+			Assert.True(GameControler.Instance.HasLevelSuccess);
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
@@ -238,9 +259,10 @@ namespace Game.Tests
 		}
 
 		[Theory]
-		[InlineData(2f, true)]
-		[InlineData(0f, false)]
-		public void SolverFailsTheLevelOnAnUnsolvableBoard(float papagenoHeight, bool fails)
+		[InlineData(2f, true, false)]
+		[InlineData(0f, false, false)]
+		[InlineData(2f, true, true)]
+		public void SolverFailsTheLevelOnAnUnsolvableBoard(float papagenoHeight, bool fails, bool taminoSecond)
 		{
 			_extra = () =>
 			{
@@ -252,6 +274,8 @@ namespace Game.Tests
 					new Solver17.PlayerData { Player = Character("PAPAGENO", 4f, 0f).transform, Button = new GameObject("Button2").transform },
 				};
 				solver.players[1].Player.position = new Vector3(4f, papagenoHeight, 0f);
+				if (taminoSecond)
+					Array.Reverse(solver.players);
 			};
 			Open("01_3x3", Level, Build);
 			Host.Step();
