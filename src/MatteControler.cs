@@ -134,6 +134,7 @@ public class MatteControler : MonoBehaviour {
 
 		_defaultCameraRotation = Camera.main.transform.rotation;
 		_defaultCameraLookRotation = Camera.main.transform.forward;
+		_defaultCameraFOV = Camera.main.fieldOfView;
 
 		StartCoroutine(ReadCameraFOV());
 
@@ -143,13 +144,14 @@ public class MatteControler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reads the field of view a short moment after Start rather than at once, so the default FOV
-	/// is taken after that delay.
+	/// Reads the field of view again a short moment after Start, unless a camera move has already
+	/// begun to change it; then the FOV read at Start stays the default.
 	/// </summary>
 	private IEnumerator ReadCameraFOV(){
 		
 		yield return new WaitForSeconds(0.1f);
-		_defaultCameraFOV = Camera.main.fieldOfView;
+		if(!_enableFOVCameraMovement)
+			_defaultCameraFOV = Camera.main.fieldOfView;
 		
 	}
 	
@@ -225,7 +227,8 @@ public class MatteControler : MonoBehaviour {
 				// auto-playing again.
 				playOnStart = false;
 				
-				if(PlayerPrefs.GetInt(_prefabName) == 0){
+				// Start has already stored the played flag, so the flag as read at Awake decides.
+				if(!MattWasPlayed){
 					EnableMatte = true;
 				}else{
 					EnableMatte = false;

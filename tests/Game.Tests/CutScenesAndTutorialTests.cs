@@ -139,12 +139,17 @@ namespace Game.Tests
 			Host.Step();
 		}
 
+		/// <summary>With firstScene the level is the first scene, which gets no OnLevelWasLoaded.</summary>
 		[Theory]
-		[InlineData(false)]
-		[InlineData(true)]
-		public void StoryPanelShowsItsTextsInTurnWithSoundAndCameraMoveThenEndsOrIsSkipped(bool skip)
+		[InlineData(false, false)]
+		[InlineData(true, false)]
+		[InlineData(false, true)]
+		public void StoryPanelShowsItsTextsInTurnWithSoundAndCameraMoveThenEndsOrIsSkipped(bool skip, bool firstScene)
 		{
-			Load();
+			if (firstScene)
+				Open("01_3x3", Level, "01_3x3");
+			else
+				Load();
 			Quaternion start = cam.transform.rotation;
 			Host.Run(1.5f);
 			Assert.Equal("One", text.text);
@@ -165,8 +170,8 @@ namespace Game.Tests
 			Assert.Equal(0f, text.color.a, 2);
 			Assert.Equal(!skip, sound.isPlaying);
 			Assert.True(Quaternion.Angle(start, cam.transform.rotation) < 1);
-			// The panel reads the field of view to return to 0.1 s in, when the move toward 40 has begun.
-			Assert.InRange(cam.fieldOfView, 55f, 60f);
+			// The camera returns to the field of view it had before the move toward 40.
+			Assert.Equal(60f, cam.fieldOfView);
 			Assert.True(player.GetComponent<Apex.Steering.SteerableUnitComponent>().enabled);
 			Assert.True(tapHint.activeSelf, "the panel hands over to the tutorial");
 		}
