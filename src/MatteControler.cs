@@ -171,8 +171,6 @@ public class MatteControler : MonoBehaviour {
 
 				_video.PlayVideo();
 
-				return;
-
 			}else{
 
 				if(audioOnStart != null)

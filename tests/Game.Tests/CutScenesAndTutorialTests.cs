@@ -215,6 +215,20 @@ namespace Game.Tests
 			Assert.Equal(1, PlayerPrefs.GetInt(VideoController.GetPrefsName("intro.mp4")));
 			Assert.True(tapHint.activeSelf, "after the movie the tutorial starts");
 		}
+
+		/// <summary>A movie panel that may play again runs its movie and the actions after it once per load.</summary>
+		[Fact]
+		public void ReplayableMoviePanelRunsOncePerLoad()
+		{
+			movie = true;
+			Load();
+			matte.playOnlyOnce = false;
+			var point = matte.videoClip.GetComponent<MattePoint>();
+			point._hasFoundSearchdObject = true;
+			point.matteActions = new[] { new MattePoint.Actions { action = MattePoint.matteActionsNames.PlayMusic } };
+			Host.Run(3f);
+			Assert.Single(Host.LogLines, l => l.Contains("play music"));
+		}
 	
 
 		/// <summary>A story point plays its panel a moment after the player walks in; on the cage level only a
