@@ -374,7 +374,9 @@ public class MatteControler : MonoBehaviour {
 		StartCoroutine(FadeOutAudio());
 
 		// Jumps to the last camera point with zero duration, so the next camera step goes straight
-		// to the return to the default pose. Throws when cameraFOVpoints is empty.
+		// to the return to the default pose. A panel without camera points has no camera to return.
+		if(cameraFOVpoints.Length == 0)
+			return;
 		_currentFOVPoint = cameraFOVpoints.Length - 1;
 		cameraFOVpoints[_currentFOVPoint].time = 0;
 		// This is 0, not Time.time, so the time check in FOVCameraMovement passes on the next
@@ -463,10 +465,10 @@ public class MatteControler : MonoBehaviour {
 			skipButton.GetComponent<Image>().color = tmpColor;
 		}
 		
-		// The 9 to 10 band is crossed on about one frame of the shrink, so the tutorial starts and
-		// the playing flag clears once per hide.
+		// Once the bars are below 10 while the playing flag is still set, the tutorial starts and the
+		// flag clears, once per hide whatever the frame rate.
 		if(downMatte.GetComponent<RectTransform>().sizeDelta.y < 10){
-			if(downMatte.GetComponent<RectTransform>().sizeDelta.y > 9){
+			if(PublicStatics.matteSceneisPlaying){
 
 				if(_tutorialControler != null)
 				{

@@ -176,6 +176,25 @@ namespace Game.Tests
 			Assert.True(tapHint.activeSelf, "the panel hands over to the tutorial");
 		}
 
+		/// <summary>A skipped panel closes and frees the camera controls also without camera points, and at
+		/// a low frame rate.</summary>
+		[Theory]
+		[InlineData(true, 1 / 60f)]
+		[InlineData(false, 0.1f)]
+		public void SkippedPanelClosesWithoutCameraPointsOrAtLowFrameRate(bool noPoints, float frame)
+		{
+			Load();
+			if (noPoints)
+				matte.cameraFOVpoints = new MatteControler.FOVPoints[0];
+			for (float t = 0; t < 1.5f; t += frame)
+				Host.Step(frame);
+			matte.DisableMatte();
+			for (float t = 0; t < 8f; t += frame)
+				Host.Step(frame);
+			Assert.False(PublicStatics.matteSceneisPlaying);
+			Assert.Equal(0f, bar.sizeDelta.y);
+		}
+
 		[Fact]
 		public void TutorialShowsItsHintsOneAtATimeThenIsRemembered()
 		{
