@@ -627,9 +627,8 @@ public class MatteControler : MonoBehaviour {
 		}
 		
 		for(int i = 0; i< matteTexts.Length; i++){
-			// With false, i is bumped an extra time, so only odd-index captions count: times
-			// 2,3,4,5 give 3+5=8.
-			if(!_withFirstAnim) i++;
+			// With false, the first caption is left out: times 2,3,4,5 give 3+4+5=12.
+			if(!_withFirstAnim && i == 0) i++;
 			if(i < matteTexts.Length ) time += matteTexts[i].time;
 		}
 		

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -193,6 +194,15 @@ namespace Game.Tests
 				Host.Step(frame);
 			Assert.False(PublicStatics.matteSceneisPlaying);
 			Assert.Equal(0f, bar.sizeDelta.y);
+		}
+
+		[Fact]
+		public void AllMatteTimeSumsTheCaptionsWithOrWithoutTheFirst()
+		{
+			Load();
+			matte.matteTexts = new[] { 2, 3, 4, 5 }.Select(t => new MatteControler.Texts { time = t }).ToArray();
+			Assert.Equal(14, matte.AllMatteTime(true));
+			Assert.Equal(12, matte.AllMatteTime(false));
 		}
 
 		[Fact]
