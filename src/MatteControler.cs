@@ -638,11 +638,14 @@ public class MatteControler : MonoBehaviour {
 	
 	private IEnumerator FadeOutAudio(){
 		
-		// Drops 0.1 per frame, so a full volume stops in about 9 frames.
+		// Drops 0.1 per frame, so a full volume stops in about 9 frames; the volume is then put
+		// back for the next play.
+		float volume = GetComponent<AudioSource>().volume;
 		while( GetComponent<AudioSource>().volume > 0.1f){
 			GetComponent<AudioSource>().volume -= 0.1f;
 			yield return 0;	
 		}
 		GetComponent<AudioSource>().Stop();
+		GetComponent<AudioSource>().volume = volume;
 	}
 }
