@@ -134,6 +134,7 @@ public class MatteControler : MonoBehaviour {
 
 		_defaultCameraRotation = Camera.main.transform.rotation;
 		_defaultCameraLookRotation = Camera.main.transform.forward;
+		_defaultCameraFOV = Camera.main.fieldOfView;
 
 		StartCoroutine(ReadCameraFOV());
 
@@ -143,13 +144,14 @@ public class MatteControler : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reads the field of view a short moment after Start rather than at once, so the default FOV
-	/// is taken after that delay.
+	/// Reads the field of view again a short moment after Start, unless a camera move has already
+	/// begun to change it; then the FOV read at Start stays the default.
 	/// </summary>
 	private IEnumerator ReadCameraFOV(){
 		
 		yield return new WaitForSeconds(0.1f);
-		_defaultCameraFOV = Camera.main.fieldOfView;
+		if(!_enableFOVCameraMovement)
+			_defaultCameraFOV = Camera.main.fieldOfView;
 		
 	}
 	
@@ -168,8 +170,6 @@ public class MatteControler : MonoBehaviour {
 				VideoController _video = videoClip.GetComponent<VideoController>();
 
 				_video.PlayVideo();
-
-				return;
 
 			}else{
 
@@ -225,7 +225,8 @@ public class MatteControler : MonoBehaviour {
 				// auto-playing again.
 				playOnStart = false;
 				
-				if(PlayerPrefs.GetInt(_prefabName) == 0){
+				// Start has already stored the played flag, so the flag as read at Awake decides.
+				if(!MattWasPlayed){
 					EnableMatte = true;
 				}else{
 					EnableMatte = false;
@@ -373,7 +374,9 @@ public class MatteControler : MonoBehaviour {
 		StartCoroutine(FadeOutAudio());
 
 		// Jumps to the last camera point with zero duration, so the next camera step goes straight
-		// to the return to the default pose. Throws when cameraFOVpoints is empty.
+		// to the return to the default pose. A panel without camera points has no camera to return.
+		if(cameraFOVpoints.Length == 0)
+			return;
 		_currentFOVPoint = cameraFOVpoints.Length - 1;
 		cameraFOVpoints[_currentFOVPoint].time = 0;
 		// This is 0, not Time.time, so the time check in FOVCameraMovement passes on the next
@@ -462,10 +465,10 @@ public class MatteControler : MonoBehaviour {
 			skipButton.GetComponent<Image>().color = tmpColor;
 		}
 		
-		// The 9 to 10 band is crossed on about one frame of the shrink, so the tutorial starts and
-		// the playing flag clears once per hide.
+		// Once the bars are below 10 while the playing flag is still set, the tutorial starts and the
+		// flag clears, once per hide whatever the frame rate.
 		if(downMatte.GetComponent<RectTransform>().sizeDelta.y < 10){
-			if(downMatte.GetComponent<RectTransform>().sizeDelta.y > 9){
+			if(PublicStatics.matteSceneisPlaying){
 
 				if(_tutorialControler != null)
 				{
@@ -624,9 +627,8 @@ public class MatteControler : MonoBehaviour {
 		}
 		
 		for(int i = 0; i< matteTexts.Length; i++){
-			// With false, i is bumped an extra time, so only odd-index captions count: times
-			// 2,3,4,5 give 3+5=8.
-			if(!_withFirstAnim) i++;
+			// With false, the first caption is left out: times 2,3,4,5 give 3+4+5=12.
+			if(!_withFirstAnim && i == 0) i++;
 			if(i < matteTexts.Length ) time += matteTexts[i].time;
 		}
 		
@@ -636,11 +638,14 @@ public class MatteControler : MonoBehaviour {
 	
 	private IEnumerator FadeOutAudio(){
 		
-		// Drops 0.1 per frame, so a full volume stops in about 9 frames.
+		// Drops 0.1 per frame, so a full volume stops in about 9 frames; the volume is then put
+		// back for the next play.
+		float volume = GetComponent<AudioSource>().volume;
 		while( GetComponent<AudioSource>().volume > 0.1f){
 			GetComponent<AudioSource>().volume -= 0.1f;
 			yield return 0;	
 		}
 		GetComponent<AudioSource>().Stop();
+		GetComponent<AudioSource>().volume = volume;
 	}
 }

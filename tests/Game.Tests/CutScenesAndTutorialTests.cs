@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using System.Linq;
 using Xunit;
 
 namespace Game.Tests
@@ -139,12 +140,17 @@ namespace Game.Tests
 			Host.Step();
 		}
 
+		/// <summary>With firstScene the level is the first scene, which gets no OnLevelWasLoaded.</summary>
 		[Theory]
-		[InlineData(false)]
-		[InlineData(true)]
-		public void StoryPanelShowsItsTextsInTurnWithSoundAndCameraMoveThenEndsOrIsSkipped(bool skip)
+		[InlineData(false, false)]
+		[InlineData(true, false)]
+		[InlineData(false, true)]
+		public void StoryPanelShowsItsTextsInTurnWithSoundAndCameraMoveThenEndsOrIsSkipped(bool skip, bool firstScene)
 		{
-			Load();
+			if (firstScene)
+				Open("01_3x3", Level, "01_3x3");
+			else
+				Load();
 			Quaternion start = cam.transform.rotation;
 			Host.Run(1.5f);
 			Assert.Equal("One", text.text);
@@ -165,10 +171,38 @@ namespace Game.Tests
 			Assert.Equal(0f, text.color.a, 2);
 			Assert.Equal(!skip, sound.isPlaying);
 			Assert.True(Quaternion.Angle(start, cam.transform.rotation) < 1);
-			// The panel reads the field of view to return to 0.1 s in, when the move toward 40 has begun.
-			Assert.InRange(cam.fieldOfView, 55f, 60f);
+			// The camera returns to the field of view it had before the move toward 40.
+			Assert.Equal(60f, cam.fieldOfView);
 			Assert.True(player.GetComponent<Apex.Steering.SteerableUnitComponent>().enabled);
 			Assert.True(tapHint.activeSelf, "the panel hands over to the tutorial");
+		}
+
+		/// <summary>A skipped panel closes and frees the camera controls also without camera points, and at
+		/// a low frame rate.</summary>
+		[Theory]
+		[InlineData(true, 1 / 60f)]
+		[InlineData(false, 0.1f)]
+		public void SkippedPanelClosesWithoutCameraPointsOrAtLowFrameRate(bool noPoints, float frame)
+		{
+			Load();
+			if (noPoints)
+				matte.cameraFOVpoints = new MatteControler.FOVPoints[0];
+			for (float t = 0; t < 1.5f; t += frame)
+				Host.Step(frame);
+			matte.DisableMatte();
+			for (float t = 0; t < 8f; t += frame)
+				Host.Step(frame);
+			Assert.False(PublicStatics.matteSceneisPlaying);
+			Assert.Equal(0f, bar.sizeDelta.y);
+		}
+
+		[Fact]
+		public void AllMatteTimeSumsTheCaptionsWithOrWithoutTheFirst()
+		{
+			Load();
+			matte.matteTexts = new[] { 2, 3, 4, 5 }.Select(t => new MatteControler.Texts { time = t }).ToArray();
+			Assert.Equal(14, matte.AllMatteTime(true));
+			Assert.Equal(12, matte.AllMatteTime(false));
 		}
 
 		[Fact]
@@ -209,6 +243,20 @@ namespace Game.Tests
 			Assert.Single(Host.LogLines, l => l.Contains("PlayFullScreenMovie(intro.mp4"));
 			Assert.Equal(1, PlayerPrefs.GetInt(VideoController.GetPrefsName("intro.mp4")));
 			Assert.True(tapHint.activeSelf, "after the movie the tutorial starts");
+		}
+
+		/// <summary>A movie panel that may play again runs its movie and the actions after it once per load.</summary>
+		[Fact]
+		public void ReplayableMoviePanelRunsOncePerLoad()
+		{
+			movie = true;
+			Load();
+			matte.playOnlyOnce = false;
+			var point = matte.videoClip.GetComponent<MattePoint>();
+			point._hasFoundSearchdObject = true;
+			point.matteActions = new[] { new MattePoint.Actions { action = MattePoint.matteActionsNames.PlayMusic } };
+			Host.Run(3f);
+			Assert.Single(Host.LogLines, l => l.Contains("play music"));
 		}
 	
 
