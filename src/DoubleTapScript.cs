@@ -60,11 +60,11 @@ public class DoubleTapScript : MonoBehaviour
             && touchOne.deltaPosition != Vector2.zero
             && touchTwo.deltaPosition != Vector2.zero)
             {
-                if (IsHorizontal(touchOne.deltaPosition, _angle) && IsHorizontal(touchTwo.deltaPosition, _angle))
+                if (IsHorizontal(touchOne.deltaPosition, _angle) && IsHorizontal(touchTwo.deltaPosition, _angle) && Vector2.Distance(touchOne.position, touchTwo.position) <= 500f)
                 {
                     // Only one swipe fires per gesture, and not once a pinch has started; fingers
                     // more than 500 pixels apart are read as a pinch.
-                    if (!_isPinching && Vector2.Distance(touchOne.position, touchTwo.position) <= 500f)
+                    if (!_isPinching)
                     {
                         _canCheckSwipe = false;
                         // Direction comes from the first finger only.

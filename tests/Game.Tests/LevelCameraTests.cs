@@ -137,6 +137,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FingersFarApartSpreadSidewaysZoomIn()
+		{
+			Host.SetPlatform(RuntimePlatform.IPhonePlayer);
+			Open();
+			Host.SetTouches(Finger(0, 300, 300, Vector2.zero, TouchPhase.Began), Finger(1, 900, 300, Vector2.zero, TouchPhase.Began));
+			Host.Step();
+			for (int i = 1; i <= 30; i++)
+			{
+				Host.SetTouches(Finger(0, 300 - 20 * i, 300, Vector2.left * 20f, TouchPhase.Moved), Finger(1, 900 + 20 * i, 300, Vector2.right * 20f, TouchPhase.Moved));
+				Host.Step();
+			}
+			Assert.Equal(44f, cam.fieldOfView, 1);
+			Assert.Equal(0f, Yaw, 1);
+		}
+
+		[Fact]
 		public void TwoFingersOrbitOrPanTheView()
 		{
 			GameObject orbit = null, pan = null;
