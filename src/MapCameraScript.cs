@@ -108,12 +108,8 @@ public class MapCameraScript : MonoBehaviour
 
     private void LateUpdate()
     {
-        if (EventSystem.current.IsPointerOverGameObject())
-        {
-            return;
-        }
-
-        if (Input.GetMouseButtonDown(0))
+        // A press on UI starts no drag; a release anywhere ends one.
+        if (Input.GetMouseButtonDown(0) && !EventSystem.current.IsPointerOverGameObject())
         {
             // Both values are reset so a new press starts from zero distance.
             _lastTouchY = _touchY = Input.mousePosition.y;

@@ -43,6 +43,23 @@ namespace Game.Tests
 			Assert.Equal(drag > 0, CameraClip.time > 0.5f);
 		}
 
+		[Fact]
+		public void AScrollReleasedOverAButtonSlowsToAStop()
+		{
+			Open("Map");
+			Host.PressMouse(640, 360);
+			Host.Step();
+			for (int i = 1; i <= 10; i++)
+			{
+				Host.MoveMouse(640, 360 - 2 * i);
+				Host.Step();
+			}
+			Host.SetPointerOverUI(true);
+			Host.ReleaseMouse(640, 340);
+			Host.Run(5f);
+			Assert.InRange(CameraClip.time, 0.5f, 5f);
+		}
+
 		[Theory]
 		[InlineData(3, false)]
 		[InlineData(2, true)]
