@@ -61,6 +61,7 @@ public class ClickDetector : MonoBehaviour {
 		{
             // Left clicks are ignored while the camera shakes, a lift is used or the disco
             // controller forbids movement; right and middle clicks skip these checks.
+            clickedGmObj = null;
             if (shakeCam.CameraHasStartShake)
                 return;
             if (PublicStatics.usingLift)

@@ -106,6 +106,18 @@ namespace Game.Tests
 			At(a, -5, 5);
 		}
 
+		[Fact]
+		public void DragWhileALiftIsUsedMovesNoBlock()
+		{
+			swipeBox a = null;
+			Level(() => a = Block(-5, 5));
+			Drag(-5, 5, (-3, 5, 2f));
+			PublicStatics.usingLift = true;
+			Drag(-9, 1, (-9, 9, 2f));
+			PublicStatics.usingLift = false;
+			At(a, -3, 5);
+		}
+
 		[Theory]
 		[InlineData(false)]
 		[InlineData(true)]
