@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Linq;
 
 [RequireComponent(typeof(AudioSource))]
 public class RandomAudioScript : MonoBehaviour
@@ -23,8 +24,8 @@ public class RandomAudioScript : MonoBehaviour
     {
         gc = GameObject.FindGameObjectWithTag("Canvas1").GetComponent<GameControler>();
 
-        // Shuffles the clips once with a random comparer; runs then go through them in that order.
-        _runClips.Sort(delegate(AudioClip ac1, AudioClip ac2) { return Guid.NewGuid().CompareTo(Guid.NewGuid()); });
+        // Shuffles the clips once with a random key for each; runs then go through them in that order.
+        _runClips = _runClips.OrderBy(ac => Guid.NewGuid()).ToList();
     }
 
     public void PlayFail(bool force = false)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -54,6 +55,26 @@ namespace Game.Tests
 				toggle();
 			}
 			Assert.Equal(sfx ? Click : null, Host.LastOneShot(Sfx));
+		}
+
+		[Fact]
+		public void RunClipsAreShuffledFairly()
+		{
+			AudioClip[] clips = { Host.MakeClip("a", 1f), Host.MakeClip("b", 1f), Host.MakeClip("c", 1f) };
+			var audios = new RandomAudioScript[600];
+			Open("Level", s =>
+			{
+				new GameObject("Canvas1") { tag = "Canvas1" }.AddComponent<GameControler>();
+				for (int i = 0; i < audios.Length; i++)
+				{
+					audios[i] = Add<RandomAudioScript>("Audio", ("_runClips", new System.Collections.Generic.List<AudioClip>(clips)));
+					Set(audios[i], ("_audio", audios[i].GetComponent<AudioSource>()));
+				}
+			}, "Level");
+			Host.Step();
+			foreach (var audio in audios)
+				audio.PlayRun();
+			Assert.InRange(audios.Count(a => Host.LastOneShot(a.GetComponent<AudioSource>()) == clips[2]), 150, 250);
 		}
 
 		[Fact]
