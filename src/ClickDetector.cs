@@ -207,9 +207,7 @@ public class ClickDetector : MonoBehaviour {
 				else if(hits[i].transform.gameObject.layer == 16)
 				{
 					PlaceOnBlock = hits[i].point;
-					// Returns the nearest hit object, hits[0], not hits[i]; PlaceOnBlock still
-					// comes from hits[i].
-					arrayToReturn[0] = hits[0].transform.gameObject;
+					arrayToReturn[0] = hits[i].transform.gameObject;
 					_exitDoorClicked = true;
 					if(hits[i].transform.gameObject.GetComponent<LevelComplete>()){
 						_exitDoorObject = hits[i].transform.gameObject;
@@ -227,7 +225,7 @@ public class ClickDetector : MonoBehaviour {
 				else if(hits[i].transform.gameObject.layer == 20)
 				{
 					PlaceOnBlock = hits[i].point;
-					arrayToReturn[0] = hits[0].transform.gameObject;
+					arrayToReturn[0] = hits[i].transform.gameObject;
 					// Clicking layer 20 enters the puzzle right away, before any message is sent.
 					if(hits[i].transform.root.GetComponentInChildren<PuzzleEntrance>())
 					   	hits[i].transform.root.GetComponentInChildren<PuzzleEntrance>().EnterPuzzle();
