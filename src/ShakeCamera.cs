@@ -84,8 +84,15 @@ public class ShakeCamera : MonoBehaviour
 				_shake_intensity -= _shake_decay * 3;
 			else
             	_shake_intensity -= _shake_decay;
+
+			// The shake ends on the pose it started from.
+			if (_shake_intensity <= 0)
+			{
+				transform.position = originPosition;
+				transform.rotation = originRotation;
+			}
 		}
-		else
+		else if (_shake_intensity <= 0)
 		{
 			// The player is re-enabled here, once intensity reaches zero, which only a large shake
 			// disables.
