@@ -132,6 +132,7 @@ public class SocialsWrapperScript: MonoBehaviour {
 		screenTexture.ReadPixels (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
 		screenTexture.Apply ();
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		// Save the image into persistent data path
 		string destination = Path.Combine (Application.persistentDataPath, System.DateTime.Now.ToString ("yyyy-MM-dd-HHmmss") + ".png");
 		File.WriteAllBytes (destination, dataToSave);
