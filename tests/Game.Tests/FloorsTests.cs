@@ -160,6 +160,34 @@ namespace Game.Tests
 			Assert.False(PublicStatics.usingLadder);
 		}
 
+		/// <summary>A climber that dies on the ladder drops to its foot; one destroyed on it is gone. Either way the
+		/// ladder and the cell at its top are freed.</summary>
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ClimberLostOnTheLadderFreesIt(bool destroyed)
+		{
+			Open("Level", s => Scene(new Vector3(-7f, 0, 1f), new Vector3(-11f, 0, 11f)), "Level");
+			Host.Run(0.5f);
+			int blockers = Object.FindObjectsOfType<DynamicObstacle>().Length;
+			Tap(new Vector3(-1f, 2f, 1f), 2f);
+			Assert.True(Tamino.IsClimbing);
+			Vector3 foot = Tamino.transform.position;
+			foot.y = 0f;
+			if (destroyed)
+				Object.Destroy(Tamino.gameObject);
+			else
+			{
+				Tamino._diedOnLadder = true;
+				Tamino.Die();
+			}
+			Host.Run(3f);
+			Assert.False(ladder.LadderIsInUse);
+			Assert.Equal(blockers, Object.FindObjectsOfType<DynamicObstacle>().Length);
+			if (!destroyed)
+				Assert.True(Vector3.Distance(foot, Tamino.transform.position) < 0.01f);
+		}
+
 		[Theory]
 		[InlineData(-3f, 2, 4f)]
 		[InlineData(-5f, 1, 0f)]

@@ -162,8 +162,16 @@ namespace Apex.WorldGeometry
 
 			public float? ExecuteUpdate(float deltaTime, float nextInterval)
 			{
+				// A climber destroyed mid-climb frees the ladder it holds, unless EndLadderCoroutine
+				// already does so, and ends the action.
 				if(_block == null)
 				{
+					if (_iBlockedLadder && _currentClimbState != ClimbState.ENDED)
+					{
+						_ladder.FreeLadder();
+					}
+					this.repeat = false;
+					Destroy(_BlockBlock);
 					_callBack();
 					return 0.0f;
 				}
@@ -175,11 +183,24 @@ namespace Apex.WorldGeometry
 
 				if (_unit._diedOnLadder)
 				{
+					// The dead unit drops to the foot of the ladder, where a climb down ends; the
+					// ladder is freed at once and the action ends when the unit is down.
 					if (!_hasDieOnLadderMove)
 					{
 						_hasDieOnLadderMove = true;
+						diePoint = new Vector3(_unit.transform.position.x, _ladder.transform.position.y + _unit.LadderDownData.HeightOffset, _unit.transform.position.z);
+						if (_iBlockedLadder && _currentClimbState != ClimbState.ENDED)
+						{
+							_ladder.FreeLadder();
+						}
+						Destroy(_BlockBlock);
 					}
 					_unit.transform.position = Vector3.Lerp(_unit.transform.position, diePoint, Time.deltaTime * 3);
+					if (Vector3.Distance(_unit.transform.position, diePoint) < 0.01f)
+					{
+						this.repeat = false;
+						_callBack();
+					}
 					return 0.0f;
 				}
 
