@@ -38,7 +38,7 @@ public class LadderControllerScript : MonoBehaviour
     swipeBox _endLadder;
     public swipeBox EndLadder { get { return _endLadder; } }
 
-    bool _goUp;
+    bool _goUp, _monkey;
 
     public void Start()
     {
@@ -48,10 +48,11 @@ public class LadderControllerScript : MonoBehaviour
     public void GoUp(bool monkey)
     {
         _goUp = true;
+        _monkey = monkey;
         _ladderIsInUse++;
-        // Counts users so overlapping climbs keep the ladder marked in use; a monkey climb never
-        // sets the global flag.
-        PublicStatics.usingLadder = LadderIsInUse && !monkey;
+        // Counts users so overlapping climbs keep the ladder marked in use; a monkey climb neither
+        // sets nor clears the global flag, which a player may hold on another ladder.
+        PublicStatics.usingLadder |= !monkey;
         if (_endLadder != null)
         {
             // The block at the ladder's top is locked during a climb up; the base block is locked
@@ -64,8 +65,9 @@ public class LadderControllerScript : MonoBehaviour
     public void GoDown(bool monkey)
     {
         _goUp = false;
+        _monkey = monkey;
         _ladderIsInUse++;
-        PublicStatics.usingLadder = LadderIsInUse && !monkey;
+        PublicStatics.usingLadder |= !monkey;
         _swipeBox.unMovable = true;
         CheckAchievement();
     }
@@ -77,8 +79,12 @@ public class LadderControllerScript : MonoBehaviour
     public void FreeLadder()
     {
         _ladderIsInUse--;
-        PublicStatics.usingLadder = LadderIsInUse;
-        if (_goUp)
+        if (!_monkey)
+        {
+            PublicStatics.usingLadder = LadderIsInUse;
+        }
+        // Unlocks the block that GoUp or GoDown locked.
+        if (!_goUp)
         {
             _swipeBox.unMovable = false;
         }
@@ -181,6 +187,9 @@ public class LadderControllerScript : MonoBehaviour
                                 if (_portal != null)
                                 {
                                     Destroy(_portal);                                    
+                                    // Destroy takes effect at the frame's end: BuildLadder must make
+                                    // the new portal even when its bounds match the old one.
+                                    _portal = null;
                                 }
                                 _endLadder = newEndLadder;
                             }

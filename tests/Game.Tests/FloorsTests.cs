@@ -188,6 +188,20 @@ namespace Game.Tests
 				Assert.True(Vector3.Distance(foot, Tamino.transform.position) < 0.01f);
 		}
 
+		/// <summary>A monkey going up and down another ladder leaves Tamino's climb flagged.</summary>
+		[Fact]
+		public void AMonkeyOnAnotherLadderLeavesTaminosClimbFlagged()
+		{
+			Open("Level", s => Scene(new Vector3(-7f, 0, 1f), new Vector3(-11f, 0, 11f)), "Level");
+			Host.Run(0.5f);
+			Tap(new Vector3(-1f, 2f, 1f), 2f);
+			var other = new GameObject("Other ladder").AddComponent<LadderControllerScript>();
+			other.GoUp(true);
+			Assert.True(PublicStatics.usingLadder);
+			other.FreeLadder();
+			Assert.True(PublicStatics.usingLadder);
+		}
+
 		[Theory]
 		[InlineData(-3f, 2, 4f)]
 		[InlineData(-5f, 1, 0f)]
