@@ -154,7 +154,7 @@ public class PlayerAnimationScript : MonoBehaviour
         walkSound.Stop();
 
         // After climbing up, walk steps return after 1 s, once the stop animation has had time to
-        // play.
+        // play, if the character still moves.
         StartCoroutine(ChangeToWalk());
 
     }
@@ -241,7 +241,11 @@ public class PlayerAnimationScript : MonoBehaviour
     {
         yield return new WaitForSeconds(1);
         walkSound.clip = walk;
-        walkSound.Play();
+        // No steps for a character that is idle or dead by then.
+        if (GetComponent<PlayerControllerScript>().IsActive)
+        {
+            walkSound.Play();
+        }
 
     }
 

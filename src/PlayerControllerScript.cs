@@ -175,7 +175,9 @@ public class PlayerControllerScript : MonoBehaviour
     {
         if (!isCube)
         {
+            // Idles the animation and steps too, as Stop would, since Stop skips an IDLE unit.
             _currentState = PlayerState.IDLE;
+            _animation.Idle();
             _colliderCharacter.enabled = true;
             _playerBlockBlock.enabled = true;
         }

@@ -160,6 +160,24 @@ namespace Game.Tests
 			Assert.False(PublicStatics.usingLadder);
 		}
 
+		/// <summary>After a climb that ends over the cell tapped, Tamino stands there idle and silent; the blocks at
+		/// both ends of the ladder move again.</summary>
+		[Theory]
+		[InlineData(-7f, 0, -3f, 1)]
+		[InlineData(-1f, 1, -7f, 0)]
+		public void AfterAClimbTaminoIdlesAndTheLadderBlocksMove(float fromX, int fromFloor, float toX, int toFloor)
+		{
+			Open("Level", s => Scene(new Vector3(fromX, fromFloor, 1f), new Vector3(-11f, 0, 11f)), "Level");
+			Set(Tamino.LadderUpData, ("_closerToLadderOffset", 2f));
+			Host.Run(0.5f);
+			Tap(new Vector3(toX, toFloor * 2f, 1f), 8f);
+			Assert.Equal(new Vector3(toX, toFloor * 2f, 1f), Tamino.transform.position);
+			Assert.False(top.unMovable);
+			Assert.False(ladder.GetComponent<swipeBox>().unMovable);
+			Assert.Equal(0f, Tamino.GetComponent<Animator>().GetFloat("movement"));
+			Assert.False(Tamino.GetComponent<AudioSource>().isPlaying);
+		}
+
 		/// <summary>A climber that dies on the ladder drops to its foot; one destroyed on it is gone. Either way the
 		/// ladder and the cell at its top are freed.</summary>
 		[Theory]
