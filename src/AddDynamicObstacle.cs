@@ -108,6 +108,8 @@ public class AddDynamicObstacle : MonoBehaviour {
         if (other.GetComponent<Collider>().name == "ColliderCharacter" && other.gameObject.GetComponentInParent<PlayerControllerScript>()._unmaskLadderField)
         {
             Debug.Log("start set masking corutine");
+            // Only an exit after this start cancels the masking.
+            _breakCorutine = false;
             StartCoroutine(SetMaskingAfterLadder(other));
         }
     }
@@ -147,7 +149,8 @@ public class AddDynamicObstacle : MonoBehaviour {
         }
         else if (other.GetComponent<Collider>().name == "ColliderCharacter" && !other.gameObject.GetComponentInParent<PlayerControllerScript>().IsClimbing)
         {
-            // Makes a pending SetMaskingAfterLadder bail out; only that coroutine clears the flag.
+            // Makes a pending SetMaskingAfterLadder bail out; the flag is cleared when one starts
+            // and by the one that bails.
             _breakCorutine = true;
             other.GetComponentInParent<ApexDeactiveWhileOnLadder>().RemoveBlock(this);
             PlayerList.Remove(other.transform.parent.GetInstanceID());

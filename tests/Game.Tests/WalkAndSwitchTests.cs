@@ -157,6 +157,22 @@ namespace Game.Tests
 			Assert.Equal(new Vector3(5f, 0f, 1f), other.transform.position);
 		}
 
+		/// <summary>A field that one character walked off still masks another that a ladder leaves on its edge.</summary>
+		[Fact]
+		public void FieldWalkedOffEarlierMasksTheNextOneOffALadder()
+		{
+			PlayerControllerScript papageno = null;
+			Open("Level", s => { ApexBoard.Build(); tamino = ApexBoard.Unit("TAMINO", 1, 1f, 1f, true); papageno = ApexBoard.Unit("PAPAGENO", 2, 5f, 5f); }, "Level");
+			var field = GameObject.Find("Field").GetComponent<DynamicObstacle>(); // the field at 1, 1, built first
+			Host.Run(1.5f);
+			ApexBoard.Tap(3f, 1f);
+			ApexBoard.Walk(tamino, Vector3.zero);
+			papageno._unmaskLadderField = true;
+			papageno.transform.position = new Vector3(1.8f, 0f, 1.8f);
+			Host.Run(1f);
+			Assert.Equal(2 + 8 + 16 + 32, field.exceptionsMask.value);
+		}
+
 		/// <summary>Holds the unit until the test calls back; the first crossing also calls back at once.</summary>
 		class HeldCrossing : MonoBehaviour, IPortalAction
 		{
