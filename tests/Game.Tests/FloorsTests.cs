@@ -379,6 +379,20 @@ namespace Game.Tests
 			Assert.False(stairs.canClimbStairs);
 			Assert.Null(stairs.GetComponent<GridPortalComponent>());
 		}
+
+		/// <summary>The stairs report a crossing done once, at its start, as the unit then walks them on its path.</summary>
+		[Fact]
+		public void StairsReportACrossingDoneOnce()
+		{
+			Open("Level", Scene, "Level");
+			Host.Run(0.2f);
+			int calls = 0;
+			stairs.GetComponent<PortalActionStairsComponent>().Execute(Tamino.transform, new PortalCell(new Vector3(-7f, 0f, 1f)),
+				new PortalCell(new Vector3(-3f, 2f, 1f)), () => calls++);
+			Assert.Equal(1, calls);
+			Host.Run(3f);
+			Assert.Equal(1, calls);
+		}
 	}
 
 	/// <summary>J16: crossing a gravity switch to the upper floor leaves only that floor's grid active.</summary>

@@ -192,7 +192,7 @@ namespace Game.Tests
 			}
 		}
 
-		/// <summary>A crossing's second call back (as the stairs give) does not end the next crossing.</summary>
+		/// <summary>A crossing's second call back does not end the next crossing.</summary>
 		[Fact]
 		public void APortalActionCalledBackTwiceCountsOnce()
 		{

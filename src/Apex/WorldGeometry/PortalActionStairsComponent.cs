@@ -22,8 +22,8 @@ namespace Apex.WorldGeometry {
 
             LoadBalancer.defaultBalancer.Add(stairsClimber, 0f);
 
-            // Completion is reported at once, before the walk has run a single tick; the climber
-            // calls the same callback again when it finishes.
+            // Completion is reported at once, so the unit walks the stairs on its path while the
+            // climber times the steps, the locks and the stairs collider.
             callWhenComplete.Invoke();
         }
 
@@ -122,7 +122,7 @@ namespace Apex.WorldGeometry {
                 }
                 else if(StairsFinished == false) {
                     Debug.Log("climbing");
-                    ClimbStairs(stairLength);
+                    ClimbStairs(stairLength, deltaTime);
                     
                 
                 } else if(StairsFinished == true ) {
@@ -137,7 +137,6 @@ namespace Apex.WorldGeometry {
                     stairsCollider.enabled = true;
 
                     repeat = false;
-                    _callBack.Invoke();
                 }
 
                 return 0f;
@@ -155,9 +154,9 @@ namespace Apex.WorldGeometry {
             }
 
 
-            void ClimbStairs(float distance) {
+            void ClimbStairs(float distance, float deltaTime) {
 
-                timer += Time.deltaTime;
+                timer += deltaTime;
                 // The stored distance acts as a time budget: a distance of 5 keeps the footsteps
                 // playing for 4 seconds.
                 if(timer < distance*0.8f) {
