@@ -422,5 +422,17 @@ namespace Game.Tests
 			Assert.False(Floors[0].gameObject.activeSelf);
 			Assert.True(Floors[1].gameObject.activeSelf);
 		}
+
+		/// <summary>A rise that stays short of 0.8 above the upper floor still ends when the wait runs out.</summary>
+		[Fact]
+		public void ShortRiseEndsWithGravityBackOnTheUpperFloor()
+		{
+			Open("Level", Scene, "Level");
+			Tamino.transform.position -= Vector3.up;
+			Tap(new Vector3(-5f, 2f, 1f), 6f);
+			Assert.True(Tamino.GetComponent<Rigidbody>().useGravity);
+			Assert.False(Floors[0].gameObject.activeSelf);
+			Assert.True(Floors[1].gameObject.activeSelf);
+		}
 	}
 }

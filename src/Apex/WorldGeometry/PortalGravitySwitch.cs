@@ -12,7 +12,7 @@ namespace Apex.WorldGeometry {
     /// <summary>
     /// A gravity switch portal action.
     /// </summary>
-    [AddComponentMenu("Apex/Navigation/Portals/Action Teleport")]
+    [AddComponentMenu("Apex/Navigation/Portals/Action Gravity Switch")]
     public class PortalGravitySwitch : MonoBehaviour, IPortalAction
     {
         Rigidbody playerBody;
@@ -50,8 +50,8 @@ namespace Apex.WorldGeometry {
         private void ActivateCurrentApexGrid() {
             foreach (var obj in floor) {
                 // Only floors within one unit of the player's height stay active, compared against
-                // each floor's local y.
-                if (Mathf.Abs(obj.transform.localPosition.y - myTransform.position.y) < 1) {
+                // each floor's world y.
+                if (Mathf.Abs(obj.transform.position.y - myTransform.position.y) < 1) {
                     if(obj.activeSelf == false) {
                         obj.SetActive(true);
                         // Floors whose name starts with "I" also toggle their child obstacle
@@ -82,13 +82,13 @@ namespace Apex.WorldGeometry {
         private IEnumerator GoUp(Transform unit, IPositioned to) {
             playerBody.useGravity = false;
             int i = 0;
-            // The wait is capped at 300 frames; if the height is never reached, gravity stays off
-            // and the grid is not switched.
+            // The wait is capped at 300 frames; the last one finishes the rise even if the height
+            // is never reached, so gravity comes back on and the grid is switched.
             while (i < 300) {
 
                 yield return 0;
-                // Rising finishes once the unit's local y is more than 0.8 above the target.
-                if (unit.localPosition.y > to.position.y + 0.8f) {
+                // Rising finishes once the unit's y is more than 0.8 above the target.
+                if (unit.position.y > to.position.y + 0.8f || i == 299) {
                     ActivateCurrentApexGrid();
                     playerBody.useGravity = true;
                     Debug.Log("finished up");
@@ -111,7 +111,7 @@ namespace Apex.WorldGeometry {
             while (i < 300) {
 
                 yield return 0;
-                if (unit.localPosition.y < to.position.y + 0.8f) {
+                if (unit.position.y < to.position.y + 0.8f) {
                     ActivateCurrentApexGrid();
                     playerBody.useGravity = true;
                     Debug.Log("finished down");
