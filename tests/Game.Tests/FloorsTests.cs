@@ -160,6 +160,66 @@ namespace Game.Tests
 			Assert.False(PublicStatics.usingLadder);
 		}
 
+		/// <summary>After a climb that ends over the cell tapped, Tamino stands there idle and silent; the blocks at
+		/// both ends of the ladder move again.</summary>
+		[Theory]
+		[InlineData(-7f, 0, -3f, 1)]
+		[InlineData(-1f, 1, -7f, 0)]
+		public void AfterAClimbTaminoIdlesAndTheLadderBlocksMove(float fromX, int fromFloor, float toX, int toFloor)
+		{
+			Open("Level", s => Scene(new Vector3(fromX, fromFloor, 1f), new Vector3(-11f, 0, 11f)), "Level");
+			Set(Tamino.LadderUpData, ("_closerToLadderOffset", 2f));
+			Host.Run(0.5f);
+			Tap(new Vector3(toX, toFloor * 2f, 1f), 8f);
+			Assert.Equal(new Vector3(toX, toFloor * 2f, 1f), Tamino.transform.position);
+			Assert.False(top.unMovable);
+			Assert.False(ladder.GetComponent<swipeBox>().unMovable);
+			Assert.Equal(0f, Tamino.GetComponent<Animator>().GetFloat("movement"));
+			Assert.False(Tamino.GetComponent<AudioSource>().isPlaying);
+		}
+
+		/// <summary>A climber that dies on the ladder drops to its foot; one destroyed on it is gone. Either way the
+		/// ladder and the cell at its top are freed.</summary>
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void ClimberLostOnTheLadderFreesIt(bool destroyed)
+		{
+			Open("Level", s => Scene(new Vector3(-7f, 0, 1f), new Vector3(-11f, 0, 11f)), "Level");
+			Host.Run(0.5f);
+			int blockers = Object.FindObjectsOfType<DynamicObstacle>().Length;
+			Tap(new Vector3(-1f, 2f, 1f), 2f);
+			Assert.True(Tamino.IsClimbing);
+			Vector3 foot = Tamino.transform.position;
+			foot.y = 0f;
+			if (destroyed)
+				Object.Destroy(Tamino.gameObject);
+			else
+			{
+				Tamino._diedOnLadder = true;
+				Tamino.Die();
+			}
+			Host.Run(3f);
+			Assert.False(ladder.LadderIsInUse);
+			Assert.Equal(blockers, Object.FindObjectsOfType<DynamicObstacle>().Length);
+			if (!destroyed)
+				Assert.True(Vector3.Distance(foot, Tamino.transform.position) < 0.01f);
+		}
+
+		/// <summary>A monkey going up and down another ladder leaves Tamino's climb flagged.</summary>
+		[Fact]
+		public void AMonkeyOnAnotherLadderLeavesTaminosClimbFlagged()
+		{
+			Open("Level", s => Scene(new Vector3(-7f, 0, 1f), new Vector3(-11f, 0, 11f)), "Level");
+			Host.Run(0.5f);
+			Tap(new Vector3(-1f, 2f, 1f), 2f);
+			var other = new GameObject("Other ladder").AddComponent<LadderControllerScript>();
+			other.GoUp(true);
+			Assert.True(PublicStatics.usingLadder);
+			other.FreeLadder();
+			Assert.True(PublicStatics.usingLadder);
+		}
+
 		[Theory]
 		[InlineData(-3f, 2, 4f)]
 		[InlineData(-5f, 1, 0f)]
@@ -359,6 +419,20 @@ namespace Game.Tests
 			Assert.False(stairs.canClimbStairs);
 			Assert.Null(stairs.GetComponent<GridPortalComponent>());
 		}
+
+		/// <summary>The stairs report a crossing done once, at its start, as the unit then walks them on its path.</summary>
+		[Fact]
+		public void StairsReportACrossingDoneOnce()
+		{
+			Open("Level", Scene, "Level");
+			Host.Run(0.2f);
+			int calls = 0;
+			stairs.GetComponent<PortalActionStairsComponent>().Execute(Tamino.transform, new PortalCell(new Vector3(-7f, 0f, 1f)),
+				new PortalCell(new Vector3(-3f, 2f, 1f)), () => calls++);
+			Assert.Equal(1, calls);
+			Host.Run(3f);
+			Assert.Equal(1, calls);
+		}
 	}
 
 	/// <summary>J16: crossing a gravity switch to the upper floor leaves only that floor's grid active.</summary>
@@ -385,6 +459,18 @@ namespace Game.Tests
 			Open("Level", Scene, "Level");
 			Tap(new Vector3(-5f, 2f, 1f), 2f);
 			Assert.True(Tamino.transform.position.y > 2.8f);
+			Assert.False(Floors[0].gameObject.activeSelf);
+			Assert.True(Floors[1].gameObject.activeSelf);
+		}
+
+		/// <summary>A rise that stays short of 0.8 above the upper floor still ends when the wait runs out.</summary>
+		[Fact]
+		public void ShortRiseEndsWithGravityBackOnTheUpperFloor()
+		{
+			Open("Level", Scene, "Level");
+			Tamino.transform.position -= Vector3.up;
+			Tap(new Vector3(-5f, 2f, 1f), 6f);
+			Assert.True(Tamino.GetComponent<Rigidbody>().useGravity);
 			Assert.False(Floors[0].gameObject.activeSelf);
 			Assert.True(Floors[1].gameObject.activeSelf);
 		}
