@@ -17,7 +17,7 @@ namespace Game.Tests
 			float step = fan.eulerAngles.z - first;
 			Host.Step();
 			Assert.InRange(step, 0.001f, 5f);
-			Assert.Equal(first + 2 * step, fan.eulerAngles.z, 3);
+			Assert.Equal(first + 2 * step, fan.eulerAngles.z, 0.001f);
 			Assert.Equal(Vector3.zero, new Vector3(fan.eulerAngles.x, fan.eulerAngles.y, 0));
 		}
 
