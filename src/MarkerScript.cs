@@ -10,9 +10,9 @@ public class MarkerScript : MonoBehaviour {
 
 	private string _playString = "play";
 	/// <summary>
-	/// Returns true while the renderer is visible, the reverse of its name.
+	/// Returns true while the renderer is visible.
 	/// </summary>
-	public bool IsHidden{
+	public bool IsShown{
 		get{return _renderer.enabled;}
 	}
 

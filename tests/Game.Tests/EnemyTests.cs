@@ -240,9 +240,9 @@ namespace Game.Tests
 				queen.transform.position = new Vector3(-1f, -5f, 1f);
 			}, "Queen");
 			Host.Run(9.9f);
-			Assert.False(marker.IsHidden);
+			Assert.False(marker.IsShown);
 			Host.Run(0.2f);
-			Assert.True(marker.IsHidden);
+			Assert.True(marker.IsShown);
 			Assert.True(Vector3.Distance(queen.transform.position + Vector3.up, marker.transform.position) < 0.01f);
 			Host.Run(11f);
 			Assert.True(Vector3.Distance(new Vector3(-1f, 0f, 1f), queen.transform.position) < 0.01f);
