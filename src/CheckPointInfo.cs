@@ -74,32 +74,32 @@ public class CheckPointInfo : MonoBehaviour {
 	/// before this one; e.g. with checkpoints at levels 6 and 12, checkpoint 1 sums indices 5 to 9,
 	/// levels 6 to 10.
 	/// </summary>
-	bool checkPointsForCheckpoint(int _tabPlace){
+	bool checkPointsForCheckpoint(int checkPointIndex){
 
 		bool result = false;
-		int result2 = 0;
+		int pointsSum = 0;
 		string nameToSubstringPoints;
-		if(_tabPlace == 0)
+		if(checkPointIndex == 0)
 		{
-			for(int i = 0; (i <  afterCheckPointLevels[_tabPlace]-2); i++)
+			for(int i = 0; (i <  afterCheckPointLevels[checkPointIndex]-2); i++)
 			{
 			
 				nameToSubstringPoints = _CubePoints[i].LevelPoints.ToString();
-				result2 = result2 + PlayerPrefs.GetInt(nameToSubstringPoints.Substring(6));
+				pointsSum = pointsSum + PlayerPrefs.GetInt(nameToSubstringPoints.Substring(6));
 			}
 		}
 
 		else
 		{
-			for(int i = afterCheckPointLevels [_tabPlace-1]-1; (i <  afterCheckPointLevels[_tabPlace]-2); i++)
+			for(int i = afterCheckPointLevels [checkPointIndex-1]-1; (i <  afterCheckPointLevels[checkPointIndex]-2); i++)
 			{
 
 				nameToSubstringPoints = _CubePoints[i].LevelPoints.ToString();
-				result2 = result2 + PlayerPrefs.GetInt(nameToSubstringPoints.Substring(6));
+				pointsSum = pointsSum + PlayerPrefs.GetInt(nameToSubstringPoints.Substring(6));
 			}
 		}
 
-        if (result2 >=_minimumPointForCheckPoint[_tabPlace] )
+        if (pointsSum >=_minimumPointForCheckPoint[checkPointIndex] )
 			result = true;
 
 		
