@@ -10,7 +10,7 @@ public class CameraFollow : MonoBehaviour {
     private Transform player;
     private Vector3 offset;
     private Vector3 wobble;
-    private Vector3 scrollOffset;
+    private Vector3 playerStartPosition;
     private float dist;
     public float smooth = 1.5f;
     private float[] w;
@@ -19,7 +19,7 @@ public class CameraFollow : MonoBehaviour {
 	void Awake () {
         player = GameObject.FindGameObjectWithTag("Player").GetComponent<Transform>();
         // Records the player's position before PositionPlayer moves it, to measure the shift.
-        scrollOffset = player.position;
+        playerStartPosition = player.position;
 
         mapMenu = GameObject.FindGameObjectWithTag("Canvas1").GetComponent<MapMenuController>();
         w = new float[3];
@@ -28,7 +28,7 @@ public class CameraFollow : MonoBehaviour {
 
 	void Start () {
         mapMenu.PositionPlayer(PublicStatics.lastPlayedLvl);
-        dist = scrollOffset.y - player.position.y;
+        dist = playerStartPosition.y - player.position.y;
         // Moves the camera by the player's vertical shift so it starts level with the new
         // position.
         transform.position = new Vector3(transform.position.x, transform.position.y - dist, transform.position.z);
