@@ -42,9 +42,9 @@ public class CameraFollow_mouse : MonoBehaviour {
 
         // Adding transform.y and subtracting YOffset cancels out here, so the target y is the
         // block's y.
-        Vector3 relPlayerPosition = new Vector3(4.85f, mapMenu.CurrentBlockPosition.y + transform.position.y + (YOffset * -1.0f), -12.6f);
+        Vector3 lookAtPoint = new Vector3(4.85f, mapMenu.CurrentBlockPosition.y + transform.position.y + (YOffset * -1.0f), -12.6f);
 
-        _lerpCamera = SmoothLookAt(relPlayerPosition, lookAtTime);
+        _lerpCamera = SmoothLookAt(lookAtPoint, lookAtTime);
         StartCoroutine(_lerpCamera);
     }
 
@@ -99,24 +99,24 @@ public class CameraFollow_mouse : MonoBehaviour {
 
     public void BackLerp() {
         // Stops any running look-at before starting a new one, so rotations never overlap.
-        Vector3 relPlayerPosition = new Vector3(27f, mapMenu.CurrentBlockPosition.y + transform.position.y + (YOffset * -1.0f) , 0.5f);
+        Vector3 lookAtPoint = new Vector3(27f, mapMenu.CurrentBlockPosition.y + transform.position.y + (YOffset * -1.0f) , 0.5f);
 
         if (_lerpCamera != null) {
             StopCoroutine(_lerpCamera);
         }
 
-        _lerpCamera = SmoothLookAt(relPlayerPosition, lookAtTime);
+        _lerpCamera = SmoothLookAt(lookAtPoint, lookAtTime);
         StartCoroutine(_lerpCamera);
     }
 
     public void SceneLerp() {
-        Vector3 relPlayerPosition = new Vector3(-5.3f, mapMenu.CurrentBlockPosition.y + transform.position.y + (YOffset * -1.0f), -47.5f);
+        Vector3 lookAtPoint = new Vector3(-5.3f, mapMenu.CurrentBlockPosition.y + transform.position.y + (YOffset * -1.0f), -47.5f);
 
         if (_lerpCamera != null) {
             StopCoroutine(_lerpCamera);
         }
 
-        _lerpCamera = SmoothLookAt(relPlayerPosition, lookAtTime);
+        _lerpCamera = SmoothLookAt(lookAtPoint, lookAtTime);
         StartCoroutine(_lerpCamera);
     }
 
