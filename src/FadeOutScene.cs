@@ -28,11 +28,11 @@ public class FadeOutScene : MonoBehaviour
 		}
 	}
 	
-	List<GameObject> GenerateListOfElementsForChange(GameObject transformForSearch)
+	List<GameObject> GenerateListOfElementsForChange(GameObject searchRoot)
 	{
 		List<GameObject> listElements = new List<GameObject>();
 		
-		foreach(Transform o in transformForSearch.transform)
+		foreach(Transform o in searchRoot.transform)
 		{
 			// _Mode 0 is swapped for a fade material loaded from Resources; the list walks all
 			// descendants depth first.
