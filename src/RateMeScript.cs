@@ -100,21 +100,21 @@ public class RateMeScript : MonoBehaviour {
 
 	private class PositiveButtonListner : AndroidJavaProxy {
 		public PositiveButtonListner () : base ("android.content.DialogInterface$OnClickListener") {}
-		public void onClick (AndroidJavaObject obj, int value) {
+		public void onClick (AndroidJavaObject dialog, int value) {
 			_AndroidCallback = 0;
 		}
 	}
 
 	private class NeutralButtonListner : AndroidJavaProxy {
 		public NeutralButtonListner () : base ("android.content.DialogInterface$OnClickListener") {}
-		public void onClick (AndroidJavaObject obj, int value) {
+		public void onClick (AndroidJavaObject dialog, int value) {
 			_AndroidCallback = 1;
 		}
 	}
 
 	private class NegativeButtonListner : AndroidJavaProxy {
 		public NegativeButtonListner () : base ("android.content.DialogInterface$OnClickListener") {}
-		public void onClick (AndroidJavaObject obj, int value) {
+		public void onClick (AndroidJavaObject dialog, int value) {
 			_AndroidCallback = 2;
 		}
 	}
