@@ -16,7 +16,7 @@ public class GameSettings : MonoBehaviour {
 	/// Lerp factor per step: with a 0.02 s fixed step it moves 20% of the remaining gap, so the
 	/// approach is exponential and needs the snap thresholds.
 	/// </summary>
-	private float _showPanelTime = 10;
+	private float _panelSpeed = 10;
 
 	private void Start() {
 		_hidePosition = new Vector2(0, 2100);
@@ -49,10 +49,10 @@ public class GameSettings : MonoBehaviour {
 	private void ShowPanel() {
 		transform.GetComponent<RectTransform>().anchoredPosition = Vector3.Lerp(transform.GetComponent<RectTransform>().anchoredPosition,
 		                                                                        Vector3.zero,
-		                                                                        Time.deltaTime * _showPanelTime);
+		                                                                        Time.deltaTime * _panelSpeed);
 		transform.GetComponent<RectTransform>().sizeDelta = Vector3.Lerp(transform.GetComponent<RectTransform>().sizeDelta,
 		                                                                 Vector3.zero,
-		                                                                 Time.deltaTime * _showPanelTime);
+		                                                                 Time.deltaTime * _panelSpeed);
 
 		// Lerp never quite arrives, so within 2 units it snaps to the exact position and stops.
 		if (Vector3.Distance(transform.GetComponent<RectTransform>().anchoredPosition, Vector3.zero) < 2) {
@@ -66,11 +66,11 @@ public class GameSettings : MonoBehaviour {
 	private void HidePanel() {
 		transform.GetComponent<RectTransform>().anchoredPosition = Vector3.Lerp(transform.GetComponent<RectTransform>().anchoredPosition,
 		                                                                        _hidePosition,
-		                                                                        Time.deltaTime * _showPanelTime);
+		                                                                        Time.deltaTime * _panelSpeed);
 
 		transform.GetComponent<RectTransform>().sizeDelta = Vector3.Lerp(transform.GetComponent<RectTransform>().sizeDelta,
                                                                  Vector3.zero,
-                                                                 Time.deltaTime * _showPanelTime);
+                                                                 Time.deltaTime * _panelSpeed);
 
 		// Hiding uses a looser 10-unit threshold before snapping to _hidePosition.
 		if (Vector3.Distance(transform.GetComponent<RectTransform>().anchoredPosition, _hidePosition) < 10) {
