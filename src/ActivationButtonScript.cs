@@ -143,27 +143,27 @@ public class ActivationButtonScript : MonoBehaviour
     /// </summary>
     private IEnumerator LerpCoroutine(Vector3 destination, float rim, bool invokerOnTop)
     {
-        float _startTime = 0f;
-        while (_startTime < _offsetTime)
+        float elapsed = 0f;
+        while (elapsed < _offsetTime)
         {
             yield return null;
             // Clamped to _offsetTime so the factor never exceeds 1 and the loop ends.
-            _startTime = Mathf.Min(_offsetTime, _startTime + Time.deltaTime);
-            transform.localPosition = Vector3.Lerp(transform.localPosition, destination, _startTime / _offsetTime);
+            elapsed = Mathf.Min(_offsetTime, elapsed + Time.deltaTime);
+            transform.localPosition = Vector3.Lerp(transform.localPosition, destination, elapsed / _offsetTime);
             if (invokerOnTop)
             {
-                _material.SetFloat("_RimPower", Mathf.Lerp(_material.GetFloat("_RimPower"), rim, _startTime / _offsetTime));
+                _material.SetFloat("_RimPower", Mathf.Lerp(_material.GetFloat("_RimPower"), rim, elapsed / _offsetTime));
             }
         }
     }
     private IEnumerator DelayCoroutine(Vector3 destination)
     {
-        float _startTime = 0f;
-        while (_startTime < _offsetTime)
+        float elapsed = 0f;
+        while (elapsed < _offsetTime)
         {
             yield return null;
-            _startTime = Mathf.Min(_offsetTime, _startTime + Time.deltaTime);
-            transform.localPosition = Vector3.Lerp(transform.localPosition, destination, _startTime / _offsetTime);
+            elapsed = Mathf.Min(_offsetTime, elapsed + Time.deltaTime);
+            transform.localPosition = Vector3.Lerp(transform.localPosition, destination, elapsed / _offsetTime);
         }
     }
 

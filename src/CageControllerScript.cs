@@ -131,13 +131,13 @@ public class CageControllerScript : AActivateBlockScript
 
     IEnumerator LerpCoroutine(Vector3 destination)
     {
-        float _startTime = 0f;
-        while (_startTime < _offsetTime)
+        float elapsed = 0f;
+        while (elapsed < _offsetTime)
         {
             yield return null;
             // Clamped to _offsetTime so the factor never exceeds 1 and the loop ends.
-            _startTime = Mathf.Min(_offsetTime, (_startTime + Time.deltaTime));
-            _spikes.localScale = Vector3.Lerp(_spikes.localScale, destination, _startTime / _offsetTime);
+            elapsed = Mathf.Min(_offsetTime, (elapsed + Time.deltaTime));
+            _spikes.localScale = Vector3.Lerp(_spikes.localScale, destination, elapsed / _offsetTime);
         }
     }
 

@@ -57,7 +57,7 @@ public class LadderBuilderScript : MonoBehaviour
     private IEnumerator _currentEnumerator;
     public bool IsBuilding { get { return _currentEnumerator != null; } }
 
-    private float _startTime;
+    private float _elapsed;
 
     private SFXController _sfx;
 
@@ -114,7 +114,7 @@ public class LadderBuilderScript : MonoBehaviour
 
     IEnumerator UpLadderEnumerator(float heightTo)
     {
-        _startTime = 0f;
+        _elapsed = 0f;
         Vector3 startScale = _ladder.localScale;
         // Growing overshoots by _peakOffset and then settles back to the exact height, giving a
         // bounce.
@@ -124,14 +124,14 @@ public class LadderBuilderScript : MonoBehaviour
         Vector3 footstepsStartScale = new Vector3(_footstepsTransform.localScale.x, 1, _footstepsTransform.localScale.x);
         Vector3 footstepsEndScale = new Vector3(footstepsStartScale.x, 1 + _footstepsPeakOffset, footstepsStartScale.z);
 
-        while (_startTime < _ladderDelay)
+        while (_elapsed < _ladderDelay)
         {
             yield return null;
             // Clamped to 1, not to the delay, so the loop ends only when delays are at most 1
             // second.
-            _startTime = Mathf.Min(1, _startTime + Time.deltaTime);
-            _ladder.localScale = new Vector3(_ladder.localScale.x, Vector3.Slerp(startScale, endScale, _startTime / _ladderDelay).y, _ladder.localScale.z);
-            _footstepsTransform.localScale = new Vector3(_footstepsTransform.localScale.x, Vector3.Slerp(footstepsStartScale, footstepsEndScale, _startTime / _ladderDelay).y, _footstepsTransform.localScale.z);
+            _elapsed = Mathf.Min(1, _elapsed + Time.deltaTime);
+            _ladder.localScale = new Vector3(_ladder.localScale.x, Vector3.Slerp(startScale, endScale, _elapsed / _ladderDelay).y, _ladder.localScale.z);
+            _footstepsTransform.localScale = new Vector3(_footstepsTransform.localScale.x, Vector3.Slerp(footstepsStartScale, footstepsEndScale, _elapsed / _ladderDelay).y, _footstepsTransform.localScale.z);
             
             // Fraction of _maxHeight reached, scaled onto the top rung's height; e.g. height 5 of
             // 10 with the top rung at 44.5 shows rungs below 22.25.
@@ -149,23 +149,23 @@ public class LadderBuilderScript : MonoBehaviour
             }
         }
 
-        _startTime = 0f;
+        _elapsed = 0f;
         startScale = _ladder.localScale;
-        while (_startTime < _peakDelay)
+        while (_elapsed < _peakDelay)
         {
             yield return null;
-            _startTime = Mathf.Min(1, _startTime + Time.deltaTime);
-            _ladder.localScale = new Vector3(_ladder.localScale.x, Vector3.Slerp(startScale, endScaleDefault, _startTime / _peakDelay).y, _ladder.localScale.z);
+            _elapsed = Mathf.Min(1, _elapsed + Time.deltaTime);
+            _ladder.localScale = new Vector3(_ladder.localScale.x, Vector3.Slerp(startScale, endScaleDefault, _elapsed / _peakDelay).y, _ladder.localScale.z);
             // Divides by _ladderDelay while the loop runs for _peakDelay, so the rungs' scale may
             // not fully return by the end.
-            _footstepsTransform.localScale = new Vector3(_footstepsTransform.localScale.x, Vector3.Slerp(footstepsEndScale, footstepsStartScale, _startTime / _ladderDelay).y, _footstepsTransform.localScale.z);
+            _footstepsTransform.localScale = new Vector3(_footstepsTransform.localScale.x, Vector3.Slerp(footstepsEndScale, footstepsStartScale, _elapsed / _ladderDelay).y, _footstepsTransform.localScale.z);
         }
         _isBuilt = true;
     }
 
     IEnumerator DownLadderEnumerator(float heightTo)
     {
-        _startTime = 0f;
+        _elapsed = 0f;
         Vector3 startScale = _ladder.localScale;
         // Shrinking first rises by _peakOffset above the current scale, then drops to the target.
         Vector3 endScale = new Vector3(startScale.x, startScale.y + _peakOffset * _scaleFactor, startScale.z);
@@ -174,22 +174,22 @@ public class LadderBuilderScript : MonoBehaviour
         Vector3 footstepsStartScale = new Vector3(_footstepsTransform.localScale.x, 1, _footstepsTransform.localScale.x);
         Vector3 footstepsEndScale = new Vector3(footstepsStartScale.x, 1 + _footstepsPeakOffset, footstepsStartScale.z);
 
-        while (_startTime < _peakDelay)
+        while (_elapsed < _peakDelay)
         {
             yield return null;
-            _startTime = Mathf.Min(1, _startTime + Time.deltaTime);
-            _ladder.localScale = new Vector3(_ladder.localScale.x, Vector3.Slerp(startScale, endScale, _startTime / _peakDelay).y, _ladder.localScale.z);
-            _footstepsTransform.localScale = new Vector3(_footstepsTransform.localScale.x, Vector3.Slerp(footstepsStartScale, footstepsEndScale, _startTime / _ladderDelay).y, _footstepsTransform.localScale.z);
+            _elapsed = Mathf.Min(1, _elapsed + Time.deltaTime);
+            _ladder.localScale = new Vector3(_ladder.localScale.x, Vector3.Slerp(startScale, endScale, _elapsed / _peakDelay).y, _ladder.localScale.z);
+            _footstepsTransform.localScale = new Vector3(_footstepsTransform.localScale.x, Vector3.Slerp(footstepsStartScale, footstepsEndScale, _elapsed / _ladderDelay).y, _footstepsTransform.localScale.z);
         }
 
-        _startTime = 0f;
+        _elapsed = 0f;
         startScale = _ladder.localScale;
-        while (_startTime < _ladderDelay)
+        while (_elapsed < _ladderDelay)
         {
             yield return null;
-            _startTime = Mathf.Min(1, _startTime + Time.deltaTime);
-            _ladder.localScale = new Vector3(_ladder.localScale.x, Vector3.Slerp(startScale, endScaleDefault, _startTime / _ladderDelay).y, _ladder.localScale.z);
-            _footstepsTransform.localScale = new Vector3(_footstepsTransform.localScale.x, Vector3.Slerp(footstepsEndScale, footstepsStartScale, _startTime / _ladderDelay).y, _footstepsTransform.localScale.z);
+            _elapsed = Mathf.Min(1, _elapsed + Time.deltaTime);
+            _ladder.localScale = new Vector3(_ladder.localScale.x, Vector3.Slerp(startScale, endScaleDefault, _elapsed / _ladderDelay).y, _ladder.localScale.z);
+            _footstepsTransform.localScale = new Vector3(_footstepsTransform.localScale.x, Vector3.Slerp(footstepsEndScale, footstepsStartScale, _elapsed / _ladderDelay).y, _footstepsTransform.localScale.z);
             
             // Unlike growing, the height is not capped at the target, so rungs follow the actual
             // scale as it falls.

@@ -203,7 +203,7 @@ public class LiftControllerScript : AActivateBlockScript
         HapticsManager.Instance.Play(38);
         _isMoving = true;
         _swipeBox.isLerping = true;
-        float _startTime = 0;
+        float elapsed = 0;
         //jezeli jest pozioma to co by dojechalo tam gdzie ma dojechać 
         if (_isHorizontal && _currentPlayer != null)
         {
@@ -242,14 +242,14 @@ public class LiftControllerScript : AActivateBlockScript
         // Colliders are set once for the destination height, while the mesh is rebuilt every
         // frame.
         _builder.BuildColliders(Vector3.Distance(destination, _builder.Ground.position));
-        while (_startTime < _offsetTime)
+        while (elapsed < _offsetTime)
         {
             yield return null;
 			_swipeBox.SetRayPositions();
-			_startTime = Mathf.Min(_offsetTime, _startTime + Time.deltaTime);
+			elapsed = Mathf.Min(_offsetTime, elapsed + Time.deltaTime);
             // Lerps from the current position with a growing fraction, so it eases out and lands
             // exactly on destination when the fraction reaches 1.
-            transform.position = Vector3.Lerp(transform.position, destination, _startTime / _offsetTime);
+            transform.position = Vector3.Lerp(transform.position, destination, elapsed / _offsetTime);
             _builder.BuildLift(Vector3.Distance(transform.position, _builder.Ground.position));
             float dist = Vector3.Distance(transform.position, destination);
             // Runs every frame once within half a unit, not once.
