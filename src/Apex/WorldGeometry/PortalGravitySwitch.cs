@@ -48,25 +48,25 @@ namespace Apex.WorldGeometry {
         }
         
         private void ActivateCurrentApexGrid() {
-            foreach (var obj in floor) {
+            foreach (var floorObject in floor) {
                 // Only floors within one unit of the player's height stay active, compared against
                 // each floor's world y.
-                if (Mathf.Abs(obj.transform.position.y - myTransform.position.y) < 1) {
-                    if(obj.activeSelf == false) {
-                        obj.SetActive(true);
+                if (Mathf.Abs(floorObject.transform.position.y - myTransform.position.y) < 1) {
+                    if(floorObject.activeSelf == false) {
+                        floorObject.SetActive(true);
                         // Floors whose name starts with "I" also toggle their child obstacle
                         // scripts, disabled before deactivation and enabled after activation.
-                        if(obj.name.Substring(0,1) == "I") {
-                            obj.GetComponent<EnableChildObstacles>().EnableScripts();
+                        if(floorObject.name.Substring(0,1) == "I") {
+                            floorObject.GetComponent<EnableChildObstacles>().EnableScripts();
                         }
                     }
                 }
                 else {
-                    if(obj.activeSelf == true) {
-                        if(obj.name.Substring(0,1) == "I") {
-                            obj.GetComponent<EnableChildObstacles>().DisableScripts();
+                    if(floorObject.activeSelf == true) {
+                        if(floorObject.name.Substring(0,1) == "I") {
+                            floorObject.GetComponent<EnableChildObstacles>().DisableScripts();
                         }
-                        obj.SetActive(false);
+                        floorObject.SetActive(false);
                     }
                 }
             }
