@@ -285,14 +285,14 @@ public class LiftControllerScript : AActivateBlockScript
 
     IEnumerator WaitForPlayerOnDeactivate()
     {
-        PlayerControllerScript temp = _currentPlayer;
-        // Also stops waiting if the player leaves the lift or becomes inactive; temp keeps the
+        PlayerControllerScript player = _currentPlayer;
+        // Also stops waiting if the player leaves the lift or becomes inactive; player keeps the
         // reference after _currentPlayer is cleared.
-        while (_currentPlayer != null && _currentPlayer.IsActive && Vector3.Distance(temp.transform.position, transform.position) >= 1)
+        while (_currentPlayer != null && _currentPlayer.IsActive && Vector3.Distance(player.transform.position, transform.position) >= 1)
         {
             yield return null;
         }
-        temp.Stop();
+        player.Stop();
         if (!_goDownOnActive)
         {
             _lerpCoroutine = LerpCoroutine(_builder.Ground.position);
@@ -307,12 +307,12 @@ public class LiftControllerScript : AActivateBlockScript
 
     IEnumerator WaitForPlayerOnActivate()
     {
-        PlayerControllerScript temp = _currentPlayer;
-        while (_currentPlayer != null && _currentPlayer.IsActive && Vector3.Distance(temp.transform.position, transform.position) >= 1)
+        PlayerControllerScript player = _currentPlayer;
+        while (_currentPlayer != null && _currentPlayer.IsActive && Vector3.Distance(player.transform.position, transform.position) >= 1)
         {
             yield return null;
         }
-        temp.Stop();
+        player.Stop();
         if (_goDownOnActive)
         {
             _lerpCoroutine = LerpCoroutine(_builder.Ground.position);
@@ -327,7 +327,6 @@ public class LiftControllerScript : AActivateBlockScript
 
     private float GetAvailableHeight(Vector3 offset)
     {
-        Vector3 lfitStartPosition = _builder.Ground.position;
         // Default height is the full board less _buildOffset boxes at both ends.
         float height = _gameBoard.boxSize * _gameBoard.boardSize - _buildOffset * 2f;
         RaycastHit[] raycasts = Physics.RaycastAll(_builder.Ground.position + offset, transform.up, (_gameBoard.boxSize * _gameBoard.boardSize), _layerToRaycast);
@@ -337,13 +336,13 @@ public class LiftControllerScript : AActivateBlockScript
         {
             for(int i = 0; i < raycasts.Length; i++)
             {
-                Rigidbody temp = raycasts[i].collider.attachedRigidbody;
-                if (temp != null)
+                Rigidbody body = raycasts[i].collider.attachedRigidbody;
+                if (body != null)
                 {
                     // Hits on lifts and players are ignored; only static blocks limit the height.
-                    if(temp.GetComponent<LiftControllerScript>() == null && temp.GetComponent<PlayerControllerScript>() == null)
+                    if(body.GetComponent<LiftControllerScript>() == null && body.GetComponent<PlayerControllerScript>() == null)
                     {
-                        height = Mathf.Min(_gameBoard.boxSize * (_gameBoard.boardSize - 1), PrepareRoundedDist(Vector3.Distance(lfitStartPosition, raycasts[i].transform.position)) - _gameBoard.boxSize);
+                        height = Mathf.Min(_gameBoard.boxSize * (_gameBoard.boardSize - 1), PrepareRoundedDist(Vector3.Distance(_builder.Ground.position, raycasts[i].transform.position)) - _gameBoard.boxSize);
                     }
                 }
             }
