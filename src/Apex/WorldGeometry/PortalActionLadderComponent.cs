@@ -73,7 +73,7 @@ namespace Apex.WorldGeometry
 
 					_issuer = issuer;
 					_unit = unit.GetComponent<PlayerControllerScript>();
-					_BlockBlock = GameObject.Instantiate(Resources.Load("Prefabs/BlockBlock") as GameObject) as GameObject;
+					_BlockBlock = GameObject.Instantiate(Resources.Load("Prefabs/BlockBlock") as GameObject);
 					_playerAttributeMask = _unit.GetComponent<Units.UnitComponent>().attributes;
 					_InputReceiverBasic = GameObject.FindGameObjectWithTag("APEX").GetComponent<Apex.Input.InputReceiverBasic>();
 
@@ -255,8 +255,7 @@ namespace Apex.WorldGeometry
 							{
 								_InputReceiverBasic.isNoPortaling = false;
 							}
-							var ret = MoveOffset(_moveToLadderOffset);
-							if (!ret)
+							if (!MoveOffset(_moveToLadderOffset))
 							{
 								_currentClimbState = ClimbState.CONTINUE;
 								// Climb target keeps x/z and rises to ladder height minus
@@ -265,8 +264,7 @@ namespace Apex.WorldGeometry
 							}
 							break;
 						case ClimbState.CONTINUE:
-							ret = MoveOffset (_moveOffset);
-							if(!ret)
+							if (!MoveOffset(_moveOffset))
 							{
 								// EndLadderCoroutine sets ENDED at once. The upward switch has no
 								// ENDED case, so the coroutine is started only once.
@@ -280,8 +278,7 @@ namespace Apex.WorldGeometry
 					switch (_currentClimbState)
 					{
 						case ClimbState.CONTINUE:
-							var ret = MoveOffset (_moveOffset);
-							if(!ret)
+							if (!MoveOffset(_moveOffset))
 							{
 								_currentClimbState = ClimbState.ENDED;
 								_unit.ClimbStop(_speedDirection);
@@ -401,8 +398,7 @@ namespace Apex.WorldGeometry
 
 		public void Execute(Transform unit, PortalCell from, IPositioned to, System.Action callWhenComplete)
 		{
-			var pl = new Ladder(this, unit, from, to, callWhenComplete);
-			LoadBalancer.defaultBalancer.Add(pl);
+			LoadBalancer.defaultBalancer.Add(new Ladder(this, unit, from, to, callWhenComplete));
 		}
 
 		public int GetActionCost(IPositioned from, IPositioned to, IMoveCost costProvider)
