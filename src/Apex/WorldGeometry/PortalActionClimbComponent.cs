@@ -54,7 +54,7 @@ namespace Apex.WorldGeometry {
             Transform czujkaBottom;
 
             public LockerCube LockerCube;
-            LadderControllerScript makeLadder;
+            LadderControllerScript ladderController;
             Action _callBack;
 
             bool AnimDone;
@@ -125,24 +125,24 @@ namespace Apex.WorldGeometry {
                     isClimbingDown = false;
                     ladderBlock = issuer.transform.FindChild("czujkaBottom");
 
-                    RaycastHit hit1;
+                    RaycastHit blockHit;
                     // The ray starts one unit below the bottom sensor and points up, so it can hit
                     // the block the sensor sits on.
-                    if (Physics.Raycast(new Ray(ladderBlock.position+new Vector3(0f,-1f,0f), Vector3.up), out hit1, Mathf.Infinity)) {
-                        unit.gameObject.GetComponent<PlayerControllerScript>().occupiedBlock = hit1.transform.GetInstanceID();
+                    if (Physics.Raycast(new Ray(ladderBlock.position+new Vector3(0f,-1f,0f), Vector3.up), out blockHit, Mathf.Infinity)) {
+                        unit.gameObject.GetComponent<PlayerControllerScript>().occupiedBlock = blockHit.transform.GetInstanceID();
                     }
 
                 } else {
                     isClimbing = false;
                     ladderBlock = issuer.transform.FindChild("czujkaTop");
-                    unit.gameObject.GetComponent<PlayerControllerScript>().occupiedBlock = ((Transform)ladderBlock.parent).transform.GetInstanceID();
+                    unit.gameObject.GetComponent<PlayerControllerScript>().occupiedBlock = ladderBlock.parent.transform.GetInstanceID();
                 }
 
                 ladderBlockParent = issuer.transform;
-                makeLadder = issuer.GetComponent<LadderControllerScript>();
+                ladderController = issuer.GetComponent<LadderControllerScript>();
                 // Climbing stops 0.8 below this value, so with a builder height of 5 the unit
                 // rises until its y reaches 5 - 1.2 - 0.8 = 3.0.
-                ladderHeight = makeLadder.LadderBuilder.Height-1.2f;
+                ladderHeight = ladderController.LadderBuilder.Height-1.2f;
 
                 if(isClimbing == true ) {
 
