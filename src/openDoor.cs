@@ -13,7 +13,7 @@ public class openDoor : MonoBehaviour {
     private GameObject pamina;
 
     private bool lerping;
-    private Vector3 upPosition;
+    private Vector3 openScale;
     private GameControler gc;
 
     [SerializeField]
@@ -45,7 +45,7 @@ public class openDoor : MonoBehaviour {
 			}
         }
         // Lerp target that squashes the bars flat on Y while keeping X and Z at 1.
-        upPosition = new Vector3(1.0f, 0, 1.0f);
+        openScale = new Vector3(1.0f, 0, 1.0f);
     }
 
     void Update() 
@@ -54,7 +54,7 @@ public class openDoor : MonoBehaviour {
         {
             // Exponential approach at rate 1.2/s. The bars hide once Y drops below 0.005, before
             // they reach 0.
-            kraty.localScale = Vector3.Lerp(kraty.localScale, upPosition, Time.deltaTime * 1.2f);
+            kraty.localScale = Vector3.Lerp(kraty.localScale, openScale, Time.deltaTime * 1.2f);
 
             if (kraty.localScale.y < 0.005f)
             {
@@ -76,9 +76,9 @@ public class openDoor : MonoBehaviour {
 		} 
     }
 
-    private bool CheckIfHasTheKey(GameObject g)
+    private bool CheckIfHasTheKey(GameObject player)
     {
-        if (g.GetComponent<PlayerControllerScript>().hasKey) 
+        if (player.GetComponent<PlayerControllerScript>().hasKey) 
         {
             return true;
         }
