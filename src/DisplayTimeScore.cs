@@ -22,14 +22,12 @@ public class DisplayTimeScore : MonoBehaviour {
 		bigScore = transform.Find("bigScore").GetComponent<UnityEngine.UI.Text>();
 	}
 
-	public void SetTimeScore(float t, float highscore){
-		string currentTime = ConvertTimeScore(t);
-		bigScore.text = currentTime;
-		// A zero highscore is treated as no previous best, and the new highscore text is shown
+	public void SetTimeScore(float t, float bestTime){
+		bigScore.text = ConvertTimeScore(t);
+		// A zero best time is treated as no previous best, and the new highscore text is shown
 		// instead.
-		if(highscore != 0){
-			currentTime = ConvertTimeScore(highscore);
-		    smallScore.text = currentTime;
+		if(bestTime != 0){
+		    smallScore.text = ConvertTimeScore(bestTime);
 		}
 		else{
 			DisplayHighScoreTxt();
