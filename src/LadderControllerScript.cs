@@ -115,20 +115,20 @@ public class LadderControllerScript : MonoBehaviour
             // Uses the snapped grid position so portal bounds match board cells, not a block
             // mid-drag.
             Vector3 pos = new Vector3(_swipeBox.fixedPosX, transform.position.y, _swipeBox.fixedPosZ);
-            Bounds ladderRainboxBottom = new Bounds(pos + transform.right * _gameBoard.boxSize * _bottomOffset,
+            Bounds bottomPortalBounds = new Bounds(pos + transform.right * _gameBoard.boxSize * _bottomOffset,
                         Vector3.one * _portalSize);
-            Bounds ladderRainboxTop = new Bounds(pos + transform.right * (_gameBoard.boxSize * _topOffset) + Vector3.up * height,
+            Bounds topPortalBounds = new Bounds(pos + transform.right * (_gameBoard.boxSize * _topOffset) + Vector3.up * height,
                         Vector3.one * _portalSize);
             if (_portal == null)
             {
                 _portal = GridPortalComponent.Create<PortalActionLadderComponent>(gameObject, PortalType.Connector,
-                    ladderRainboxBottom, ladderRainboxTop, "ledderPortal", out _action);
+                    bottomPortalBounds, topPortalBounds, "ledderPortal", out _action);
             }
-            else if (_portal.portalOne != ladderRainboxBottom || _portal.portalTwo != ladderRainboxTop)
+            else if (_portal.portalOne != bottomPortalBounds || _portal.portalTwo != topPortalBounds)
             {
                 Destroy(_portal);
                 _portal = GridPortalComponent.Create<PortalActionLadderComponent>(gameObject, PortalType.Connector,
-                    ladderRainboxBottom, ladderRainboxTop, "ledderPortal", out _action);
+                    bottomPortalBounds, topPortalBounds, "ledderPortal", out _action);
             }
         }
         // Runs even for height 0, which shrinks the ladder to nothing.
