@@ -9,7 +9,7 @@ public class TriggerStairs : MonoBehaviour
 {
     Transform myTransform;
     Animator anim;
-    Transform ladderBlock;
+    Transform stairTrigger;
     Transform ladderBlockParent;
     float stairLength;
     bool isClimbing;
@@ -49,7 +49,7 @@ public class TriggerStairs : MonoBehaviour
     {
         if(other.gameObject.tag == "StairBottom" || other.gameObject.tag == "StairTop")
         {
-            ladderBlock = other.gameObject.GetComponent<Transform>();
+            stairTrigger = other.gameObject.GetComponent<Transform>();
             // The stair length doubles as a time budget in seconds for ClimbStairs, not a distance
             // in world units.
             stairLength = other.gameObject.GetComponentInParent<StairManager>().dist;
@@ -100,7 +100,7 @@ public class TriggerStairs : MonoBehaviour
              
                 // The facing is reapplied on every stay so the character keeps looking along the
                 // block's right axis while on the stair.
-                myTransform.rotation = Quaternion.LookRotation(ladderBlock.right, Vector3.up);
+                myTransform.rotation = Quaternion.LookRotation(stairTrigger.right, Vector3.up);
             }
         }
 
@@ -120,7 +120,7 @@ public class TriggerStairs : MonoBehaviour
                     steer.enabled = false;
                 }
 
-                myTransform.rotation = Quaternion.LookRotation(ladderBlock.right, Vector3.up);
+                myTransform.rotation = Quaternion.LookRotation(stairTrigger.right, Vector3.up);
             }
         }
     }

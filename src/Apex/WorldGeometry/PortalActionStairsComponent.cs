@@ -37,7 +37,7 @@ namespace Apex.WorldGeometry {
             Transform myTransform;
             Animator anim;
 
-            Transform ladderBlock;
+            Transform stairsBlock;
             Transform ladderBlockParent;
 
             float stairLength;
@@ -84,7 +84,7 @@ namespace Apex.WorldGeometry {
                 aud = unit.GetComponent<AudioSource>();
                 
 
-                ladderBlock = issuer.gameObject.GetComponent<Transform>();
+                stairsBlock = issuer.gameObject.GetComponent<Transform>();
 
                 // All sensors, swipe boxes and the length come from a StairManager on this object
                 // or a parent, which must exist.
