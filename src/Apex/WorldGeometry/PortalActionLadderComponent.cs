@@ -49,7 +49,7 @@ namespace Apex.WorldGeometry
 			private Vector3 _getOffOffset;
 			private int _speedDirection;
 			private Vector3 diePoint;
-			private GameObject _block;
+			private GameObject _unitObject;
 			private bool _isEnemy;
 			private GameObject _BlockBlock;
 
@@ -65,11 +65,11 @@ namespace Apex.WorldGeometry
 				if (unit.gameObject.name == "followingCube")
 				{
 					unit.transform.position = to.position;
-					_block = unit.gameObject;
+					_unitObject = unit.gameObject;
 				}
 				else
 				{
-					_block = unit.gameObject;
+					_unitObject = unit.gameObject;
 
 					_issuer = issuer;
 					_unit = unit.GetComponent<PlayerControllerScript>();
@@ -152,9 +152,9 @@ namespace Apex.WorldGeometry
 						}
 						_iBlockedLadder = true;
 
-						if (_block.transform.FindChild("ColliderCharacter").GetComponent<ApexDeactiveWhileOnLadder>() != null)
+						if (_unitObject.transform.FindChild("ColliderCharacter").GetComponent<ApexDeactiveWhileOnLadder>() != null)
 						{
-							_block.transform.FindChild("ColliderCharacter").GetComponent<ApexDeactiveWhileOnLadder>().ClearBlock();
+							_unitObject.transform.FindChild("ColliderCharacter").GetComponent<ApexDeactiveWhileOnLadder>().ClearBlock();
 						}
 					}
 				}
@@ -164,7 +164,7 @@ namespace Apex.WorldGeometry
 			{
 				// A climber destroyed mid-climb frees the ladder it holds, unless EndLadderCoroutine
 				// already does so, and ends the action.
-				if(_block == null)
+				if(_unitObject == null)
 				{
 					if (_iBlockedLadder && _currentClimbState != ClimbState.ENDED)
 					{
@@ -175,7 +175,7 @@ namespace Apex.WorldGeometry
 					_callBack();
 					return 0.0f;
 				}
-				if (_block.gameObject.name == "followingCube")
+				if (_unitObject.gameObject.name == "followingCube")
 				{
 					_callBack();
 					return 0.0f;
