@@ -92,10 +92,10 @@ public class ConvertLatinToRoman : MonoBehaviour{
 			count++;
 		}
 
-		string[] ret = new string[count];
+		string[] letters = new string[count];
 		for(int i=0;i<count;i++){
-			ret[i] = s.Substring(i,1);
+			letters[i] = s.Substring(i,1);
 		}
-		return ret;
+		return letters;
 	}
 }
