@@ -49,7 +49,7 @@ namespace Apex.WorldGeometry
 			private Vector3 _getOffOffset;
 			private int _speedDirection;
 			private Vector3 diePoint;
-			private GameObject _block;
+			private GameObject _unitObject;
 			private bool _isEnemy;
 			private GameObject _BlockBlock;
 
@@ -65,15 +65,15 @@ namespace Apex.WorldGeometry
 				if (unit.gameObject.name == "followingCube")
 				{
 					unit.transform.position = to.position;
-					_block = unit.gameObject;
+					_unitObject = unit.gameObject;
 				}
 				else
 				{
-					_block = unit.gameObject;
+					_unitObject = unit.gameObject;
 
 					_issuer = issuer;
 					_unit = unit.GetComponent<PlayerControllerScript>();
-					_BlockBlock = GameObject.Instantiate(Resources.Load("Prefabs/BlockBlock") as GameObject) as GameObject;
+					_BlockBlock = GameObject.Instantiate(Resources.Load("Prefabs/BlockBlock") as GameObject);
 					_playerAttributeMask = _unit.GetComponent<Units.UnitComponent>().attributes;
 					_InputReceiverBasic = GameObject.FindGameObjectWithTag("APEX").GetComponent<Apex.Input.InputReceiverBasic>();
 
@@ -152,9 +152,9 @@ namespace Apex.WorldGeometry
 						}
 						_iBlockedLadder = true;
 
-						if (_block.transform.FindChild("ColliderCharacter").GetComponent<ApexDeactiveWhileOnLadder>() != null)
+						if (_unitObject.transform.FindChild("ColliderCharacter").GetComponent<ApexDeactiveWhileOnLadder>() != null)
 						{
-							_block.transform.FindChild("ColliderCharacter").GetComponent<ApexDeactiveWhileOnLadder>().ClearBlock();
+							_unitObject.transform.FindChild("ColliderCharacter").GetComponent<ApexDeactiveWhileOnLadder>().ClearBlock();
 						}
 					}
 				}
@@ -164,7 +164,7 @@ namespace Apex.WorldGeometry
 			{
 				// A climber destroyed mid-climb frees the ladder it holds, unless EndLadderCoroutine
 				// already does so, and ends the action.
-				if(_block == null)
+				if(_unitObject == null)
 				{
 					if (_iBlockedLadder && _currentClimbState != ClimbState.ENDED)
 					{
@@ -175,7 +175,7 @@ namespace Apex.WorldGeometry
 					_callBack();
 					return 0.0f;
 				}
-				if (_block.gameObject.name == "followingCube")
+				if (_unitObject.gameObject.name == "followingCube")
 				{
 					_callBack();
 					return 0.0f;
@@ -255,8 +255,7 @@ namespace Apex.WorldGeometry
 							{
 								_InputReceiverBasic.isNoPortaling = false;
 							}
-							var ret = MoveOffset(_moveToLadderOffset);
-							if (!ret)
+							if (!MoveOffset(_moveToLadderOffset))
 							{
 								_currentClimbState = ClimbState.CONTINUE;
 								// Climb target keeps x/z and rises to ladder height minus
@@ -265,8 +264,7 @@ namespace Apex.WorldGeometry
 							}
 							break;
 						case ClimbState.CONTINUE:
-							ret = MoveOffset (_moveOffset);
-							if(!ret)
+							if (!MoveOffset(_moveOffset))
 							{
 								// EndLadderCoroutine sets ENDED at once. The upward switch has no
 								// ENDED case, so the coroutine is started only once.
@@ -280,8 +278,7 @@ namespace Apex.WorldGeometry
 					switch (_currentClimbState)
 					{
 						case ClimbState.CONTINUE:
-							var ret = MoveOffset (_moveOffset);
-							if(!ret)
+							if (!MoveOffset(_moveOffset))
 							{
 								_currentClimbState = ClimbState.ENDED;
 								_unit.ClimbStop(_speedDirection);
@@ -401,8 +398,7 @@ namespace Apex.WorldGeometry
 
 		public void Execute(Transform unit, PortalCell from, IPositioned to, System.Action callWhenComplete)
 		{
-			var pl = new Ladder(this, unit, from, to, callWhenComplete);
-			LoadBalancer.defaultBalancer.Add(pl);
+			LoadBalancer.defaultBalancer.Add(new Ladder(this, unit, from, to, callWhenComplete));
 		}
 
 		public int GetActionCost(IPositioned from, IPositioned to, IMoveCost costProvider)
