@@ -9,7 +9,7 @@ public class CrackedField : MonoBehaviour {
 
 	private float _standOnCrackTimeStart;
 	private float _timeForPlayerForRunawayFromField = 4.0f;
-	private PlayerControllerScript _playersGameObject;
+	private PlayerControllerScript _player;
 	private Transform _playersTransform;
 	private Vector3 _translatePointTo = new Vector3(-5, 4.51f,-1);
 	private bool _playerStepOnMe = false;
@@ -57,7 +57,7 @@ public class CrackedField : MonoBehaviour {
 		{
 			_playerStepOnMe = true;
 			_playerStandsOnMe = true;
-			_playersGameObject = otherObject.transform.parent.GetComponent<PlayerControllerScript>();
+			_player = otherObject.transform.parent.GetComponent<PlayerControllerScript>();
 			if(otherObject.transform.parent.GetComponent<PlayerControllerScript>().IsRunning)
 			{
 				
@@ -85,9 +85,9 @@ public class CrackedField : MonoBehaviour {
 		if(otherObject.name == "Czujka" && otherObject.transform.root.tag == "Player")
 		{
 			_playerStandsOnMe = false;
-			if(_playersGameObject != null)
+			if(_player != null)
 			{
-				_playersGameObject = null;
+				_player = null;
 			}
 		}
 	}

@@ -6,7 +6,7 @@ using System.Collections;
 /// </summary>
 public class EartquakeOnCube : MonoBehaviour {
 	private EartquakeControler _eartquakeControler;
-	private PlayerControllerScript _playersGameObject;
+	private PlayerControllerScript _player;
 	private Material _crackedFieldMaterial;
 	private swipeBox _swipeComponent;
 	
@@ -58,7 +58,7 @@ public class EartquakeOnCube : MonoBehaviour {
 	void Update () {
 		// The 0.05 s delay lets a player who leaves in the same instant clear the flag in
 		// OnTriggerExit before the kill runs.
-		if(_tryToDestroyPlayer && _tryToDestroyPlayerStartTime + 0.05f < Time.time && _playersGameObject != null)
+		if(_tryToDestroyPlayer && _tryToDestroyPlayerStartTime + 0.05f < Time.time && _player != null)
 		{
 			_eartquakeControler.EarthAudio.PlayFail(false);
 
@@ -67,8 +67,8 @@ public class EartquakeOnCube : MonoBehaviour {
 				GameCenterManagerScript.Instance.Achieved((int)GameCenterManagerScript.GameCenterAchievementsENUM.KillMoukaByEarth);
 			}
 
-			_playersGameObject.Die(true);
-			_playersGameObject.GetComponentInChildren<currentFieldPointer>().DisableFieldPointer();
+			_player.Die(true);
+			_player.GetComponentInChildren<currentFieldPointer>().DisableFieldPointer();
 			StartCoroutine(FadeOutPlayer());
 			_tryToDestroyPlayer = false;
 		}
@@ -99,7 +99,7 @@ public class EartquakeOnCube : MonoBehaviour {
 	{
 		if(otherObject.name == "Czujka")
 		{
-			_playersGameObject = otherObject.transform.parent.GetComponent<PlayerControllerScript>();
+			_player = otherObject.transform.parent.GetComponent<PlayerControllerScript>();
 			_playerStandsOnMe = true;
 			_playerStepOnMe = true;
 			_LockSwiping = true;
@@ -160,14 +160,14 @@ public class EartquakeOnCube : MonoBehaviour {
 		// Waits 0.2 s so the death plays before the fade starts.
 		yield return new WaitForSeconds(0.2f);
 		
-		gc.ChangeMaterial(_playersGameObject.gameObject, "out");
+		gc.ChangeMaterial(_player.gameObject, "out");
 		
-		_playersGameObject.gameObject.GetComponent<PlayerSwitcher>().SwitchAnimation.SetBool("Deactivate", false);
-		_playersGameObject.gameObject.GetComponent<PlayerSwitcher>().SwitchAnimation.SetBool("Activate", true);
+		_player.gameObject.GetComponent<PlayerSwitcher>().SwitchAnimation.SetBool("Deactivate", false);
+		_player.gameObject.GetComponent<PlayerSwitcher>().SwitchAnimation.SetBool("Activate", true);
 		
-		_playersGameObject.gameObject.GetComponent<PlayerSwitcher>().SwitchAnimation.SetTrigger("Fadeout");
+		_player.gameObject.GetComponent<PlayerSwitcher>().SwitchAnimation.SetTrigger("Fadeout");
 		// Cleared so the kill in Update cannot fire again for the same player.
-		_playersGameObject = null;
+		_player = null;
 	}
 
 	void OnTriggerExit(Collider otherObject)
@@ -178,8 +178,8 @@ public class EartquakeOnCube : MonoBehaviour {
 			_LockSwiping = false;
 			_playerStandsOnMe = false;
 			
-			if(_playersGameObject != null)
-				_playersGameObject = null;
+			if(_player != null)
+				_player = null;
 			
 			if(_tryToDestroyPlayer)
 				_tryToDestroyPlayer = false;
@@ -331,7 +331,7 @@ public class EartquakeOnCube : MonoBehaviour {
 		transform.FindChild ("platform").gameObject.SetActive (false);
 		
 		// Only arms the kill; Update performs it after the 0.05 s delay.
-		if(_playersGameObject != null && !_tryToDestroyPlayer)
+		if(_player != null && !_tryToDestroyPlayer)
 		{
 			_tryToDestroyPlayer = true;
 			_tryToDestroyPlayerStartTime = Time.time;
