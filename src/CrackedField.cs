@@ -119,7 +119,7 @@ public class CrackedField : MonoBehaviour {
 
 	private void RemoveDestroied()
 	{
-		swipeBox _tmp = this.gameObject.GetComponent<swipeBox>();
+		swipeBox _swipeBox = this.gameObject.GetComponent<swipeBox>();
 
 		// A short-lived kinematic NotWalkable box marks the spot for 0.1 seconds so the grid sees
 		// it as blocked.
@@ -132,10 +132,10 @@ public class CrackedField : MonoBehaviour {
 		_disableColider.GetComponent<Rigidbody>().useGravity = false;
 		_disableColider.GetComponent<Rigidbody>().isKinematic = true;
 		
-		if(_tmp != null)
+		if(_swipeBox != null)
 		{	
-			_disableColider.transform.position = _tmp.gameObject.transform.position;
-			_tmp.refresh();
+			_disableColider.transform.position = _swipeBox.gameObject.transform.position;
+			_swipeBox.refresh();
 		}
 		else
 		{
