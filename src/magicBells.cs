@@ -6,18 +6,18 @@ using Apex.Steering.Behaviours;
 /// </summary>
 public class magicBells : MonoBehaviour
 {
-    private ChaseBehaviour[] _enemy;
-    private PlayerControllerScript _animationManager;
+    private ChaseBehaviour[] _enemies;
+    private PlayerControllerScript _player;
     private bool _lastState;
     
     void Awake()
     {
-        _enemy = FindObjectsOfType<ChaseBehaviour>();
-        _animationManager = GetComponent<PlayerControllerScript>();
+        _enemies = FindObjectsOfType<ChaseBehaviour>();
+        _player = GetComponent<PlayerControllerScript>();
         // Starts as the opposite of the current state, so the first Update calls StartStopEnemys
         // and syncs the enemies.
-        _lastState = !_animationManager.IsActive;
-        foreach (var e in _enemy)
+        _lastState = !_player.IsActive;
+        foreach (var e in _enemies)
         {
             // Marks every ChaseBehaviour in the scene, once, at Awake.
             e.magicBellsPreset = true;    
@@ -32,25 +32,25 @@ public class magicBells : MonoBehaviour
 	void Update () 
     {
         // Acts only when the state changes, not every frame.
-        if (_lastState != _animationManager.IsActive)
+        if (_lastState != _player.IsActive)
         {
-            _lastState = _animationManager.IsActive;
+            _lastState = _player.IsActive;
             StartStopEnemys();
         }
 	}
 
     void StartStopEnemys()
     {
-        if (!_animationManager.IsActive)
+        if (!_player.IsActive)
         {
-            foreach (var e in _enemy)
+            foreach (var e in _enemies)
             {
                 e.StopChasing();
             }            
         }
         else
         {
-            foreach (var r in _enemy)
+            foreach (var r in _enemies)
             {
                 r.StartChasing();                
             }
