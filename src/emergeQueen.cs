@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 
 public class emergeQueen : MonoBehaviour {
-    private float t;
+    private float startTime;
     private Transform cylinder;
-    private Transform pos;
+    private Transform ownTransform;
     private Transform krolowa;
 
     private GameControler gc;
@@ -19,8 +19,8 @@ public class emergeQueen : MonoBehaviour {
 	void Awake () {
         gc = GameObject.FindGameObjectWithTag ("Canvas1").GetComponent<GameControler> ();
         // Records spawn time; movement runs only from 1 to 20 seconds after it.
-        t = Time.time;
-        pos = GetComponent<Transform> ();
+        startTime = Time.time;
+        ownTransform = GetComponent<Transform> ();
         cylinder = transform.Find ("Cylinder");
         // Expects a "Cylinder" child holding "Krolowa", or Awake throws.
         krolowa = cylinder.Find ("Krolowa");
@@ -30,11 +30,11 @@ public class emergeQueen : MonoBehaviour {
 	}
 
 	void Update () {
-        if (Time.time > t + 1.0f && Time.time < t + 20.0f) {
+        if (Time.time > startTime + 1.0f && Time.time < startTime + 20.0f) {
 
             // Framerate-scaled lerps give an ease-out; the cylinder rises to 0.6 above the target
             // at a much slower rate.
-            pos.position = Vector3.Lerp (pos.position, targetPoint, Time.deltaTime * 0.6f);
+            ownTransform.position = Vector3.Lerp (ownTransform.position, targetPoint, Time.deltaTime * 0.6f);
             cylinder.rotation = Quaternion.Lerp (cylinder.rotation, targetRotation, Time.deltaTime * 0.5f);
             cylinder.position = Vector3.Lerp (cylinder.position, targetPoint + Vector3.up * 0.6f, Time.deltaTime * 0.06f);
         }
