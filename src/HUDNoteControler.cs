@@ -216,14 +216,14 @@ public class HUDNoteControler : MonoBehaviour {
         // the active line.
         for (int i = _currentStep; i < _currentStep + 1; i++)
         {
-            GameObject notePrefab = Instantiate(Resources.Load("Prefabs/DiscoHUDStepNote"), Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject note = Instantiate(Resources.Load("Prefabs/DiscoHUDStepNote"), Vector3.zero, Quaternion.identity) as GameObject;
 
-            notePrefab.transform.SetParent(transform);
+            note.transform.SetParent(transform);
             // Notes sit 1100 units apart, the width of one line; step 3 lands at x = 2200.
-            notePrefab.GetComponent<RectTransform>().anchoredPosition = new Vector2(1100 * (_currentStep - 1), 150); //Last number here is the height above the bottom of the panel
-            notePrefab.transform.localScale = Vector3.one;
-            notePrefab.name = "DiscoHUDStepNote" + _currentStep;
-            notePrefab.transform.FindChild("SliderOut").FindChild("Handle Slide Area").gameObject.SetActive(false);
+            note.GetComponent<RectTransform>().anchoredPosition = new Vector2(1100 * (_currentStep - 1), 150); //Last number here is the height above the bottom of the panel
+            note.transform.localScale = Vector3.one;
+            note.name = "DiscoHUDStepNote" + _currentStep;
+            note.transform.FindChild("SliderOut").FindChild("Handle Slide Area").gameObject.SetActive(false);
         }
     }
 
