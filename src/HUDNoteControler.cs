@@ -12,12 +12,12 @@ public class HUDNoteControler : MonoBehaviour {
     //Slide Parameters
     private GameObject startBar;
     private GameObject endBar;
-    private float _slideOutProgressValue;
+    private float _sliderInProgress;
     private float _slideNotesMaxPosition;
     private float _totalSlide;
     private float _mainTimeSlide;
-    private Slider _slideOutSlider;
-    private Slider _slideInSlider;
+    private Slider _sliderIn;
+    private Slider _sliderOut;
 
     //Condition Parameters
     private static bool _timeIsRunning;
@@ -43,8 +43,8 @@ public class HUDNoteControler : MonoBehaviour {
 
     void Start ()
     {
-        _slideOutSlider = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderIn").GetComponent<Slider>();
-        _slideInSlider = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderOut").GetComponent<Slider>();
+        _sliderIn = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderIn").GetComponent<Slider>();
+        _sliderOut = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderOut").GetComponent<Slider>();
         transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderOut").FindChild("Handle Slide Area").gameObject.SetActive(true);
 
         _fadeInStepObject = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).gameObject;
@@ -83,9 +83,9 @@ public class HUDNoteControler : MonoBehaviour {
             LightToggle(false);
             return;
         }
-        else if (_totalSlide >= 1100 && _slideInSlider.value == 0)
+        else if (_totalSlide >= 1100 && _sliderOut.value == 0)
         {
-            _slideOutProgressValue = 0;
+            _sliderInProgress = 0;
             SetNextNote();
         }
 
@@ -111,9 +111,9 @@ public class HUDNoteControler : MonoBehaviour {
             // 110 units per second, so one 1100-unit line lasts 10 seconds of FixedUpdate time.
             float slideIncrement = Time.deltaTime * 110;
             _mainTimeSlide += slideIncrement;
-            _slideOutSlider.value += slideIncrement;
-            _slideInSlider.value -= slideIncrement;
-            _slideOutProgressValue = _slideOutSlider.value;
+            _sliderIn.value += slideIncrement;
+            _sliderOut.value -= slideIncrement;
+            _sliderInProgress = _sliderIn.value;
             _totalSlide += slideIncrement;
 
         }
@@ -131,7 +131,7 @@ public class HUDNoteControler : MonoBehaviour {
             _slideNotesPanel = true;
             // Slides the panel left so the active line is in view; line 2 with the slider at 0
             // gives -2200.
-            _slideNotesMaxPosition = ((_currentActiveLine * 1100) - _slideInSlider.value) * -1;
+            _slideNotesMaxPosition = ((_currentActiveLine * 1100) - _sliderOut.value) * -1;
         }
 
         else
@@ -139,12 +139,12 @@ public class HUDNoteControler : MonoBehaviour {
             if (_currentActiveLine > 1)
             {
                 _slideNotesPanel = true;
-                _slideNotesMaxPosition = ((_currentActiveLine * 1100) - _slideInSlider.value) * -1;
+                _slideNotesMaxPosition = ((_currentActiveLine * 1100) - _sliderOut.value) * -1;
             }
 
             _fadeInNotesPanel = true;
             RunNoteTimer = true;
-            _slideOutProgressValue = 0;
+            _sliderInProgress = 0;
         }
         Debug.Log("HUDNote");
         chaseCharacter.GetComponent<Apex.Steering.Behaviours.NEWMonostatosChaseBehavior>().FreezeChase(true);
@@ -192,8 +192,8 @@ public class HUDNoteControler : MonoBehaviour {
         _currentActiveLine++;
 
         transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderOut").FindChild("Handle Slide Area").gameObject.SetActive(true);
-        _slideOutSlider = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderIn").GetComponent<Slider>();
-        _slideInSlider = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderOut").GetComponent<Slider>();
+        _sliderIn = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderIn").GetComponent<Slider>();
+        _sliderOut = transform.FindChild("DiscoHUDStepNote" + _currentActiveLine).transform.FindChild("SliderOut").GetComponent<Slider>();
     }
 
     private void SlideNotes()
@@ -245,7 +245,7 @@ public class HUDNoteControler : MonoBehaviour {
             GetComponent<CanvasGroup>().alpha = _fadeDirection;
             _fadeOutNotesPanel = false;
             _slideNotesPanel = true;
-            _slideOutProgressValue = 0;
+            _sliderInProgress = 0;
             _slideNotesMaxPosition = _currentActiveLine * 1100 * -1;
             _mainTimeSlide = 0;
             SetNextNote();
