@@ -255,11 +255,11 @@ public class HUDNoteControler : MonoBehaviour {
         _fadeOutNotesPanel = false;
     }
 
-    private void LightToggle(bool _toggleFlag)
+    private void LightToggle(bool _discoLightsOn)
     {
         // true switches to show lighting, with main and floor lights off and the disco lights on;
         // false restores the normal lights.
-        if (_toggleFlag == true)
+        if (_discoLightsOn == true)
         {
             DiscoControler.Instance.MainLight.enabled = false;
             DiscoControler.Instance.FloorLight.enabled = false;
@@ -270,7 +270,7 @@ public class HUDNoteControler : MonoBehaviour {
             }
         }
 
-        if (_toggleFlag == false)
+        if (_discoLightsOn == false)
         {
             DiscoControler.Instance.MainLight.enabled = true;
             DiscoControler.Instance.FloorLight.enabled = true;
