@@ -596,15 +596,15 @@ public class SnakeControl : MonoBehaviour {
 	private void ChangeSnakePath() {
 		transform.FindChild("snake1_1").GetComponent<MeshRenderer>().enabled = false;
 		//ustawiamy ścieżkę gdzie ma się pojawic
-		int var;
+		int pathNumber;
 		// Wraps to SnakePath1 after the last numbered path.
 		if (SnakePathContainer.FindChild("SnakePath" + (_currentSnakePathNumber + 1)) == null) {
-			var = _currentSnakePathNumber = 1;
+			pathNumber = _currentSnakePathNumber = 1;
 		} else {
-			var = ++_currentSnakePathNumber;
+			pathNumber = ++_currentSnakePathNumber;
 		}
 
-		_currentSnakePathShape = SnakePathContainer.FindChild("SnakePath" + var).GetComponent<MegaShape>();
+		_currentSnakePathShape = SnakePathContainer.FindChild("SnakePath" + pathNumber).GetComponent<MegaShape>();
 		_snake.path = _currentSnakePathShape;
 		_snake.gizmoScale = new Vector3(0.1f, 0.1f, 0.1f);
 		_snake.percent = 1;
