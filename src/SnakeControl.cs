@@ -442,25 +442,25 @@ public class SnakeControl : MonoBehaviour {
 
 	private void SetNextAttackPoint() {
 		MegaShape nextSnakePath = SnakePathContainer.FindChild("SnakePath" + _nextSnakePathNumber).GetComponent<MegaShape>();
-		Vector3 fp;
+		Vector3 attackPoint;
 		if (_playerIsNearSafeField) {
-			fp = _fieldFoundForDestroy.localPosition;
+			attackPoint = _fieldFoundForDestroy.localPosition;
 		} else {
-			fp = _playerPoint.localPosition;
+			attackPoint = _playerPoint.localPosition;
 		}
 		// nextSnakePath is loaded but only the current path shape is moved; a missing SnakePath
 		// child with _nextSnakePathNumber throws here.
-		_currentSnakePathShape.transform.position = fp;
+		_currentSnakePathShape.transform.position = attackPoint;
 	}
 
 	private void SetAttackPoint() {
-		Vector3 fp;
+		Vector3 attackPoint;
 		if (_playerIsNearSafeField) {
-			fp = _fieldFoundForDestroy.localPosition;
+			attackPoint = _fieldFoundForDestroy.localPosition;
 		} else {
-			fp = _playerPoint.localPosition;
+			attackPoint = _playerPoint.localPosition;
 		}
-		_currentSnakePathShape.transform.position = fp;
+		_currentSnakePathShape.transform.position = attackPoint;
 	}
 
 	private void SetFieldForAttack() {
