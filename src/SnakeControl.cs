@@ -514,7 +514,7 @@ public class SnakeControl : MonoBehaviour {
 	private void playBoomSound() {
 		if (!PublicStatics.isPaused) {
 			boom.Play();
-			HapticsManager.Instance.Play(75);
+			HapticsManager.Instance.Play((int)HapticTypes.CubeDestroy);
 		}
 	}
 
