@@ -115,7 +115,7 @@ public class SnakeControl : MonoBehaviour {
 
 			bool safeFieldFound = false;
 			GameObject[] _platforms = GameObject.FindGameObjectsWithTag("Platform");
-			int _maxDistanceLabyrinth= 0;
+			int _missesOutsideRadius= 0;
 			// Loops until a platform within the search radius is hit; every 11 misses the radius
 			// grows by 1, so a far board still ends the loop. A board whose only platform is
 			// startField never ends it.
@@ -124,11 +124,11 @@ public class SnakeControl : MonoBehaviour {
 				if (_platforms[_lastRandomFoundSafeField].transform.GetInstanceID() != (startField).transform.GetInstanceID()) {
 					if (Vector3.Distance(_platforms[_lastRandomFoundSafeField].transform.position, _player.transform.position) <= _startSearchPlatformsMaxDistance) {
 						safeFieldFound = true;
-					} else if (_maxDistanceLabyrinth >= 10) {
+					} else if (_missesOutsideRadius >= 10) {
 						_startSearchPlatformsMaxDistance++;
-						_maxDistanceLabyrinth = 0;
+						_missesOutsideRadius = 0;
 					} else {
-						_maxDistanceLabyrinth++;
+						_missesOutsideRadius++;
 					}
 				}
 			}
@@ -642,7 +642,7 @@ public class SnakeControl : MonoBehaviour {
 			if (RandomizeSafeFields) {
 				Transform _lastField = _currentSafeField;
 				GameObject[] _platforms = GameObject.FindGameObjectsWithTag("Platform");
-				int _maxDistanceLabyrinth= 0;
+				int _missesOutsideRadius= 0;
 				while(safeFieldFound != true) {
 					//sprawdzam ile jeszcze tych pol zostalo - gdy nie zostalo wymuszam endGame
 					if (_platforms.Length == 1) {
@@ -675,11 +675,11 @@ public class SnakeControl : MonoBehaviour {
 						    !_platforms[_lastRandomFoundSafeField].GetComponent<SnakeAttackOnCube>().IsPlayerOnThisField) {
 							if (Vector3.Distance(_platforms[_lastRandomFoundSafeField].transform.position, _player.transform.position) <= _startSearchPlatformsMaxDistance) {
 								safeFieldFound = true;
-							} else if (_maxDistanceLabyrinth >= 10) {
+							} else if (_missesOutsideRadius >= 10) {
 								_startSearchPlatformsMaxDistance++;
-								_maxDistanceLabyrinth = 0;
+								_missesOutsideRadius = 0;
 							} else {
-								_maxDistanceLabyrinth++;
+								_missesOutsideRadius++;
 							}
 						}
 					}
