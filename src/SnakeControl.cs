@@ -467,7 +467,7 @@ public class SnakeControl : MonoBehaviour {
 		// Only fields closer than 10 units are considered; if none qualifies, the previous target
 		// is kept.
 		float minDist = 10;
-		Transform actual = _fieldFoundForDestroy;
+		Transform previousTarget = _fieldFoundForDestroy;
 		Transform gameBoard = GameObject.FindWithTag("GameBoard").transform;
 
 		foreach (Transform child in gameBoard) {
@@ -477,7 +477,7 @@ public class SnakeControl : MonoBehaviour {
 				// the safe field itself is never struck. The flag set after each strike skips this
 				// check for one pass.
 				if ( !_findNewSafeFieldDistance && child.GetComponent<SnakeAttackOnCube>().SafeField && Vector3.Distance(SnakePathContainer.InverseTransformPoint(child.position), _playerPoint.localPosition) < 1.9f) {
-					_fieldFoundForDestroy = actual;
+					_fieldFoundForDestroy = previousTarget;
 					_playerIsNearSafeField = true;
 					break;
 				} else if (Vector3.Distance(SnakePathContainer.InverseTransformPoint(child.position), _playerPoint.localPosition) > 1.9f) {
