@@ -65,7 +65,7 @@ public class SnakeControl : MonoBehaviour {
 	private int _lastRandomFoundSafeField = 0;
 	private float _fadeOutTime = 1f;
 
-	private string _prefabName;
+	private string _mattePlayedKey;
 
 	[SerializeField] private MarkerScript _marker;
     [SerializeField] private RandomAudioScript _snakeAudio;
@@ -149,19 +149,19 @@ public class SnakeControl : MonoBehaviour {
 		_snakeTrack = transform.FindChild("snake1_1").GetComponent<MegaModifyObject>();
 
 		_snake.gizmoScale = new Vector3(0.1f, 0.1f, 0.1f);
-		_prefabName = "MattePlayedFor_Snake_MatteControler";
+		_mattePlayedKey = "MattePlayedFor_Snake_MatteControler";
 
 		_marker.AttachTo(_currentSafeField);
 		// The cut-scene plays once per device: the PlayerPrefs key is set here and skips it on
 		// later starts.
-		if (!PlayerPrefs.HasKey(_prefabName) && _matteControler.GetComponent<MatteControler>().playOnStart) {
+		if (!PlayerPrefs.HasKey(_mattePlayedKey) && _matteControler.GetComponent<MatteControler>().playOnStart) {
 			_marker.Hide();
 			_snake.path = cutSceneShape;
 			_snake.percent = 52;
 			_snake.speed = 3;
 			_snake.rotate = -90;
 			_snake.animate = true;
-			PlayerPrefs.SetInt(_prefabName, 1);
+			PlayerPrefs.SetInt(_mattePlayedKey, 1);
 		} else {
 			_marker.Show();
 			_snake.path = _currentSnakePathShape;
