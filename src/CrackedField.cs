@@ -9,7 +9,7 @@ public class CrackedField : MonoBehaviour {
 
 	private float _standOnCrackTimeStart;
 	private float _timeForPlayerForRunawayFromField = 4.0f;
-	private PlayerControllerScript _playersGameObject;
+	private PlayerControllerScript _player;
 	private Transform _playersTransform;
 	private Vector3 _translatePointTo = new Vector3(-5, 4.51f,-1);
 	private bool _playerStepOnMe = false;
@@ -57,7 +57,7 @@ public class CrackedField : MonoBehaviour {
 		{
 			_playerStepOnMe = true;
 			_playerStandsOnMe = true;
-			_playersGameObject = otherObject.transform.parent.GetComponent<PlayerControllerScript>();
+			_player = otherObject.transform.parent.GetComponent<PlayerControllerScript>();
 			if(otherObject.transform.parent.GetComponent<PlayerControllerScript>().IsRunning)
 			{
 				
@@ -85,9 +85,9 @@ public class CrackedField : MonoBehaviour {
 		if(otherObject.name == "Czujka" && otherObject.transform.root.tag == "Player")
 		{
 			_playerStandsOnMe = false;
-			if(_playersGameObject != null)
+			if(_player != null)
 			{
-				_playersGameObject = null;
+				_player = null;
 			}
 		}
 	}
@@ -119,7 +119,7 @@ public class CrackedField : MonoBehaviour {
 
 	private void RemoveDestroied()
 	{
-		swipeBox _tmp = this.gameObject.GetComponent<swipeBox>();
+		swipeBox _swipeBox = this.gameObject.GetComponent<swipeBox>();
 
 		// A short-lived kinematic NotWalkable box marks the spot for 0.1 seconds so the grid sees
 		// it as blocked.
@@ -132,10 +132,10 @@ public class CrackedField : MonoBehaviour {
 		_disableColider.GetComponent<Rigidbody>().useGravity = false;
 		_disableColider.GetComponent<Rigidbody>().isKinematic = true;
 		
-		if(_tmp != null)
+		if(_swipeBox != null)
 		{	
-			_disableColider.transform.position = _tmp.gameObject.transform.position;
-			_tmp.refresh();
+			_disableColider.transform.position = _swipeBox.gameObject.transform.position;
+			_swipeBox.refresh();
 		}
 		else
 		{

@@ -65,7 +65,7 @@ public class SnakeControl : MonoBehaviour {
 	private int _lastRandomFoundSafeField = 0;
 	private float _fadeOutTime = 1f;
 
-	private string _prefabName;
+	private string _mattePlayedKey;
 
 	[SerializeField] private MarkerScript _marker;
     [SerializeField] private RandomAudioScript _snakeAudio;
@@ -115,7 +115,7 @@ public class SnakeControl : MonoBehaviour {
 
 			bool safeFieldFound = false;
 			GameObject[] _platforms = GameObject.FindGameObjectsWithTag("Platform");
-			int _maxDistanceLabyrinth= 0;
+			int _missesOutsideRadius= 0;
 			// Loops until a platform within the search radius is hit; every 11 misses the radius
 			// grows by 1, so a far board still ends the loop. A board whose only platform is
 			// startField never ends it.
@@ -124,11 +124,11 @@ public class SnakeControl : MonoBehaviour {
 				if (_platforms[_lastRandomFoundSafeField].transform.GetInstanceID() != (startField).transform.GetInstanceID()) {
 					if (Vector3.Distance(_platforms[_lastRandomFoundSafeField].transform.position, _player.transform.position) <= _startSearchPlatformsMaxDistance) {
 						safeFieldFound = true;
-					} else if (_maxDistanceLabyrinth >= 10) {
+					} else if (_missesOutsideRadius >= 10) {
 						_startSearchPlatformsMaxDistance++;
-						_maxDistanceLabyrinth = 0;
+						_missesOutsideRadius = 0;
 					} else {
-						_maxDistanceLabyrinth++;
+						_missesOutsideRadius++;
 					}
 				}
 			}
@@ -149,19 +149,19 @@ public class SnakeControl : MonoBehaviour {
 		_snakeTrack = transform.FindChild("snake1_1").GetComponent<MegaModifyObject>();
 
 		_snake.gizmoScale = new Vector3(0.1f, 0.1f, 0.1f);
-		_prefabName = "MattePlayedFor_Snake_MatteControler";
+		_mattePlayedKey = "MattePlayedFor_Snake_MatteControler";
 
 		_marker.AttachTo(_currentSafeField);
 		// The cut-scene plays once per device: the PlayerPrefs key is set here and skips it on
 		// later starts.
-		if (!PlayerPrefs.HasKey(_prefabName) && _matteControler.GetComponent<MatteControler>().playOnStart) {
+		if (!PlayerPrefs.HasKey(_mattePlayedKey) && _matteControler.GetComponent<MatteControler>().playOnStart) {
 			_marker.Hide();
 			_snake.path = cutSceneShape;
 			_snake.percent = 52;
 			_snake.speed = 3;
 			_snake.rotate = -90;
 			_snake.animate = true;
-			PlayerPrefs.SetInt(_prefabName, 1);
+			PlayerPrefs.SetInt(_mattePlayedKey, 1);
 		} else {
 			_marker.Show();
 			_snake.path = _currentSnakePathShape;
@@ -442,32 +442,32 @@ public class SnakeControl : MonoBehaviour {
 
 	private void SetNextAttackPoint() {
 		MegaShape nextSnakePath = SnakePathContainer.FindChild("SnakePath" + _nextSnakePathNumber).GetComponent<MegaShape>();
-		Vector3 fp;
+		Vector3 attackPoint;
 		if (_playerIsNearSafeField) {
-			fp = _fieldFoundForDestroy.localPosition;
+			attackPoint = _fieldFoundForDestroy.localPosition;
 		} else {
-			fp = _playerPoint.localPosition;
+			attackPoint = _playerPoint.localPosition;
 		}
 		// nextSnakePath is loaded but only the current path shape is moved; a missing SnakePath
 		// child with _nextSnakePathNumber throws here.
-		_currentSnakePathShape.transform.position = fp;
+		_currentSnakePathShape.transform.position = attackPoint;
 	}
 
 	private void SetAttackPoint() {
-		Vector3 fp;
+		Vector3 attackPoint;
 		if (_playerIsNearSafeField) {
-			fp = _fieldFoundForDestroy.localPosition;
+			attackPoint = _fieldFoundForDestroy.localPosition;
 		} else {
-			fp = _playerPoint.localPosition;
+			attackPoint = _playerPoint.localPosition;
 		}
-		_currentSnakePathShape.transform.position = fp;
+		_currentSnakePathShape.transform.position = attackPoint;
 	}
 
 	private void SetFieldForAttack() {
 		// Only fields closer than 10 units are considered; if none qualifies, the previous target
 		// is kept.
 		float minDist = 10;
-		Transform actual = _fieldFoundForDestroy;
+		Transform previousTarget = _fieldFoundForDestroy;
 		Transform gameBoard = GameObject.FindWithTag("GameBoard").transform;
 
 		foreach (Transform child in gameBoard) {
@@ -477,7 +477,7 @@ public class SnakeControl : MonoBehaviour {
 				// the safe field itself is never struck. The flag set after each strike skips this
 				// check for one pass.
 				if ( !_findNewSafeFieldDistance && child.GetComponent<SnakeAttackOnCube>().SafeField && Vector3.Distance(SnakePathContainer.InverseTransformPoint(child.position), _playerPoint.localPosition) < 1.9f) {
-					_fieldFoundForDestroy = actual;
+					_fieldFoundForDestroy = previousTarget;
 					_playerIsNearSafeField = true;
 					break;
 				} else if (Vector3.Distance(SnakePathContainer.InverseTransformPoint(child.position), _playerPoint.localPosition) > 1.9f) {
@@ -514,7 +514,7 @@ public class SnakeControl : MonoBehaviour {
 	private void playBoomSound() {
 		if (!PublicStatics.isPaused) {
 			boom.Play();
-			HapticsManager.Instance.Play(75);
+			HapticsManager.Instance.Play((int)HapticTypes.CubeDestroy);
 		}
 	}
 
@@ -596,15 +596,15 @@ public class SnakeControl : MonoBehaviour {
 	private void ChangeSnakePath() {
 		transform.FindChild("snake1_1").GetComponent<MeshRenderer>().enabled = false;
 		//ustawiamy ścieżkę gdzie ma się pojawic
-		int var;
+		int pathNumber;
 		// Wraps to SnakePath1 after the last numbered path.
 		if (SnakePathContainer.FindChild("SnakePath" + (_currentSnakePathNumber + 1)) == null) {
-			var = _currentSnakePathNumber = 1;
+			pathNumber = _currentSnakePathNumber = 1;
 		} else {
-			var = ++_currentSnakePathNumber;
+			pathNumber = ++_currentSnakePathNumber;
 		}
 
-		_currentSnakePathShape = SnakePathContainer.FindChild("SnakePath" + var).GetComponent<MegaShape>();
+		_currentSnakePathShape = SnakePathContainer.FindChild("SnakePath" + pathNumber).GetComponent<MegaShape>();
 		_snake.path = _currentSnakePathShape;
 		_snake.gizmoScale = new Vector3(0.1f, 0.1f, 0.1f);
 		_snake.percent = 1;
@@ -642,7 +642,7 @@ public class SnakeControl : MonoBehaviour {
 			if (RandomizeSafeFields) {
 				Transform _lastField = _currentSafeField;
 				GameObject[] _platforms = GameObject.FindGameObjectsWithTag("Platform");
-				int _maxDistanceLabyrinth= 0;
+				int _missesOutsideRadius= 0;
 				while(safeFieldFound != true) {
 					//sprawdzam ile jeszcze tych pol zostalo - gdy nie zostalo wymuszam endGame
 					if (_platforms.Length == 1) {
@@ -675,11 +675,11 @@ public class SnakeControl : MonoBehaviour {
 						    !_platforms[_lastRandomFoundSafeField].GetComponent<SnakeAttackOnCube>().IsPlayerOnThisField) {
 							if (Vector3.Distance(_platforms[_lastRandomFoundSafeField].transform.position, _player.transform.position) <= _startSearchPlatformsMaxDistance) {
 								safeFieldFound = true;
-							} else if (_maxDistanceLabyrinth >= 10) {
+							} else if (_missesOutsideRadius >= 10) {
 								_startSearchPlatformsMaxDistance++;
-								_maxDistanceLabyrinth = 0;
+								_missesOutsideRadius = 0;
 							} else {
-								_maxDistanceLabyrinth++;
+								_missesOutsideRadius++;
 							}
 						}
 					}
