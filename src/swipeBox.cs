@@ -365,72 +365,70 @@ public class swipeBox : MonoBehaviour
 	public void UpdatePositionTab()
 	{
 
-		// Names are crossed: PosXinTab is read from local z and feeds fixedPosZ, PosZinTab from
-		// local x and feeds fixedPosX.
-		int PosXinTab = (int)(Mathf.Round(_myTransform.localPosition.z));
-		int PosZinTab = (int)(Mathf.Round(_myTransform.localPosition.x));
+		int PosZinTab = (int)(Mathf.Round(_myTransform.localPosition.z));
+		int PosXinTab = (int)(Mathf.Round(_myTransform.localPosition.x));
 
 		if(SizeX % 2 != 0)
 		{
 			// Example, SizeX 1 at x 3.4: rounds to 3, odd, stays 3; at x 4.2 rounds to 4, even,
 			// and 4.2 >= 4 moves it to 5.
-			if(PosZinTab%2 != 0)
+			if(PosXinTab%2 != 0)
 			{
-				fixedPosX = PosZinTab;
+				fixedPosX = PosXinTab;
 			}
-			else if(_myTransform.localPosition.x < PosZinTab)
+			else if(_myTransform.localPosition.x < PosXinTab)
 			{
-				fixedPosX = PosZinTab-1;
+				fixedPosX = PosXinTab-1;
 			}
 			else
 			{
-				fixedPosX = PosZinTab+1;
+				fixedPosX = PosXinTab+1;
 			}
 		}
 		else
 		{
-			if(PosZinTab%2 == 0)
+			if(PosXinTab%2 == 0)
 			{
-				fixedPosX = PosZinTab;
+				fixedPosX = PosXinTab;
 			}
-			else if(_myTransform.localPosition.x < PosZinTab)
+			else if(_myTransform.localPosition.x < PosXinTab)
 			{
-				fixedPosX = PosZinTab-1;
+				fixedPosX = PosXinTab-1;
 			}
 			else
 			{
-				fixedPosX = PosZinTab+1;
+				fixedPosX = PosXinTab+1;
 			}
 		}
 		
 		if(SizeZ % 2 != 0)
 		{
-			if(PosXinTab%2 != 0)
+			if(PosZinTab%2 != 0)
 			{
-				fixedPosZ = PosXinTab;
+				fixedPosZ = PosZinTab;
 			}
-			else if(_myTransform.localPosition.z < PosXinTab)
+			else if(_myTransform.localPosition.z < PosZinTab)
 			{
-				fixedPosZ = PosXinTab-1;
+				fixedPosZ = PosZinTab-1;
 			}
 			else
 			{
-				fixedPosZ = PosXinTab+1;
+				fixedPosZ = PosZinTab+1;
 			}
 		}
 		else
 		{
-			if(PosXinTab % 2 == 0)
+			if(PosZinTab % 2 == 0)
 			{
-				fixedPosZ = PosXinTab;
+				fixedPosZ = PosZinTab;
 			}
-			else if(_myTransform.localPosition.z < PosXinTab)
+			else if(_myTransform.localPosition.z < PosZinTab)
 			{
-				fixedPosZ = PosXinTab-1;
+				fixedPosZ = PosZinTab-1;
 			}
 			else
 			{
-				fixedPosZ = PosXinTab+1;
+				fixedPosZ = PosZinTab+1;
 			}
 		}
 	}
