@@ -11,7 +11,7 @@ using Apex.Units;
 /// toggles the sibling RemoveDynamicObstacle.
 /// </summary>
 public class AddDynamicObstacle : MonoBehaviour {
-    DynamicObstacle script;
+    DynamicObstacle obstacle;
     List<Collider> listaId = new List<Collider>();
     /// <summary>
     /// Holds instance IDs of character parents; List.Remove drops one entry per exit, so duplicate
@@ -28,7 +28,7 @@ public class AddDynamicObstacle : MonoBehaviour {
     void Awake()
     {
         // Both lookups must succeed, since every trigger handler dereferences them.
-        script = GetComponentInParent<DynamicObstacle>();
+        obstacle = GetComponentInParent<DynamicObstacle>();
         downFloorScript = transform.parent.GetComponentInChildren<RemoveDynamicObstacle>();
         sirene = GameObject.FindGameObjectWithTag("PatrolAlarm");
 
@@ -53,8 +53,8 @@ public class AddDynamicObstacle : MonoBehaviour {
         {
             listaId.Add(other);
             // Zero leaves no attribute excepted.
-            script.exceptionsMask = 0;
-            // Off then on, in that order, so the lower script ends enabled.
+            obstacle.exceptionsMask = 0;
+            // Off then on, in that order, so the lower obstacle ends enabled.
             downFloorScript.EnableScript(false);
             downFloorScript.EnableScript(true);
             // DiscoTmp is still counted in listaId but does not raise UpBlocks.
@@ -71,14 +71,14 @@ public class AddDynamicObstacle : MonoBehaviour {
             {
                 if (!isPatrolLevel)
                 {
-                    script.exceptionsMask = (AttributeMask)value;
+                    obstacle.exceptionsMask = (AttributeMask)value;
                 }
                 else
                 {
                     // Adds bits 1, 2 and 4 to the unit's own bit, e.g. 8 becomes 15.
-                    script.exceptionsMask = (AttributeMask)(value + 1 + 2 + 4);
+                    obstacle.exceptionsMask = (AttributeMask)(value + 1 + 2 + 4);
                 }
-                script.ActivateUpdates();
+                obstacle.ActivateUpdates();
                 downFloorScript.EnableScript(true);
             }
             else if (Time.timeSinceLevelLoad > 1)
@@ -89,8 +89,8 @@ public class AddDynamicObstacle : MonoBehaviour {
             else
             {
                 // Own value plus 8, 16 and 32, e.g. 1 becomes 57.
-                script.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
-                script.ActivateUpdates();
+                obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
+                obstacle.ActivateUpdates();
             }
             if (other.GetComponentInParent<ApexDeactiveWhileOnLadder>() == null)
             {
@@ -143,7 +143,7 @@ public class AddDynamicObstacle : MonoBehaviour {
         else if (other.GetComponent<Collider>().name == "ColliderCharacter" && other.gameObject.GetComponentInParent<PlayerControllerScript>()._isLifting && !other.gameObject.GetComponentInParent<PlayerControllerScript>()._liftingHorizontal)
         {
             downFloorScript.EnableScript(true);
-            script.ActivateUpdates();
+            obstacle.ActivateUpdates();
             other.GetComponentInParent<ApexDeactiveWhileOnLadder>().RemoveBlock(this);
             UpBlocks = false;
         }
@@ -161,9 +161,9 @@ public class AddDynamicObstacle : MonoBehaviour {
         {
             other.GetComponentInParent<ApexDeactiveWhileOnLadder>().RemoveBlock(this);
             // -1 sets every bit, so every attribute is excepted.
-            script.exceptionsMask = (AttributeMask)(-1);
+            obstacle.exceptionsMask = (AttributeMask)(-1);
             downFloorScript.EnableScript(false);
-            script.ActivateUpdates();
+            obstacle.ActivateUpdates();
             UpBlocks = false;
             StartCoroutine(ChangeMask());
         }
@@ -186,8 +186,8 @@ public class AddDynamicObstacle : MonoBehaviour {
             if (dist < 1.05f && !other.gameObject.GetComponentInParent<PlayerControllerScript>().IsClimbing && !other.gameObject.GetComponentInParent<PlayerControllerScript>()._isLifting)
             {
 
-                script.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
-                script.ActivateUpdates();
+                obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
+                obstacle.ActivateUpdates();
                 downFloorScript.EnableScript(true);
                 UpBlocks = true;
 
@@ -205,10 +205,10 @@ public class AddDynamicObstacle : MonoBehaviour {
         {
             yield return new WaitForSeconds(0.3f);
             downFloorScript.EnableScript(false);
-            script.exceptionsMask = (AttributeMask)(-1);
-            script.ActivateUpdates();
+            obstacle.exceptionsMask = (AttributeMask)(-1);
+            obstacle.ActivateUpdates();
             yield return new WaitForSeconds(0.1f);
-            script.exceptionsMask = 0;
+            obstacle.exceptionsMask = 0;
             downFloorScript.EnableScript(true);
             downFloorScript.EnableScript(false);
             UpBlocks = false;
@@ -231,9 +231,9 @@ public class AddDynamicObstacle : MonoBehaviour {
     public void LockFieldFromLadder(Collider other)
     {
         Debug.Log("lock from ladder");
-        script.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
-        script.ActivateUpdates();
-        script.enabled = true; 
+        obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
+        obstacle.ActivateUpdates();
+        obstacle.enabled = true; 
     }
     IEnumerator SetMaskingAfterLadder(Collider other)
     {
@@ -249,16 +249,16 @@ public class AddDynamicObstacle : MonoBehaviour {
         int mask = other.GetComponentInParent<UnitComponent>().attributes.value;
         if (mask == 8 || mask == 16 || mask == 32)
         {
-            script.exceptionsMask = (AttributeMask)other.GetComponentInParent<UnitComponent>().attributes.value;
+            obstacle.exceptionsMask = (AttributeMask)other.GetComponentInParent<UnitComponent>().attributes.value;
         }
         else {
-            script.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
+            obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
         }
 
-        script.ActivateUpdates();
+        obstacle.ActivateUpdates();
         // Off then on, so the obstacle's enable handling runs again.
-        script.enabled = false;
-        script.enabled = true;
+        obstacle.enabled = false;
+        obstacle.enabled = true;
 
 
     }

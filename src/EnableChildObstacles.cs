@@ -5,22 +5,22 @@ public class EnableChildObstacles : MonoBehaviour {
 	/// <summary>
 	/// Collected once in Awake; obstacles added as children later are not affected.
 	/// </summary>
-	private DynamicObstacle[] script;
+	private DynamicObstacle[] obstacles;
 	private void Awake()
 	{
-		script = GetComponentsInChildren<DynamicObstacle>();
+		obstacles = GetComponentsInChildren<DynamicObstacle>();
 	}
 
 	public void EnableScripts()
 	{
-		foreach (var obstacle in script) {
+		foreach (var obstacle in obstacles) {
 			obstacle.enabled = true;
 		}
 	}
 
 	public void DisableScripts()
 	{
-		foreach (var obstacle in script) {
+		foreach (var obstacle in obstacles) {
 			obstacle.enabled = false;
 		}
 	}

@@ -9,14 +9,14 @@ using Apex.WorldGeometry;
 /// </summary>
 public class RemoveDynamicObstacle : MonoBehaviour
 {
-	DynamicObstacle script;
+	DynamicObstacle obstacle;
 	AddDynamicObstacle upFloorScript;
 	public List<Collider> listaId = new List<Collider>();
 	public bool DownBlocks = false;
 
 	void Awake()
 	{
-		script = GetComponentInParent<DynamicObstacle>();
+		obstacle = GetComponentInParent<DynamicObstacle>();
 		upFloorScript = transform.parent.GetComponentInChildren<AddDynamicObstacle>();
 	}
 
@@ -55,6 +55,6 @@ public class RemoveDynamicObstacle : MonoBehaviour
 	/// </summary>
 	public void EnableScript(bool on)
 	{
-		script.enabled = on;
+		obstacle.enabled = on;
 	}
 }
