@@ -67,7 +67,7 @@ public class AddDynamicObstacle : MonoBehaviour {
         {
             int value = other.GetComponentInParent<UnitComponent>().attributes.value;
 
-            if (value == 8 || value == 16 || value == 32)
+            if (value == (int)ApexTypes.Enemy1 || value == (int)ApexTypes.Enemy2 || value == (int)ApexTypes.Enemy3)
             {
                 if (!isPatrolLevel)
                 {
@@ -76,7 +76,7 @@ public class AddDynamicObstacle : MonoBehaviour {
                 else
                 {
                     // Adds bits 1, 2 and 4 to the unit's own bit, e.g. 8 becomes 15.
-                    obstacle.exceptionsMask = (AttributeMask)(value + 1 + 2 + 4);
+                    obstacle.exceptionsMask = (AttributeMask)(value + (int)ApexTypes.Tamino + (int)ApexTypes.Papageno + (int)ApexTypes.Pamina);
                 }
                 obstacle.ActivateUpdates();
                 downFloorScript.EnableScript(true);
@@ -89,7 +89,7 @@ public class AddDynamicObstacle : MonoBehaviour {
             else
             {
                 // Own value plus 8, 16 and 32, e.g. 1 becomes 57.
-                obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
+                obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + (int)ApexTypes.Enemy1 + (int)ApexTypes.Enemy2 + (int)ApexTypes.Enemy3);
                 obstacle.ActivateUpdates();
             }
             if (other.GetComponentInParent<ApexDeactiveWhileOnLadder>() == null)
@@ -186,7 +186,7 @@ public class AddDynamicObstacle : MonoBehaviour {
             if (dist < 1.05f && !other.gameObject.GetComponentInParent<PlayerControllerScript>().IsClimbing && !other.gameObject.GetComponentInParent<PlayerControllerScript>()._isLifting)
             {
 
-                obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
+                obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + (int)ApexTypes.Enemy1 + (int)ApexTypes.Enemy2 + (int)ApexTypes.Enemy3);
                 obstacle.ActivateUpdates();
                 downFloorScript.EnableScript(true);
                 UpBlocks = true;
@@ -231,7 +231,7 @@ public class AddDynamicObstacle : MonoBehaviour {
     public void LockFieldFromLadder(Collider other)
     {
         Debug.Log("lock from ladder");
-        obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
+        obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + (int)ApexTypes.Enemy1 + (int)ApexTypes.Enemy2 + (int)ApexTypes.Enemy3);
         obstacle.ActivateUpdates();
         obstacle.enabled = true; 
     }
@@ -247,12 +247,12 @@ public class AddDynamicObstacle : MonoBehaviour {
             yield break;
         }
         int mask = other.GetComponentInParent<UnitComponent>().attributes.value;
-        if (mask == 8 || mask == 16 || mask == 32)
+        if (mask == (int)ApexTypes.Enemy1 || mask == (int)ApexTypes.Enemy2 || mask == (int)ApexTypes.Enemy3)
         {
             obstacle.exceptionsMask = (AttributeMask)other.GetComponentInParent<UnitComponent>().attributes.value;
         }
         else {
-            obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + 8 + 16 + 32);
+            obstacle.exceptionsMask = (AttributeMask)(other.GetComponentInParent<UnitComponent>().attributes.value + (int)ApexTypes.Enemy1 + (int)ApexTypes.Enemy2 + (int)ApexTypes.Enemy3);
         }
 
         obstacle.ActivateUpdates();

@@ -125,14 +125,14 @@ public class LockerCube : MonoBehaviour {
                             // is being prepared.
                             switch (otherObject.transform.root.GetComponent<Apex.Units.UnitComponent>().attributes.value)
                             {
-                                case 2:
+                                case (int)ApexTypes.Papageno:
                                     if (GetComponent<DiscoField>().PlayerNameField == DiscoField.Player.Papageno && !transform.parent.GetComponent<DiscoControler>().PrepareForShuffle)
                                     {
                                         _hasEnterdOnDiscoSafeField = true;
                                         StartCoroutine(DiscoDelay(otherObject));
                                     }
                                     break;
-                                case 4:
+                                case (int)ApexTypes.Pamina:
                                     if (GetComponent<DiscoField>().PlayerNameField == DiscoField.Player.Pamina && !transform.parent.GetComponent<DiscoControler>().PrepareForShuffle)
                                     {
                                         _hasEnterdOnDiscoSafeField = true;
