@@ -13,7 +13,7 @@ public class LockerCube : MonoBehaviour {
 
     private swipeBox _swipeComponent;
     private bool _block = false;
-    private Vector3 _player;
+    private Vector3 _playerPosition;
     private string thisBlockName;
     private BoxCollider box;
     private PlayerControllerScript _playerControllerScirpt;
@@ -41,11 +41,11 @@ public class LockerCube : MonoBehaviour {
         bool hasButton = false;
         // Only a direct child tagged "Button" that is active counts. If several match, the last
         // one wins.
-        foreach (Transform block in transform)
+        foreach (Transform child in transform)
         {
-            if (block.CompareTag("Button"))
+            if (child.CompareTag("Button"))
             {
-                button = block;
+                button = child;
                 hasButton = true;
                 if (!button.gameObject.activeSelf)
                 {
@@ -79,7 +79,7 @@ public class LockerCube : MonoBehaviour {
 
             if (_playerControllerScirpt is MonostatosControllerScript)
             {
-                ((MonostatosControllerScript)_playerControllerScirpt).Patrol.Patrol.SwipeBox = GetComponent<swipeBox>() as swipeBox;
+                ((MonostatosControllerScript)_playerControllerScirpt).Patrol.Patrol.SwipeBox = GetComponent<swipeBox>();
             }
 
             // A climbing character is not counted here. Its exit is handled by the climbing branch
@@ -148,7 +148,7 @@ public class LockerCube : MonoBehaviour {
                 {
                     // An inactive character is not counted yet. Update counts it once it lines up
                     // with this block's row or column.
-                    _player = otherObject.transform.position;
+                    _playerPosition = otherObject.transform.position;
                     _blockingObject = otherObject.transform.parent.gameObject;
                     _block = true;
                 }
@@ -289,7 +289,7 @@ public class LockerCube : MonoBehaviour {
         {
             // Within 0.5 on either axis means the character is in line with the block. An exact
             // match is not needed.
-            if (Mathf.Abs(transform.position.z - _player.z) < 0.5f || Mathf.Abs(transform.position.x - _player.x) < 0.5f)
+            if (Mathf.Abs(transform.position.z - _playerPosition.z) < 0.5f || Mathf.Abs(transform.position.x - _playerPosition.x) < 0.5f)
             {
                 if (!_PlayersOnBlock.Contains(_blockingObject))
                 {
@@ -301,7 +301,7 @@ public class LockerCube : MonoBehaviour {
                 _LockSwiping = true;
                 _block = false;
                 _blockingObject = null;
-                _player = Vector3.zero;
+                _playerPosition = Vector3.zero;
             }
 
         }
