@@ -2,19 +2,19 @@ using UnityEngine;
 
 public class LockColliderControler : MonoBehaviour {
 
-	private PlayerControllerScript _playerAnimator;
+	private PlayerControllerScript _playerController;
 	private BoxCollider _playerLockCollider;
 
 	// Use this for initialization
 	void Start () {
-		_playerAnimator = gameObject.GetComponent<PlayerControllerScript>();
+		_playerController = gameObject.GetComponent<PlayerControllerScript>();
 		_playerLockCollider = transform.FindChild("LockCollider").GetComponent<BoxCollider>();
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// The lock collider follows the player's IsActive state every frame.
-		if(_playerAnimator.IsActive) {
+		if(_playerController.IsActive) {
 			_playerLockCollider.enabled = true;
 		} else {
 			_playerLockCollider.enabled = false;
