@@ -2,24 +2,24 @@ using UnityEngine;
 
 public class DisableColliderOnMovement : MonoBehaviour {
 	private BoxCollider box;
-	private PlayerControllerScript pam;
+	private PlayerControllerScript player;
 	
 	void Awake () 
 	{
 		box = this.GetComponent<BoxCollider>();
 		box.enabled = true;
-		pam = this.GetComponentInParent<PlayerControllerScript>();
+		player = this.GetComponentInParent<PlayerControllerScript>();
 	}
 
 	void Update () 
 	{
 		// Box collider is on only while the parent player is inactive; it changes only when the
 		// state differs.
-		if(pam.IsActive && box.enabled)
+		if(player.IsActive && box.enabled)
 		{
 			box.enabled = false;
 		}
-		else if(!pam.IsActive && !box.enabled)
+		else if(!player.IsActive && !box.enabled)
 		{
 			box.enabled = true;
 		}
