@@ -170,14 +170,14 @@ public class ClickDetector : MonoBehaviour {
 		
 		// A layer 24 hit anywhere in the unsorted list wins at once; a Units hit met first cancels
 		// the click.
-		foreach(RaycastHit _obj in hits)
+		foreach(RaycastHit hit in hits)
 		{
-			if (_obj.transform.gameObject.layer == 24)
+			if (hit.transform.gameObject.layer == 24)
             {
-				PlaceOnBlock = _obj.point;
-				return new GameObject[1] { _obj.transform.gameObject };
+				PlaceOnBlock = hit.point;
+				return new GameObject[1] { hit.transform.gameObject };
 			}
-			else if(LayerMask.LayerToName(_obj.collider.gameObject.layer).Equals("Units"))
+			else if(LayerMask.LayerToName(hit.collider.gameObject.layer).Equals("Units"))
 			{
 				return null;//znaleziono unita
 			}
