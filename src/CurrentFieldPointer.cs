@@ -30,8 +30,8 @@ public class currentFieldPointer : MonoBehaviour
     void Awake()
     {
         gc = GameObject.FindGameObjectWithTag("Canvas1").GetComponent<GameControler>();
-        GameObject _test = GameObject.FindGameObjectWithTag("SNAKE");
-        if(_test != null)
+        GameObject snake = GameObject.FindGameObjectWithTag("SNAKE");
+        if(snake != null)
         {
             isSnakeLvl = true;
 
