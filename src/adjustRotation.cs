@@ -21,10 +21,10 @@ public class adjustRotation : MonoBehaviour {
         // example, speed 1 gives 0.5 and speed 2 gives 2, which is clamped to 0.9.
         if (_controller.CanSteer)
         { 
-            float yPos = _controller.GetComponent<SteerableUnitComponent>().actualVelocity.sqrMagnitude / 2f;
-            yPos = Mathf.Clamp(yPos, 0f, 0.9f);
+            float zPos = _controller.GetComponent<SteerableUnitComponent>().actualVelocity.sqrMagnitude / 2f;
+            zPos = Mathf.Clamp(zPos, 0f, ZOffsetWhileMoving);
             
-	            transform.localPosition = new Vector3(0, -1f , yPos);
+	            transform.localPosition = new Vector3(0, -1f , zPos);
         }
         else
         {
