@@ -4,7 +4,7 @@ using System.Collections;
 public class rotateBlue : MonoBehaviour {
 
     private Vector3 oldMousePos;
-    private float roundYrot;
+    private float roundZrot;
 
     void Awake()
     {
@@ -22,11 +22,11 @@ public class rotateBlue : MonoBehaviour {
             if (transform.eulerAngles.z % 90.0f != 0)
             {
                 if(transform.eulerAngles.z%90.0f <= 45)
-                    roundYrot = transform.eulerAngles.z - transform.eulerAngles.z % 90.0f;
+                    roundZrot = transform.eulerAngles.z - transform.eulerAngles.z % 90.0f;
                 else    
-                    roundYrot = transform.eulerAngles.z + 90.0f - transform.eulerAngles.z % 90.0f;
+                    roundZrot = transform.eulerAngles.z + 90.0f - transform.eulerAngles.z % 90.0f;
 
-                Quaternion endRot = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, roundYrot);
+                Quaternion endRot = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, roundZrot);
 
                 // Slerp with a factor of 20 × deltaTime eases toward the snapped angle over
                 // several steps.
