@@ -20,7 +20,7 @@ public class replaceCubes : MonoBehaviour {
 
 			// "modul" objects keep their place and become the parent of the new prefab cube.
 			if(item.name == "modul"){ 
-    			newCube = Instantiate(unityCube, item.position,item.rotation) as GameObject;
+    			newCube = Instantiate(unityCube, item.position,item.rotation);
 				newCube.transform.parent = item;
 				newCube.transform.localScale = new Vector3(1.95f, 1.95f, 1.95f);
 			}

@@ -17,7 +17,7 @@ public class replaceCubesOnIslands : MonoBehaviour {
 			if(item.name.Contains("Cube")){ 
     			// Places the prefab at the old mesh's bounds center, not its pivot, and gives it
     			// the old cube's parent.
-    			newCube = Instantiate(unityCube, item.GetComponent<MeshRenderer>().bounds.center,item.rotation) as GameObject;
+    			newCube = Instantiate(unityCube, item.GetComponent<MeshRenderer>().bounds.center,item.rotation);
 				newCube.transform.parent = item.transform.parent;
 				newCube.transform.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
