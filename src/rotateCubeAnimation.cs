@@ -7,8 +7,8 @@ public class rotateCubeAnimation : MonoBehaviour {
     private Transform MiniPivot;
     private Transform modul;
 
-    private float randFloatOne;
-    private float randFloatTwo;
+    private float orbitFactor;
+    private float tiltFactor;
 
     private bool rotate = true;
 
@@ -22,8 +22,8 @@ public class rotateCubeAnimation : MonoBehaviour {
         MiniPivot = modul.Find("rotationPivot").GetComponent<Transform>();
         // Orbit speed varies per instance, from -4 to 10 deg/s (20 × -0.2 to 20 × 0.5). The tilt
         // varies from -40 to 40 deg/s.
-        randFloatOne = Random.Range(-0.2f, 0.5f);
-        randFloatTwo = Random.Range(-2f, 2f);
+        orbitFactor = Random.Range(-0.2f, 0.5f);
+        tiltFactor = Random.Range(-2f, 2f);
     }
 
     void Start()
@@ -35,8 +35,8 @@ public class rotateCubeAnimation : MonoBehaviour {
     {
         while (rotate)
         {
-            transform.RotateAround(GlobalPivot.position, Vector3.up, 20 * Time.deltaTime * randFloatOne);
-            modul.RotateAround(MiniPivot.position, Vector3.right, 20 * Time.deltaTime * randFloatTwo);
+            transform.RotateAround(GlobalPivot.position, Vector3.up, 20 * Time.deltaTime * orbitFactor);
+            modul.RotateAround(MiniPivot.position, Vector3.right, 20 * Time.deltaTime * tiltFactor);
             yield return 0;
         }
     }
