@@ -302,26 +302,26 @@ public class swipeBox : MonoBehaviour
 	{
 		
 		// Example with BoardSizeX 6, SizeX 1: lower bound -11, upper bound -1.
-		float boardHxSize 		= (-BoardSizeX*2)+SizeX;
-		float boardSizeX 		= (-SizeX);
+		float farLimitX 		= (-BoardSizeX*2)+SizeX;
+		float nearLimitX 		= (-SizeX);
 
-		float boardHySize 		= BoardSizeY*2-SizeZ;
-		float boardSizeY 		= (SizeZ);
+		float farLimitY 		= BoardSizeY*2-SizeZ;
+		float nearLimitY 		= (SizeZ);
 
 		switch(thisPlane)
 		{
 			case Plate.Bottom:
-				ClampMax = new Vector3(boardSizeX,transform.position.y,boardHySize);
-				ClampMin = new Vector3(boardHxSize,transform.position.y, boardSizeY);
+				ClampMax = new Vector3(nearLimitX,transform.position.y,farLimitY);
+				ClampMin = new Vector3(farLimitX,transform.position.y, nearLimitY);
 				break;
 				
 			case Plate.Right:
-				ClampMax = new Vector3(boardSizeX,boardSizeY,transform.position.z);
-				ClampMin = new Vector3(boardHxSize,boardHySize,transform.position.z);
+				ClampMax = new Vector3(nearLimitX,nearLimitY,transform.position.z);
+				ClampMin = new Vector3(farLimitX,farLimitY,transform.position.z);
 				break;
 			case Plate.Left:
-				ClampMin = new Vector3(transform.position.x,boardHxSize,boardHySize);
-				ClampMax = new Vector3(transform.position.x,boardSizeX,boardSizeY);
+				ClampMin = new Vector3(transform.position.x,farLimitX,farLimitY);
+				ClampMax = new Vector3(transform.position.x,nearLimitX,nearLimitY);
 				break;
 		}
 	}
