@@ -652,7 +652,7 @@ public class swipeBox : MonoBehaviour
 				break;
 		}
 		
-		float minDist	= 0;
+		float moveDist	= 0;
 		float DirDst	= 0.05f;
 		float zOffset	= 0;
 
@@ -663,10 +663,10 @@ public class swipeBox : MonoBehaviour
 		// near zero (diagonal) changes nothing.
 		finalDist			= axisDist-dist;
 
-		minDist				= Vector3.Distance(oldPos,newPos);
+		moveDist				= Vector3.Distance(oldPos,newPos);
 
 		// The first sample after lastDist is zero never counts as rising.
-		if(minDist > lastDist && lastDist != 0)
+		if(moveDist > lastDist && lastDist != 0)
 		{
 			speedRising = true;
 		}
@@ -675,10 +675,10 @@ public class swipeBox : MonoBehaviour
 			speedRising = false;
 		}
 
-		lastDist = minDist;
+		lastDist = moveDist;
 
 		// Under 0.05 units of per-frame pointer motion the block is treated as standing.
-		if(minDist > 0.05)
+		if(moveDist > 0.05)
 		{
 
 			switch(thisPlane)
