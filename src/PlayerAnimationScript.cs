@@ -218,10 +218,10 @@ public class PlayerAnimationScript : MonoBehaviour
     /// Pulses an animator bool: it is cleared after 0.1 s so the transition fires once and does not
     /// loop.
     /// </summary>
-    protected IEnumerator PlayBoolOnce(string value)
+    protected IEnumerator PlayBoolOnce(string key)
     {
         yield return new WaitForSeconds(0.1f);
-        _animator.SetBool(value, false);
+        _animator.SetBool(key, false);
     }
 
     protected IEnumerator PlayIntOnce(string key, int value)
