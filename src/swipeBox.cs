@@ -302,26 +302,26 @@ public class swipeBox : MonoBehaviour
 	{
 		
 		// Example with BoardSizeX 6, SizeX 1: lower bound -11, upper bound -1.
-		float boardHxSize 		= (-BoardSizeX*2)+SizeX;
-		float boardSizeX 		= (-SizeX);
+		float farLimitX 		= (-BoardSizeX*2)+SizeX;
+		float nearLimitX 		= (-SizeX);
 
-		float boardHySize 		= BoardSizeY*2-SizeZ;
-		float boardSizeY 		= (SizeZ);
+		float farLimitY 		= BoardSizeY*2-SizeZ;
+		float nearLimitY 		= (SizeZ);
 
 		switch(thisPlane)
 		{
 			case Plate.Bottom:
-				ClampMax = new Vector3(boardSizeX,transform.position.y,boardHySize);
-				ClampMin = new Vector3(boardHxSize,transform.position.y, boardSizeY);
+				ClampMax = new Vector3(nearLimitX,transform.position.y,farLimitY);
+				ClampMin = new Vector3(farLimitX,transform.position.y, nearLimitY);
 				break;
 				
 			case Plate.Right:
-				ClampMax = new Vector3(boardSizeX,boardSizeY,transform.position.z);
-				ClampMin = new Vector3(boardHxSize,boardHySize,transform.position.z);
+				ClampMax = new Vector3(nearLimitX,nearLimitY,transform.position.z);
+				ClampMin = new Vector3(farLimitX,farLimitY,transform.position.z);
 				break;
 			case Plate.Left:
-				ClampMin = new Vector3(transform.position.x,boardHxSize,boardHySize);
-				ClampMax = new Vector3(transform.position.x,boardSizeX,boardSizeY);
+				ClampMin = new Vector3(transform.position.x,farLimitX,farLimitY);
+				ClampMax = new Vector3(transform.position.x,nearLimitX,nearLimitY);
 				break;
 		}
 	}
@@ -365,72 +365,70 @@ public class swipeBox : MonoBehaviour
 	public void UpdatePositionTab()
 	{
 
-		// Names are crossed: PosXinTab is read from local z and feeds fixedPosZ, PosZinTab from
-		// local x and feeds fixedPosX.
-		int PosXinTab = (int)(Mathf.Round(_myTransform.localPosition.z));
-		int PosZinTab = (int)(Mathf.Round(_myTransform.localPosition.x));
+		int PosZinTab = (int)(Mathf.Round(_myTransform.localPosition.z));
+		int PosXinTab = (int)(Mathf.Round(_myTransform.localPosition.x));
 
 		if(SizeX % 2 != 0)
 		{
 			// Example, SizeX 1 at x 3.4: rounds to 3, odd, stays 3; at x 4.2 rounds to 4, even,
 			// and 4.2 >= 4 moves it to 5.
-			if(PosZinTab%2 != 0)
+			if(PosXinTab%2 != 0)
 			{
-				fixedPosX = PosZinTab;
+				fixedPosX = PosXinTab;
 			}
-			else if(_myTransform.localPosition.x < PosZinTab)
+			else if(_myTransform.localPosition.x < PosXinTab)
 			{
-				fixedPosX = PosZinTab-1;
+				fixedPosX = PosXinTab-1;
 			}
 			else
 			{
-				fixedPosX = PosZinTab+1;
+				fixedPosX = PosXinTab+1;
 			}
 		}
 		else
 		{
-			if(PosZinTab%2 == 0)
+			if(PosXinTab%2 == 0)
 			{
-				fixedPosX = PosZinTab;
+				fixedPosX = PosXinTab;
 			}
-			else if(_myTransform.localPosition.x < PosZinTab)
+			else if(_myTransform.localPosition.x < PosXinTab)
 			{
-				fixedPosX = PosZinTab-1;
+				fixedPosX = PosXinTab-1;
 			}
 			else
 			{
-				fixedPosX = PosZinTab+1;
+				fixedPosX = PosXinTab+1;
 			}
 		}
 		
 		if(SizeZ % 2 != 0)
 		{
-			if(PosXinTab%2 != 0)
+			if(PosZinTab%2 != 0)
 			{
-				fixedPosZ = PosXinTab;
+				fixedPosZ = PosZinTab;
 			}
-			else if(_myTransform.localPosition.z < PosXinTab)
+			else if(_myTransform.localPosition.z < PosZinTab)
 			{
-				fixedPosZ = PosXinTab-1;
+				fixedPosZ = PosZinTab-1;
 			}
 			else
 			{
-				fixedPosZ = PosXinTab+1;
+				fixedPosZ = PosZinTab+1;
 			}
 		}
 		else
 		{
-			if(PosXinTab % 2 == 0)
+			if(PosZinTab % 2 == 0)
 			{
-				fixedPosZ = PosXinTab;
+				fixedPosZ = PosZinTab;
 			}
-			else if(_myTransform.localPosition.z < PosXinTab)
+			else if(_myTransform.localPosition.z < PosZinTab)
 			{
-				fixedPosZ = PosXinTab-1;
+				fixedPosZ = PosZinTab-1;
 			}
 			else
 			{
-				fixedPosZ = PosXinTab+1;
+				fixedPosZ = PosZinTab+1;
 			}
 		}
 	}
@@ -654,7 +652,7 @@ public class swipeBox : MonoBehaviour
 				break;
 		}
 		
-		float minDist	= 0;
+		float moveDist	= 0;
 		float DirDst	= 0.05f;
 		float zOffset	= 0;
 
@@ -665,10 +663,10 @@ public class swipeBox : MonoBehaviour
 		// near zero (diagonal) changes nothing.
 		finalDist			= axisDist-dist;
 
-		minDist				= Vector3.Distance(oldPos,newPos);
+		moveDist				= Vector3.Distance(oldPos,newPos);
 
 		// The first sample after lastDist is zero never counts as rising.
-		if(minDist > lastDist && lastDist != 0)
+		if(moveDist > lastDist && lastDist != 0)
 		{
 			speedRising = true;
 		}
@@ -677,10 +675,10 @@ public class swipeBox : MonoBehaviour
 			speedRising = false;
 		}
 
-		lastDist = minDist;
+		lastDist = moveDist;
 
 		// Under 0.05 units of per-frame pointer motion the block is treated as standing.
-		if(minDist > 0.05)
+		if(moveDist > 0.05)
 		{
 
 			switch(thisPlane)
