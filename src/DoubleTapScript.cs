@@ -77,10 +77,10 @@ public class DoubleTapScript : MonoBehaviour
 
                     // Previous positions are rebuilt from this frame's deltas, so no state from
                     // last frame is needed.
-                    Vector2 touchZeroPreviousPosition = touchOne.position - touchOne.deltaPosition;
-                    Vector2 touchOnePreviousPosition = touchTwo.position - touchTwo.deltaPosition;
+                    Vector2 touchOnePreviousPosition = touchOne.position - touchOne.deltaPosition;
+                    Vector2 touchTwoPreviousPosition = touchTwo.position - touchTwo.deltaPosition;
 
-                    float prevTouchDeltaMag = (touchZeroPreviousPosition - touchOnePreviousPosition).magnitude;
+                    float prevTouchDeltaMag = (touchOnePreviousPosition - touchTwoPreviousPosition).magnitude;
                     float touchDeltaMag = (touchOne.position - touchTwo.position).magnitude;
 
                     // Positive when fingers move together, negative when they spread; e.g. 300
