@@ -83,7 +83,7 @@ public class MatteControler : MonoBehaviour {
 	/// </summary>
 	public bool MattWasPlayed{get{
 		if (!_matteOneOnStart){
-			if(PlayerPrefs.GetInt(_prefabName) == 1){
+			if(PlayerPrefs.GetInt(_prefsName) == 1){
 				return true;
 			}else{
 				return false;
@@ -101,7 +101,7 @@ public class MatteControler : MonoBehaviour {
 	
 	private float pressedSkipButton;
 	
-	private string _prefabName = string.Empty;
+	private string _prefsName = string.Empty;
 	
 	private GameObject[] Players;
 
@@ -110,10 +110,10 @@ public class MatteControler : MonoBehaviour {
 	{
 		// The played-flag key is per scene and per object name, so two panels with the same name
 		// in one scene share one flag.
-		_prefabName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
+		_prefsName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
 
 		_PlayedOnStart = playOnStart;
-		if(PlayerPrefs.GetInt(_prefabName) == 1)
+		if(PlayerPrefs.GetInt(_prefsName) == 1)
 		{
 			_matteOneOnStart = false;
 		}
@@ -129,7 +129,7 @@ public class MatteControler : MonoBehaviour {
 		// still counts as played.
 		if(playOnlyOnce)
 		{
-			PlayerPrefs.SetInt(_prefabName,1);
+			PlayerPrefs.SetInt(_prefsName,1);
 		}
 
 		_defaultCameraRotation = Camera.main.transform.rotation;
@@ -186,7 +186,7 @@ public class MatteControler : MonoBehaviour {
 				
 				// A stored 1 means already played: the bars go straight to hiding and the camera
 				// keeps its pose.
-				if(PlayerPrefs.GetInt(_prefabName) == 0){
+				if(PlayerPrefs.GetInt(_prefsName) == 0){
 					EnableMatte = true;
 				}else{
 					EnableMatte = false;
@@ -207,7 +207,7 @@ public class MatteControler : MonoBehaviour {
 		
 		if(!_OnLevelWasLoadedWorks){
 
-			_prefabName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
+			_prefsName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
 
 			if(playOnStart){
 				
@@ -298,11 +298,11 @@ public class MatteControler : MonoBehaviour {
 			return _enableMatte;
 		}
 		set{
-			if(PlayerPrefs.GetInt(_prefabName) != 1)
+			if(PlayerPrefs.GetInt(_prefsName) != 1)
 			{
 				if(playOnlyOnce)
 				{
-					PlayerPrefs.SetInt(_prefabName,1);
+					PlayerPrefs.SetInt(_prefsName,1);
 				}
 			}
 
@@ -439,11 +439,11 @@ public class MatteControler : MonoBehaviour {
 		}
 
 
-		if(PlayerPrefs.GetInt(_prefabName) != 1)
+		if(PlayerPrefs.GetInt(_prefsName) != 1)
 		{
 			if(playOnlyOnce)
 			{
-				PlayerPrefs.SetInt(_prefabName,1);
+				PlayerPrefs.SetInt(_prefsName,1);
 			}
 		}
 
