@@ -76,13 +76,13 @@ public class MatteControler : MonoBehaviour {
 			return _PlayedOnStart;
 		}
 	}
-	private bool _matteOneOnStart;
+	private bool _notPlayedAtAwake;
 	/// <summary>
 	/// Only reports a stored play when the key was already set at Awake; a play marked during this
 	/// load still reads as not played.
 	/// </summary>
 	public bool MattWasPlayed{get{
-		if (!_matteOneOnStart){
+		if (!_notPlayedAtAwake){
 			if(PlayerPrefs.GetInt(_prefsName) == 1){
 				return true;
 			}else{
@@ -115,11 +115,11 @@ public class MatteControler : MonoBehaviour {
 		_PlayedOnStart = playOnStart;
 		if(PlayerPrefs.GetInt(_prefsName) == 1)
 		{
-			_matteOneOnStart = false;
+			_notPlayedAtAwake = false;
 		}
 		else
 		{
-			_matteOneOnStart = true;
+			_notPlayedAtAwake = true;
 		}
 	}
 
