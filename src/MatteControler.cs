@@ -99,7 +99,7 @@ public class MatteControler : MonoBehaviour {
 	private float _camRotationLerpSpeed = 2;
 	private float _camFOVLerpSpeed = 2;
 	
-	private float pressedSkipButton;
+	private float _skipTime;
 	
 	private string _prefsName = string.Empty;
 	
@@ -140,7 +140,7 @@ public class MatteControler : MonoBehaviour {
 
 		canvas = GetComponent<CanvasGroup>();
 
-		pressedSkipButton = 0;
+		_skipTime = 0;
 	}
 
 	/// <summary>
@@ -355,7 +355,7 @@ public class MatteControler : MonoBehaviour {
 				transform.parent.FindChild("SwitchPlayer2").GetComponent<ButtonState>().gameObject.SetActive(true);
 		}
 
-		pressedSkipButton = Time.timeSinceLevelLoad;
+		_skipTime = Time.timeSinceLevelLoad;
 
 		_disableMatte = true;
 		_enableMatte = false;
@@ -621,8 +621,8 @@ public class MatteControler : MonoBehaviour {
 		int time = 0;
 		
 		//if player pressed escape
-		if(pressedSkipButton > 0){
-			time = (int)pressedSkipButton;
+		if(_skipTime > 0){
+			time = (int)_skipTime;
 			return time;
 		}
 		
