@@ -167,9 +167,7 @@ public class MatteControler : MonoBehaviour {
 			
 			if(videoClip != null){
 
-				VideoController _video = videoClip.GetComponent<VideoController>();
-
-				_video.PlayVideo();
+				videoClip.GetComponent<VideoController>().PlayVideo();
 
 			}else{
 
@@ -317,9 +315,7 @@ public class MatteControler : MonoBehaviour {
 
 			if(_enableMatte && videoClip != null){
 
-				VideoController _video = videoClip.GetComponent<VideoController>();
-				
-				_video.PlayVideo();
+				videoClip.GetComponent<VideoController>().PlayVideo();
 
 				return;
 			}
