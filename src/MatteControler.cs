@@ -52,7 +52,7 @@ public class MatteControler : MonoBehaviour {
 	
   	private bool _OnLevelWasLoadedWorks;
 	
-	private CanvasGroup canvas;
+	private CanvasGroup _canvasGroup;
 	
 	private int _currentText;
 	
@@ -138,7 +138,7 @@ public class MatteControler : MonoBehaviour {
 
 		StartCoroutine(ReadCameraFOV());
 
-		canvas = GetComponent<CanvasGroup>();
+		_canvasGroup = GetComponent<CanvasGroup>();
 
 		_skipTime = 0;
 	}
@@ -250,7 +250,7 @@ public class MatteControler : MonoBehaviour {
 
 			PublicStatics.matteSceneisPlaying = true;
 
-			canvas.blocksRaycasts = true;
+			_canvasGroup.blocksRaycasts = true;
 
 			ShowMatte();
 		
@@ -282,7 +282,7 @@ public class MatteControler : MonoBehaviour {
 		//hide matte on last text
 		if(_disableMatte){
 			HideMatte();
-			canvas.blocksRaycasts = false;
+			_canvasGroup.blocksRaycasts = false;
 		}
 	}
 
