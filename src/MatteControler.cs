@@ -553,9 +553,9 @@ public class MatteControler : MonoBehaviour {
 		
 		bool crunch = false;
 		
-		Vector3 _cameraPointLookRotation = cameraFOVpoints[_currentFOVPoint].point.transform.position;
+		Vector3 lookTarget = cameraFOVpoints[_currentFOVPoint].point.transform.position;
 		
-		float FOVPoint = cameraFOVpoints[_currentFOVPoint].FOVValue;
+		float targetFOV = cameraFOVpoints[_currentFOVPoint].FOVValue;
 		
 		// Each point's time is counted from when that point became current, not from the start of
 		// the cutscene.
@@ -563,21 +563,21 @@ public class MatteControler : MonoBehaviour {
 			if(_currentFOVPoint+1 < cameraFOVpoints.Length){
 				_currentFOVPoint ++;
 				_CameraFOVChangeStartTime = Time.time;
-				_cameraPointLookRotation = cameraFOVpoints[_currentFOVPoint].point.transform.position;
-				FOVPoint = cameraFOVpoints[_currentFOVPoint].FOVValue;
+				lookTarget = cameraFOVpoints[_currentFOVPoint].point.transform.position;
+				targetFOV = cameraFOVpoints[_currentFOVPoint].FOVValue;
 			}else{
 				
 				// Past the last point the camera returns to the rotation and FOV saved at start.
 				crunch = true;
-				_cameraPointLookRotation = _defaultCameraLookRotation;
-				FOVPoint = _defaultCameraFOV;
+				lookTarget = _defaultCameraLookRotation;
+				targetFOV = _defaultCameraFOV;
 			}
 		}
 
 		if(!crunch){
 			
 			Quaternion newrot;
-			newrot = Quaternion.LookRotation(_cameraPointLookRotation - Camera.main.transform.position); 
+			newrot = Quaternion.LookRotation(lookTarget - Camera.main.transform.position); 
 			
 			Camera.main.transform.rotation = Quaternion.Slerp(Camera.main.transform.rotation,newrot, Time.deltaTime * _camRotationLerpSpeed);
 		}else{
@@ -585,7 +585,7 @@ public class MatteControler : MonoBehaviour {
 			Camera.main.transform.rotation = Quaternion.Slerp (Camera.main.transform.rotation, _defaultCameraRotation, Time.deltaTime * _camRotationLerpSpeed);
 		}
 		
-		Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView,FOVPoint, Time.deltaTime * _camFOVLerpSpeed);
+		Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView,targetFOV, Time.deltaTime * _camFOVLerpSpeed);
 
 		// Lerp only approaches the target, so within 0.05 the FOV snaps and movement stops.
 		if(crunch && Mathf.Abs(Camera.main.fieldOfView - _defaultCameraFOV) < 0.05f){
