@@ -62,7 +62,7 @@ public class MatteControler : MonoBehaviour {
 	private float _showFirstTextTime = 1;
 	private UnityEngine.UI.Text _matteText;
 	
-	private Vector3 _defaultCameraLookRotation;
+	private Vector3 _defaultCameraForward;
 	
 	private Quaternion _defaultCameraRotation;
 	private float _defaultCameraFOV;
@@ -133,7 +133,7 @@ public class MatteControler : MonoBehaviour {
 		}
 
 		_defaultCameraRotation = Camera.main.transform.rotation;
-		_defaultCameraLookRotation = Camera.main.transform.forward;
+		_defaultCameraForward = Camera.main.transform.forward;
 		_defaultCameraFOV = Camera.main.fieldOfView;
 
 		StartCoroutine(ReadCameraFOV());
@@ -236,7 +236,7 @@ public class MatteControler : MonoBehaviour {
 			_matteText = transform.FindChild("Text").GetComponent<Text>();
 
 			//get camera default rotation
-			_defaultCameraLookRotation = Camera.main.transform.forward;
+			_defaultCameraForward = Camera.main.transform.forward;
 			_defaultCameraFOV = Camera.main.fieldOfView;
 			
 			_OnLevelWasLoadedWorks = true;
@@ -569,7 +569,7 @@ public class MatteControler : MonoBehaviour {
 				
 				// Past the last point the camera returns to the rotation and FOV saved at start.
 				crunch = true;
-				lookTarget = _defaultCameraLookRotation;
+				lookTarget = _defaultCameraForward;
 				targetFOV = _defaultCameraFOV;
 			}
 		}
