@@ -45,7 +45,7 @@ public class TutorialSprites : MonoBehaviour
     [SerializeField]
     private float showDuration = 5f;
 
-    private bool _SpriteFlag;
+    private bool _isShowing;
     private List<int> _actionList = new List<int>();
 
     private GameObject[] _objectArray;
@@ -136,7 +136,7 @@ public class TutorialSprites : MonoBehaviour
 
         // A hint already in the queue is not added twice, but the one on screen can be queued
         // again because it is still in the list.
-        if (!_SpriteFlag)
+        if (!_isShowing)
         {
             _actionList.Add(id);
 
@@ -153,7 +153,7 @@ public class TutorialSprites : MonoBehaviour
 
     private IEnumerator showSprite(SpriteRenderer _ShowedSprite, GameObject _showedSpriteGameObject, int id)
     {       
-        _SpriteFlag = true;
+        _isShowing = true;
         _showedSpriteGameObject.SetActive(true);
         _currentDisplayedId = id;
         float tmpA = 1f;
@@ -270,7 +270,7 @@ public class TutorialSprites : MonoBehaviour
             }          
         _showedSpriteGameObject.SetActive(false);
 
-        _SpriteFlag = false;
+        _isShowing = false;
 
         _actionList.Remove(id);
 
