@@ -48,8 +48,8 @@ public class TutorialSprites : MonoBehaviour
     private bool _isShowing;
     private List<int> _actionList = new List<int>();
 
-    private GameObject[] _objectArray;
-    private GameObject[] _objectArray_JP;
+    private GameObject[] _hints;
+    private GameObject[] _hints_JP;
     private bool[] _waitForSkip;
     private int _currentDisplayedId = 1;
     private TutorialController _tutController;
@@ -59,9 +59,9 @@ public class TutorialSprites : MonoBehaviour
     {
         // The order here fixes the 1-based ids used by the show methods (id - 1 is the index),
         // which is not the order of the serialized fields; both arrays must keep the same order.
-        _objectArray = new GameObject[] { cant_walk, cant_move_ocuppied, helpTamino, tap_to_move, try_to_move, unmovable, tap_on_door, zoom_in, zoom_out, build_path, completePath };
-        _objectArray_JP = new GameObject[] { cant_walk_JP, cant_move_ocuppied_JP, helpTamino_JP, tap_to_move_JP, try_to_move_JP, unmovable_JP, tap_on_door_JP, zoom_in_JP, zoom_out_JP, build_path_JP, completePath_JP };
-        _waitForSkip = new bool[_objectArray.Length];
+        _hints = new GameObject[] { cant_walk, cant_move_ocuppied, helpTamino, tap_to_move, try_to_move, unmovable, tap_on_door, zoom_in, zoom_out, build_path, completePath };
+        _hints_JP = new GameObject[] { cant_walk_JP, cant_move_ocuppied_JP, helpTamino_JP, tap_to_move_JP, try_to_move_JP, unmovable_JP, tap_on_door_JP, zoom_in_JP, zoom_out_JP, build_path_JP, completePath_JP };
+        _waitForSkip = new bool[_hints.Length];
         if (Application.loadedLevelName.Contains("01_3x3"))
             _tutController = GameObject.FindWithTag("Tutorial").GetComponent<TutorialController>();
        
@@ -141,9 +141,9 @@ public class TutorialSprites : MonoBehaviour
             _actionList.Add(id);
 
             if (!JapanTut)
-                StartCoroutine(showSprite(_objectArray[id - 1].GetComponent<SpriteRenderer>(), _objectArray[id - 1], id));
+                StartCoroutine(showSprite(_hints[id - 1].GetComponent<SpriteRenderer>(), _hints[id - 1], id));
             else
-                StartCoroutine(showSprite(_objectArray_JP[id - 1].GetComponent<SpriteRenderer>(), _objectArray_JP[id - 1], id));
+                StartCoroutine(showSprite(_hints_JP[id - 1].GetComponent<SpriteRenderer>(), _hints_JP[id - 1], id));
         }
         else if (!_actionList.Contains(id))
         {
@@ -286,7 +286,7 @@ public class TutorialSprites : MonoBehaviour
         int tmpAction = _actionList[0];
         // Remove takes out the first matching value, which is the entry at index 0.
         _actionList.Remove(tmpAction);
-        GameObject[] objects = JapanTut ? _objectArray_JP : _objectArray;
+        GameObject[] objects = JapanTut ? _hints_JP : _hints;
         StartCoroutine(showSprite(objects[tmpAction - 1].GetComponent<SpriteRenderer>(), objects[tmpAction - 1], tmpAction));
     }
 
