@@ -283,11 +283,11 @@ public class TutorialSprites : MonoBehaviour
 
     private void PlayNext()
     {
-        int tmpAction = _actionList[0];
+        int nextId = _actionList[0];
         // Remove takes out the first matching value, which is the entry at index 0.
-        _actionList.Remove(tmpAction);
+        _actionList.Remove(nextId);
         GameObject[] objects = JapanTut ? _hints_JP : _hints;
-        StartCoroutine(showSprite(objects[tmpAction - 1].GetComponent<SpriteRenderer>(), objects[tmpAction - 1], tmpAction));
+        StartCoroutine(showSprite(objects[nextId - 1].GetComponent<SpriteRenderer>(), objects[nextId - 1], nextId));
     }
 
     private void PlayAnimation(int id)
