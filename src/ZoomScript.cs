@@ -17,7 +17,7 @@ public class ZoomScript : MonoBehaviour {
     private float _zoomMultiplier = 1.0f;
     private float _maxFov;
     private float _minFov;
-    private float _snapSpeed = .8f;
+    private float _snapDuration = .8f;
     private IEnumerator _currentZoom;
     private bool _canZoom = true;
 
@@ -99,13 +99,13 @@ public class ZoomScript : MonoBehaviour {
     private IEnumerator ZoomOnFovCoroutine (float destinationFov) {
         PublicStatics.pinching = true;
         float snapTime = 0f;
-        // Exact comparison ends because snapTime is clamped to exactly _snapSpeed.
-        while (snapTime != _snapSpeed) {
+        // Exact comparison ends because snapTime is clamped to exactly _snapDuration.
+        while (snapTime != _snapDuration) {
             yield return null;
-            snapTime = Mathf.Clamp (snapTime + Time.deltaTime, 0f, _snapSpeed);
+            snapTime = Mathf.Clamp (snapTime + Time.deltaTime, 0f, _snapDuration);
             // Lerps from the current FOV each frame, so the approach eases in and finishes exactly
             // on the target when the fraction reaches 1.
-            Camera.main.fieldOfView = Mathf.Lerp (Camera.main.fieldOfView, destinationFov, Mathf.Clamp(snapTime / _snapSpeed, 0f, 1f));
+            Camera.main.fieldOfView = Mathf.Lerp (Camera.main.fieldOfView, destinationFov, Mathf.Clamp(snapTime / _snapDuration, 0f, 1f));
         }
 
         if ((bool)AnalyticsWrapperScript.Instance) {
