@@ -2,11 +2,11 @@ using UnityEngine;
 
 public class DeviceManager : MonoBehaviour {
 
-	private CheckDeviceOrientation chck;
+	private CheckDeviceOrientation orientationCheck;
 	// Use this for initialization
 	void Awake () 
 	{
-		chck = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<CheckDeviceOrientation>();
+		orientationCheck = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<CheckDeviceOrientation>();
 	}
 
 
@@ -15,6 +15,6 @@ public class DeviceManager : MonoBehaviour {
 	/// </summary>
 	public void DeviceRotated(string theMessage)
 	{
-		chck.ChangeOrientation();
+		orientationCheck.ChangeOrientation();
 	}
 }
