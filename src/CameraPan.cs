@@ -8,8 +8,8 @@ public class CameraPan : MonoBehaviour {
         if (Input.touchCount == 2 && !PublicStatics.rotatingSwipe) {
             // Averages the two finger deltas and multiplies by 20; the low lerp speed damps this
             // heavily.
-            Vector2 touch = (Input.GetTouch(0).deltaPosition + Input.GetTouch(1).deltaPosition) / 2.0f * 20.0f;
-            transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(transform.localPosition.x + touch.x, transform.localPosition.y - touch.y, transform.localPosition.z), speed * Time.deltaTime);        
+            Vector2 panDelta = (Input.GetTouch(0).deltaPosition + Input.GetTouch(1).deltaPosition) / 2.0f * 20.0f;
+            transform.localPosition = Vector3.Lerp(transform.localPosition, new Vector3(transform.localPosition.x + panDelta.x, transform.localPosition.y - panDelta.y, transform.localPosition.z), speed * Time.deltaTime);        
         }
     }
 }
