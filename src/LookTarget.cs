@@ -3,7 +3,7 @@ using UnityEngine;
 public class LookTarget : MonoBehaviour
 {
 	public float smooth = 1.5f;
-	private float t;
+	private float startTime;
 	[SerializeField]
 	private bool lookPosition = true;
 
@@ -13,7 +13,7 @@ public class LookTarget : MonoBehaviour
 
 	void Awake()
 	{
-		t = Time.time;
+		startTime = Time.time;
 		// Needs an object tagged "Player" when this wakes, or the lookup throws.
 		player = GameObject.FindGameObjectWithTag("Player").transform;
         GetComponent<Animator>().SetInteger("WitchNo", WitchNo); 
