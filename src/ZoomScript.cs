@@ -108,7 +108,7 @@ public class ZoomScript : MonoBehaviour {
             Camera.main.fieldOfView = Mathf.Lerp (Camera.main.fieldOfView, destinationFov, Mathf.Clamp(snapTime / _snapDuration, 0f, 1f));
         }
 
-        if ((bool)AnalyticsWrapperScript.Instance) {
+        if (AnalyticsWrapperScript.Instance) {
             AnalyticsWrapperScript.Instance.ZoomUsed ();
         }
 
