@@ -23,7 +23,7 @@ public class CheckDeviceOrientation : MonoBehaviour {
         transform.localPosition = SetCameraPosition(device, size);
     }
 
-    private float SetCameraFOV(string name, int boardSize) {
+    private float SetCameraFOV(string model, int boardSize) {
         float newFOV = cam.fieldOfView;
         float camOffset = 0.0f;
 
@@ -47,7 +47,7 @@ public class CheckDeviceOrientation : MonoBehaviour {
         }
 
         // Only iPhone models are flagged and widened; others keep the current FOV.
-        if (name == "iPh") {
+        if (model == "iPh") {
             PublicStatics.isiPhone = true;
             newFOV += camOffset;
         }
@@ -55,11 +55,11 @@ public class CheckDeviceOrientation : MonoBehaviour {
         return newFOV;
     }
 
-    private Vector3 SetCameraPosition(string name, int BoardSize) {
+    private Vector3 SetCameraPosition(string model, int boardSize) {
         Vector3 newPosition = transform.localPosition;
 
         // Other devices keep the current local position.
-        switch (name) {
+        switch (model) {
             case "iPh":
                 newPosition = new Vector3(-1.7f, 33.5f, 57.0f);
                 break;
