@@ -4,7 +4,7 @@ public class SinWobble : MonoBehaviour {
 	
 	private void Update () {
 		// Adds a small sine offset every frame, so the drift depends on frame rate.
-		transform.position += new Vector3(1, 0, 0) 
+		transform.position += Vector3.right 
 			* Mathf.Sin(Time.timeSinceLevelLoad * 0.7f) 
 				* 0.004f;
 	}

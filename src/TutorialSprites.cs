@@ -97,7 +97,7 @@ public class TutorialSprites : MonoBehaviour
 
         if (PublicStatics.isiPhone)
         {
-            this.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+            this.GetComponent<RectTransform>().localScale = Vector3.one;
         }
     }
 
