@@ -52,7 +52,7 @@ public class MatteControler : MonoBehaviour {
 	
   	private bool _OnLevelWasLoadedWorks;
 	
-	private CanvasGroup canvas;
+	private CanvasGroup _canvasGroup;
 	
 	private int _currentText;
 	
@@ -62,7 +62,7 @@ public class MatteControler : MonoBehaviour {
 	private float _showFirstTextTime = 1;
 	private UnityEngine.UI.Text _matteText;
 	
-	private Vector3 _defaultCameraLookRotation;
+	private Vector3 _defaultCameraForward;
 	
 	private Quaternion _defaultCameraRotation;
 	private float _defaultCameraFOV;
@@ -76,14 +76,14 @@ public class MatteControler : MonoBehaviour {
 			return _PlayedOnStart;
 		}
 	}
-	private bool _matteOneOnStart;
+	private bool _notPlayedAtAwake;
 	/// <summary>
 	/// Only reports a stored play when the key was already set at Awake; a play marked during this
 	/// load still reads as not played.
 	/// </summary>
 	public bool MattWasPlayed{get{
-		if (!_matteOneOnStart){
-			if(PlayerPrefs.GetInt(_prefabName) == 1){
+		if (!_notPlayedAtAwake){
+			if(PlayerPrefs.GetInt(_prefsName) == 1){
 				return true;
 			}else{
 				return false;
@@ -99,9 +99,9 @@ public class MatteControler : MonoBehaviour {
 	private float _camRotationLerpSpeed = 2;
 	private float _camFOVLerpSpeed = 2;
 	
-	private float pressedSkipButton;
+	private float _skipTime;
 	
-	private string _prefabName = string.Empty;
+	private string _prefsName = string.Empty;
 	
 	private GameObject[] Players;
 
@@ -110,16 +110,16 @@ public class MatteControler : MonoBehaviour {
 	{
 		// The played-flag key is per scene and per object name, so two panels with the same name
 		// in one scene share one flag.
-		_prefabName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
+		_prefsName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
 
 		_PlayedOnStart = playOnStart;
-		if(PlayerPrefs.GetInt(_prefabName) == 1)
+		if(PlayerPrefs.GetInt(_prefsName) == 1)
 		{
-			_matteOneOnStart = false;
+			_notPlayedAtAwake = false;
 		}
 		else
 		{
-			_matteOneOnStart = true;
+			_notPlayedAtAwake = true;
 		}
 	}
 
@@ -129,18 +129,18 @@ public class MatteControler : MonoBehaviour {
 		// still counts as played.
 		if(playOnlyOnce)
 		{
-			PlayerPrefs.SetInt(_prefabName,1);
+			PlayerPrefs.SetInt(_prefsName,1);
 		}
 
 		_defaultCameraRotation = Camera.main.transform.rotation;
-		_defaultCameraLookRotation = Camera.main.transform.forward;
+		_defaultCameraForward = Camera.main.transform.forward;
 		_defaultCameraFOV = Camera.main.fieldOfView;
 
 		StartCoroutine(ReadCameraFOV());
 
-		canvas = GetComponent<CanvasGroup>();
+		_canvasGroup = GetComponent<CanvasGroup>();
 
-		pressedSkipButton = 0;
+		_skipTime = 0;
 	}
 
 	/// <summary>
@@ -167,9 +167,7 @@ public class MatteControler : MonoBehaviour {
 			
 			if(videoClip != null){
 
-				VideoController _video = videoClip.GetComponent<VideoController>();
-
-				_video.PlayVideo();
+				videoClip.GetComponent<VideoController>().PlayVideo();
 
 			}else{
 
@@ -186,7 +184,7 @@ public class MatteControler : MonoBehaviour {
 				
 				// A stored 1 means already played: the bars go straight to hiding and the camera
 				// keeps its pose.
-				if(PlayerPrefs.GetInt(_prefabName) == 0){
+				if(PlayerPrefs.GetInt(_prefsName) == 0){
 					EnableMatte = true;
 				}else{
 					EnableMatte = false;
@@ -207,7 +205,7 @@ public class MatteControler : MonoBehaviour {
 		
 		if(!_OnLevelWasLoadedWorks){
 
-			_prefabName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
+			_prefsName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
 
 			if(playOnStart){
 				
@@ -238,7 +236,7 @@ public class MatteControler : MonoBehaviour {
 			_matteText = transform.FindChild("Text").GetComponent<Text>();
 
 			//get camera default rotation
-			_defaultCameraLookRotation = Camera.main.transform.forward;
+			_defaultCameraForward = Camera.main.transform.forward;
 			_defaultCameraFOV = Camera.main.fieldOfView;
 			
 			_OnLevelWasLoadedWorks = true;
@@ -252,7 +250,7 @@ public class MatteControler : MonoBehaviour {
 
 			PublicStatics.matteSceneisPlaying = true;
 
-			canvas.blocksRaycasts = true;
+			_canvasGroup.blocksRaycasts = true;
 
 			ShowMatte();
 		
@@ -284,7 +282,7 @@ public class MatteControler : MonoBehaviour {
 		//hide matte on last text
 		if(_disableMatte){
 			HideMatte();
-			canvas.blocksRaycasts = false;
+			_canvasGroup.blocksRaycasts = false;
 		}
 	}
 
@@ -298,11 +296,11 @@ public class MatteControler : MonoBehaviour {
 			return _enableMatte;
 		}
 		set{
-			if(PlayerPrefs.GetInt(_prefabName) != 1)
+			if(PlayerPrefs.GetInt(_prefsName) != 1)
 			{
 				if(playOnlyOnce)
 				{
-					PlayerPrefs.SetInt(_prefabName,1);
+					PlayerPrefs.SetInt(_prefsName,1);
 				}
 			}
 
@@ -317,9 +315,7 @@ public class MatteControler : MonoBehaviour {
 
 			if(_enableMatte && videoClip != null){
 
-				VideoController _video = videoClip.GetComponent<VideoController>();
-				
-				_video.PlayVideo();
+				videoClip.GetComponent<VideoController>().PlayVideo();
 
 				return;
 			}
@@ -355,7 +351,7 @@ public class MatteControler : MonoBehaviour {
 				transform.parent.FindChild("SwitchPlayer2").GetComponent<ButtonState>().gameObject.SetActive(true);
 		}
 
-		pressedSkipButton = Time.timeSinceLevelLoad;
+		_skipTime = Time.timeSinceLevelLoad;
 
 		_disableMatte = true;
 		_enableMatte = false;
@@ -439,11 +435,11 @@ public class MatteControler : MonoBehaviour {
 		}
 
 
-		if(PlayerPrefs.GetInt(_prefabName) != 1)
+		if(PlayerPrefs.GetInt(_prefsName) != 1)
 		{
 			if(playOnlyOnce)
 			{
-				PlayerPrefs.SetInt(_prefabName,1);
+				PlayerPrefs.SetInt(_prefsName,1);
 			}
 		}
 
@@ -557,9 +553,9 @@ public class MatteControler : MonoBehaviour {
 		
 		bool crunch = false;
 		
-		Vector3 _cameraPointLookRotation = cameraFOVpoints[_currentFOVPoint].point.transform.position;
+		Vector3 lookTarget = cameraFOVpoints[_currentFOVPoint].point.transform.position;
 		
-		float FOVPoint = cameraFOVpoints[_currentFOVPoint].FOVValue;
+		float targetFOV = cameraFOVpoints[_currentFOVPoint].FOVValue;
 		
 		// Each point's time is counted from when that point became current, not from the start of
 		// the cutscene.
@@ -567,21 +563,21 @@ public class MatteControler : MonoBehaviour {
 			if(_currentFOVPoint+1 < cameraFOVpoints.Length){
 				_currentFOVPoint ++;
 				_CameraFOVChangeStartTime = Time.time;
-				_cameraPointLookRotation = cameraFOVpoints[_currentFOVPoint].point.transform.position;
-				FOVPoint = cameraFOVpoints[_currentFOVPoint].FOVValue;
+				lookTarget = cameraFOVpoints[_currentFOVPoint].point.transform.position;
+				targetFOV = cameraFOVpoints[_currentFOVPoint].FOVValue;
 			}else{
 				
 				// Past the last point the camera returns to the rotation and FOV saved at start.
 				crunch = true;
-				_cameraPointLookRotation = _defaultCameraLookRotation;
-				FOVPoint = _defaultCameraFOV;
+				lookTarget = _defaultCameraForward;
+				targetFOV = _defaultCameraFOV;
 			}
 		}
 
 		if(!crunch){
 			
 			Quaternion newrot;
-			newrot = Quaternion.LookRotation(_cameraPointLookRotation - Camera.main.transform.position); 
+			newrot = Quaternion.LookRotation(lookTarget - Camera.main.transform.position); 
 			
 			Camera.main.transform.rotation = Quaternion.Slerp(Camera.main.transform.rotation,newrot, Time.deltaTime * _camRotationLerpSpeed);
 		}else{
@@ -589,7 +585,7 @@ public class MatteControler : MonoBehaviour {
 			Camera.main.transform.rotation = Quaternion.Slerp (Camera.main.transform.rotation, _defaultCameraRotation, Time.deltaTime * _camRotationLerpSpeed);
 		}
 		
-		Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView,FOVPoint, Time.deltaTime * _camFOVLerpSpeed);
+		Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView,targetFOV, Time.deltaTime * _camFOVLerpSpeed);
 
 		// Lerp only approaches the target, so within 0.05 the FOV snaps and movement stops.
 		if(crunch && Mathf.Abs(Camera.main.fieldOfView - _defaultCameraFOV) < 0.05f){
@@ -621,8 +617,8 @@ public class MatteControler : MonoBehaviour {
 		int time = 0;
 		
 		//if player pressed escape
-		if(pressedSkipButton > 0){
-			time = (int)pressedSkipButton;
+		if(_skipTime > 0){
+			time = (int)_skipTime;
 			return time;
 		}
 		

@@ -45,11 +45,11 @@ public class TutorialSprites : MonoBehaviour
     [SerializeField]
     private float showDuration = 5f;
 
-    private bool _SpriteFlag;
+    private bool _isShowing;
     private List<int> _actionList = new List<int>();
 
-    private GameObject[] _objectArray;
-    private GameObject[] _objectArray_JP;
+    private GameObject[] _hints;
+    private GameObject[] _hints_JP;
     private bool[] _waitForSkip;
     private int _currentDisplayedId = 1;
     private TutorialController _tutController;
@@ -59,9 +59,9 @@ public class TutorialSprites : MonoBehaviour
     {
         // The order here fixes the 1-based ids used by the show methods (id - 1 is the index),
         // which is not the order of the serialized fields; both arrays must keep the same order.
-        _objectArray = new GameObject[] { cant_walk, cant_move_ocuppied, helpTamino, tap_to_move, try_to_move, unmovable, tap_on_door, zoom_in, zoom_out, build_path, completePath };
-        _objectArray_JP = new GameObject[] { cant_walk_JP, cant_move_ocuppied_JP, helpTamino_JP, tap_to_move_JP, try_to_move_JP, unmovable_JP, tap_on_door_JP, zoom_in_JP, zoom_out_JP, build_path_JP, completePath_JP };
-        _waitForSkip = new bool[_objectArray.Length];
+        _hints = new GameObject[] { cant_walk, cant_move_ocuppied, helpTamino, tap_to_move, try_to_move, unmovable, tap_on_door, zoom_in, zoom_out, build_path, completePath };
+        _hints_JP = new GameObject[] { cant_walk_JP, cant_move_ocuppied_JP, helpTamino_JP, tap_to_move_JP, try_to_move_JP, unmovable_JP, tap_on_door_JP, zoom_in_JP, zoom_out_JP, build_path_JP, completePath_JP };
+        _waitForSkip = new bool[_hints.Length];
         if (Application.loadedLevelName.Contains("01_3x3"))
             _tutController = GameObject.FindWithTag("Tutorial").GetComponent<TutorialController>();
        
@@ -97,7 +97,7 @@ public class TutorialSprites : MonoBehaviour
 
         if (PublicStatics.isiPhone)
         {
-            this.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+            this.GetComponent<RectTransform>().localScale = Vector3.one;
         }
     }
 
@@ -136,14 +136,14 @@ public class TutorialSprites : MonoBehaviour
 
         // A hint already in the queue is not added twice, but the one on screen can be queued
         // again because it is still in the list.
-        if (!_SpriteFlag)
+        if (!_isShowing)
         {
             _actionList.Add(id);
 
             if (!JapanTut)
-                StartCoroutine(showSprite(_objectArray[id - 1].GetComponent<SpriteRenderer>(), _objectArray[id - 1], id));
+                StartCoroutine(showSprite(_hints[id - 1].GetComponent<SpriteRenderer>(), _hints[id - 1], id));
             else
-                StartCoroutine(showSprite(_objectArray_JP[id - 1].GetComponent<SpriteRenderer>(), _objectArray_JP[id - 1], id));
+                StartCoroutine(showSprite(_hints_JP[id - 1].GetComponent<SpriteRenderer>(), _hints_JP[id - 1], id));
         }
         else if (!_actionList.Contains(id))
         {
@@ -153,7 +153,7 @@ public class TutorialSprites : MonoBehaviour
 
     private IEnumerator showSprite(SpriteRenderer _ShowedSprite, GameObject _showedSpriteGameObject, int id)
     {       
-        _SpriteFlag = true;
+        _isShowing = true;
         _showedSpriteGameObject.SetActive(true);
         _currentDisplayedId = id;
         float tmpA = 1f;
@@ -270,7 +270,7 @@ public class TutorialSprites : MonoBehaviour
             }          
         _showedSpriteGameObject.SetActive(false);
 
-        _SpriteFlag = false;
+        _isShowing = false;
 
         _actionList.Remove(id);
 
@@ -283,11 +283,11 @@ public class TutorialSprites : MonoBehaviour
 
     private void PlayNext()
     {
-        int tmpAction = _actionList[0];
+        int nextId = _actionList[0];
         // Remove takes out the first matching value, which is the entry at index 0.
-        _actionList.Remove(tmpAction);
-        GameObject[] objects = JapanTut ? _objectArray_JP : _objectArray;
-        StartCoroutine(showSprite(objects[tmpAction - 1].GetComponent<SpriteRenderer>(), objects[tmpAction - 1], tmpAction));
+        _actionList.Remove(nextId);
+        GameObject[] objects = JapanTut ? _hints_JP : _hints;
+        StartCoroutine(showSprite(objects[nextId - 1].GetComponent<SpriteRenderer>(), objects[nextId - 1], nextId));
     }
 
     private void PlayAnimation(int id)
