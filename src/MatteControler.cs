@@ -83,7 +83,7 @@ public class MatteControler : MonoBehaviour {
 	/// </summary>
 	public bool MattWasPlayed{get{
 		if (!_notPlayedAtAwake){
-			if(PlayerPrefs.GetInt(_prefsName) == 1){
+			if(PlayerPrefs.GetInt(_mattePlayedKey) == 1){
 				return true;
 			}else{
 				return false;
@@ -101,7 +101,7 @@ public class MatteControler : MonoBehaviour {
 	
 	private float _skipTime;
 	
-	private string _prefsName = string.Empty;
+	private string _mattePlayedKey = string.Empty;
 	
 	private GameObject[] Players;
 
@@ -110,10 +110,10 @@ public class MatteControler : MonoBehaviour {
 	{
 		// The played-flag key is per scene and per object name, so two panels with the same name
 		// in one scene share one flag.
-		_prefsName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
+		_mattePlayedKey = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
 
 		_PlayedOnStart = playOnStart;
-		if(PlayerPrefs.GetInt(_prefsName) == 1)
+		if(PlayerPrefs.GetInt(_mattePlayedKey) == 1)
 		{
 			_notPlayedAtAwake = false;
 		}
@@ -129,7 +129,7 @@ public class MatteControler : MonoBehaviour {
 		// still counts as played.
 		if(playOnlyOnce)
 		{
-			PlayerPrefs.SetInt(_prefsName,1);
+			PlayerPrefs.SetInt(_mattePlayedKey,1);
 		}
 
 		_defaultCameraRotation = Camera.main.transform.rotation;
@@ -184,7 +184,7 @@ public class MatteControler : MonoBehaviour {
 				
 				// A stored 1 means already played: the bars go straight to hiding and the camera
 				// keeps its pose.
-				if(PlayerPrefs.GetInt(_prefsName) == 0){
+				if(PlayerPrefs.GetInt(_mattePlayedKey) == 0){
 					EnableMatte = true;
 				}else{
 					EnableMatte = false;
@@ -205,7 +205,7 @@ public class MatteControler : MonoBehaviour {
 		
 		if(!_OnLevelWasLoadedWorks){
 
-			_prefsName = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
+			_mattePlayedKey = "MattePlayedFor_"+Application.loadedLevelName+"_"+gameObject.name;
 
 			if(playOnStart){
 				
@@ -296,11 +296,11 @@ public class MatteControler : MonoBehaviour {
 			return _enableMatte;
 		}
 		set{
-			if(PlayerPrefs.GetInt(_prefsName) != 1)
+			if(PlayerPrefs.GetInt(_mattePlayedKey) != 1)
 			{
 				if(playOnlyOnce)
 				{
-					PlayerPrefs.SetInt(_prefsName,1);
+					PlayerPrefs.SetInt(_mattePlayedKey,1);
 				}
 			}
 
@@ -384,14 +384,14 @@ public class MatteControler : MonoBehaviour {
 	private void DisableApexSteering(){
 		foreach(GameObject player in Players){
 			//disable steering and enable it in coroutine while playing matte
-			if(player.GetComponent<UnitComponent>().attributes.value < 8){ // attributes > 8 -> uncontrolable object
+			if(player.GetComponent<UnitComponent>().attributes.value < (int)ApexTypes.Enemy1){ // attributes > 8 -> uncontrolable object
 				player.GetComponent<SteeringComponent>().enabled = false;
 			}
 		}
 	}
 	private void EnableApexSteering(){
 		foreach(GameObject player in Players){
-			if(player.GetComponent<UnitComponent>().attributes.value < 8){ // attributes > 8 -> uncontrolable object
+			if(player.GetComponent<UnitComponent>().attributes.value < (int)ApexTypes.Enemy1){ // attributes > 8 -> uncontrolable object
 				player.GetComponent<SteeringComponent>().enabled = true;
 			}
 		}
@@ -435,11 +435,11 @@ public class MatteControler : MonoBehaviour {
 		}
 
 
-		if(PlayerPrefs.GetInt(_prefsName) != 1)
+		if(PlayerPrefs.GetInt(_mattePlayedKey) != 1)
 		{
 			if(playOnlyOnce)
 			{
-				PlayerPrefs.SetInt(_prefsName,1);
+				PlayerPrefs.SetInt(_mattePlayedKey,1);
 			}
 		}
 
@@ -603,7 +603,7 @@ public class MatteControler : MonoBehaviour {
 		
 		//disable steering and enable it in coroutine while playing matte
 		foreach(GameObject player in Players){
-			if(player.GetComponent<UnitComponent>().attributes.value < 8){ // attributes > 8 -> uncontrolable object
+			if(player.GetComponent<UnitComponent>().attributes.value < (int)ApexTypes.Enemy1){ // attributes > 8 -> uncontrolable object
 				player.GetComponent<SteeringComponent>().enabled = false;
 			}
 		}
