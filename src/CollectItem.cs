@@ -38,9 +38,9 @@ public class CollectItem : MonoBehaviour
         for (var p = 0; p < players.Length; ++p)
         {
             // Players whose attribute value is 8, 16 or 32 are not counted.
-            if (players[p].GetComponent<UnitComponent>().attributes.value != 8 &&
-                players[p].GetComponent<UnitComponent>().attributes.value != 16 &&
-                players[p].GetComponent<UnitComponent>().attributes.value != 32) numberOfPlayers++;
+            if (players[p].GetComponent<UnitComponent>().attributes.value != (int)ApexTypes.Enemy1 &&
+                players[p].GetComponent<UnitComponent>().attributes.value != (int)ApexTypes.Enemy2 &&
+                players[p].GetComponent<UnitComponent>().attributes.value != (int)ApexTypes.Enemy3) numberOfPlayers++;
         }
 
         goalCount = 0;

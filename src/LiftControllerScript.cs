@@ -264,7 +264,7 @@ public class LiftControllerScript : AActivateBlockScript
                 {
 					// The exceptions mask lets the rider's own attribute plus attribute bits 8, 16
 					// and 32 pass the obstacle.
-					int mask = (int)_currentPlayer.gameObject.GetComponent<Apex.Units.UnitComponent>().attributes + 8 + 16 + 32;
+					int mask = (int)_currentPlayer.gameObject.GetComponent<Apex.Units.UnitComponent>().attributes + (int)ApexTypes.Enemy1 + (int)ApexTypes.Enemy2 + (int)ApexTypes.Enemy3;
 
                     obstacle.Toggle(false);
                     obstacle.Toggle(true);

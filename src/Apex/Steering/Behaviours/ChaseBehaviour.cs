@@ -80,7 +80,7 @@ namespace Apex.Steering.Behaviours
 			float nearestDistance = float.MaxValue;
 			foreach (GameObject player in GameObject.FindGameObjectsWithTag("Player"))
 			{
-				if (player.GetComponent<UnitComponent>().attributes.value >= 8 || !player.GetComponent<PlayerControllerScript>().IsAlive)
+				if (player.GetComponent<UnitComponent>().attributes.value >= (int)ApexTypes.Enemy1 || !player.GetComponent<PlayerControllerScript>().IsAlive)
 					continue;
 
 				float distance = Vector3.Distance(transform.position, player.transform.position);
